@@ -1,0 +1,17 @@
+using Quabevia;
+using UI.Grid;
+
+[UnityEngine.CreateAssetMenu(menuName = "PluggableAI/Decisions/Grid/AccountClick")]
+public class AccountClickDecision : Decision
+{
+    /// <summary>
+    /// Reads and clears the cloud account-button flag, so a click is consumed even when no
+    /// transition uses it.
+    /// </summary>
+    public override bool Decide(StateController controller)
+    {
+        bool accountClicked = Cloud.AccountButtonClicked;
+        Cloud.AccountButtonClicked = false;
+        return accountClicked;
+    }
+}

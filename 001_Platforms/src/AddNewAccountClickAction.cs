@@ -1,0 +1,30 @@
+using Platforms.Generic;
+using Platforms;
+using Solutions.CustomAnimator;
+using Solutions.CustomAnimator.Transitions;
+using Solutions.Platforms;
+using Quabevia;
+using UI.Grid;
+using UnityEngine;
+using Solutions.GooglePhotosAPI.LoginWeb;
+using Solutions.GooglePhotosAPI.Model;
+
+[CreateAssetMenu(menuName = "PluggableAI/Actions/Grid/AddNewAccountClickAction")]
+public class AddNewAccountClickAction : Action
+{
+	public override void Act(StateController controller)
+	{
+		GalleryStateController galleryStateController = (GalleryStateController)controller;
+
+		ShowMessage(galleryStateController);
+	}
+
+	/// <summary>
+	/// Despite its name, this method shows no message; it only starts the cloud photo sign-in flow
+	/// on the platform.
+	/// </summary>
+	private static void ShowMessage(GalleryStateController controller)
+	{
+		Solutions.Platforms.PlatformService.GooglePhotosAuth();
+	}
+}

@@ -1,0 +1,14 @@
+using Quabevia;
+using UI.Grid;
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "PluggableAI/Decisions/Grid/HideLoading")]
+public class HideLoadingDecision : Decision
+{
+    public override bool Decide(StateController controller)
+    {
+        bool hideLoading = GridList.HideLoading;
+        GridList.HideLoading = false;
+        return hideLoading;
+    }
+}

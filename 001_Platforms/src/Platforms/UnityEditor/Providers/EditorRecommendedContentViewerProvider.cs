@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using System.IO;
+using Solutions.ContentManaging;
+using Solutions.ContentManaging.Interfaces;
+using Solutions.ContentManaging.Models;
+using Models.Content.File.TexturedFile.Media.Image;
+using VRGallery;
+
+namespace Platforms.UnityEditor.Providers
+{
+    /// <summary>
+    /// Viewer over the .jpg files in the folder of the given file.
+    /// </summary>
+    public class EditorRecommendedContentViewerProvider : EditorBaseProvider
+    {
+        public EditorRecommendedContentViewerProvider(Content content) : base(content)
+        {
+        }
+
+        protected override string GetDataPath(Content content)
+        {
+            Content mainContent = content;
+
+            var file = (Solutions.ContentManaging.Models.File)mainContent;
+
+            // Data is a file inside the set, so its parent directory is what gets listed.
+            return Path.GetDirectoryName(file.Data);
+        }
+
+        protected override Content Parse(int index, string path, string name)
+        {
+            if (name.EndsWith(".mp4.jpg"))
+            {
+                var video = new Video
+                {
+                    DisplayName = name,
+                    Data = path
+                };
+
+                return video;
+            }
+
+            var image = new Models.Content.File.TexturedFile.Media.Image.Image { DisplayName = name, Data = path };
+
+            return image;
+        }
+
+        protected override IList<string> GetPathList(string filesDataPath)
+        {
+            return Directory.GetFiles(filesDataPath, "*.jpg");
+        }
+
+        public override ProviderType GetProviderType()
+        {
+            return ProviderType.RecommendedContentViewerProvider;
+        }
+    }
+}

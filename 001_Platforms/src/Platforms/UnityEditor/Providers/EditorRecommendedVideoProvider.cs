@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.IO;
+using Solutions.ContentManaging;
+using Solutions.ContentManaging.Interfaces;
+using Solutions.ContentManaging.Models;
+using VRGallery;
+
+namespace Platforms.UnityEditor.Providers
+{
+    /// <summary>
+    /// Lists the .mp4 files beside the file given as context.
+    /// </summary>
+    public class EditorRecommendedVideoProvider : EditorBaseProvider
+    {
+        public EditorRecommendedVideoProvider(Content content) : base(content)
+        {
+        }
+
+        protected override string GetDataPath(Content content)
+        {
+            Content mainContent = content;
+
+            var file = (Solutions.ContentManaging.Models.File)mainContent;
+
+            // Parent directory of the File's path; a non-File context throws InvalidCastException.
+            return Path.GetDirectoryName(file.Data);
+        }
+
+        protected override Content Parse(int index, string path, string name)
+        {
+            var video = new Video {DisplayName = name, Data = path};
+
+            return video;
+        }
+
+        protected override IList<string> GetPathList(string filesDataPath)
+        {
+            return Directory.GetFiles(filesDataPath, "*.mp4");
+        }
+
+        public override ProviderType GetProviderType()
+        {
+            return ProviderType.RecommendedVideoProvider;
+        }
+    }
+}
