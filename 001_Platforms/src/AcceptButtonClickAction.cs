@@ -1,9 +1,7 @@
 using Solutions.ContentManaging.Models;
 using Solutions.GooglePhotosAPI;
-using Solutions.GooglePhotosAPI.Client;
-using Solutions.GooglePhotosAPI.Gallery;
-using Solutions.GooglePhotosAPI.Gallery.Cloudgrid;
 using Solutions.GooglePhotosAPI.Model;
+using GooglePhotos = Solutions.GooglePhotosAPI.GooglePhotos;
 using UnityEngine;
 using Quabevia;
 using UnityEngine.Events;

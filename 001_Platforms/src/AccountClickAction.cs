@@ -1,11 +1,5 @@
-using Grid.Client;
-using GooglePhotosApi;
 using Quabevia;
-using UI.Child.Adapters;
-using UI.Grid;
 using UnityEngine;
-using CachingCore.Cache.Reading;
-using Models.Account;
 using Platforms.Generic;
 using Solutions.GooglePhotosAPI.Model;
 
@@ -31,7 +25,7 @@ public class AccountClickAction : Action
 
 		// The cast assumes the factory returns a GoogleAccountListProvider for this type; any
 		// other provider makes it throw.
-		var provider = (GoogleAccountListProvider)ProviderFactory.Get(Solutions.ContentManaging.ProviderType.GoogleAccountListProvider);
+		var provider = (GoogleAccountListProvider)ProviderFactory.Get(Solutions.ContentManaging.ProviderType.GooglePhotosSideList);
 
 		// Lays the account list out as a 1 by 4 grid.
 		controller.AccountListController.SetContentList(provider,new Vector2(1,4));					

@@ -1,12 +1,9 @@
 using Platforms.Generic;
 using Platforms;
 using Solutions.CustomAnimator;
-using Solutions.CustomAnimator.Transitions;
 using Solutions.Platforms;
 using Quabevia;
-using UI.Grid;
 using UnityEngine;
-using Solutions.GooglePhotosAPI.LoginWeb;
 using Solutions.GooglePhotosAPI.Model;
 
 [CreateAssetMenu(menuName = "PluggableAI/Actions/Grid/AddNewAccountClickAction")]

@@ -1,7 +1,6 @@
 using Platforms.Generic;
 using Solutions.ContentManaging;
 using Solutions.ContentManaging.Models;
-using Solutions.GearVRC;
 using Solutions.InputManager.Scripts;
 using Solutions.VRBasics.Scripts;
 using UnityEngine;
@@ -33,7 +32,7 @@ public class AlbumTabClickAction : TabClickAction
         ScrollInfo.ShowScrollInfo = false;
 
         // Albums load first into the side list. The main grid loads from the selected album.
-        var contentProvider = ProviderFactory.Get(ProviderType.GOOGLE_PHOTOS, null);
+        var contentProvider = ProviderFactory.Get(ProviderType.AlbumSideList, null);
         controller.SideListController.SetContentList(contentProvider, Vector2.zero);
     }
 

@@ -44,7 +44,7 @@ public class AndroidStoryPlayer : SlideshowPlayer
 	{
 		this.gameObjectName = gameObjectName;
 
-		surfaceManager = new SurfaceManager();
+		surfaceManager = new SurfaceManager(SurfaceManager.OVRSurfacePlugin.One);
 		storyController = new AndroidJavaClass("com.quavilor.androidvrvideo.VideoController").CallStatic<AndroidJavaObject>("getInstance");
 	}
 

@@ -136,7 +136,7 @@ public class AngleViewerController : MonoBehaviour, IInspectorPopulable
     public void SetupPosition(VRGallery.AngleViewerType file){
         switch (file)
         {
-            case VRGallery.AngleViewerType.Video:
+            case VRGallery.AngleViewerType.Outside:
                 // The video layout gets a background, a fixed 164x24 size and 2 px left padding.
                 // The image layout drops the background and padding.
                 SetParent(videoPosition.transform);
@@ -145,7 +145,7 @@ public class AngleViewerController : MonoBehaviour, IInspectorPopulable
                     this.gameObject.transform.GetComponent<RectTransform>().localPosition = new Vector2(0f, 0f);
                     layout.padding.left = 2;
                 break;
-            case VRGallery.AngleViewerType.Image:
+            case VRGallery.AngleViewerType.Inside:
             default:
                 SetParent(imagePosition.transform);
                     _view.backGroundImage.enabled = false;

@@ -1,18 +1,9 @@
 using Quabevia;
-using UI.Grid;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine;
-using UI.Side;
-using UI.Viewer.Controllers;
 using Models.Content.File;
-using Models.Content.File.Media;
-using Models.Player.Interface;
 using Models.Content.File.TexturedFile.Media.Image;
-using UI.More;
-using UI.Controllers;
-using UI.Viewer;
-using Models.Content.File.TexturedFile.Media.Video;
 
 [CreateAssetMenu(menuName = "PluggableAI/Actions/BackToHome")]
 public class BackToHomeAction : Action

@@ -1,7 +1,5 @@
-using Models.AppEvents;
 using Platforms;
 using Quabevia;
-using UI.Grid;
 using UnityEngine;
 using Solutions.GooglePhotosAPI;
 

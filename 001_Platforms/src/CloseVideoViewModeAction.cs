@@ -38,7 +38,7 @@ public class CloseVideoViewModeAction : Quabevia.Action
         switch (controller.VideoListController.GetProviderType())
         {
             case ProviderType.Facebook:
-            case ProviderType.Youtube:
+            case ProviderType.GooglePhotosVideoList:
                 return false;
             default:
                 return true;

@@ -1,11 +1,6 @@
-using Models.AppEvents;
-using Models.Cloud;
-using Models.Content.Folder.VirtualFolder.Provider;
 using Platforms.Generic;
 using Quabevia;
-using UI.Grid;
 using UnityEngine;
-using VRGallery.Grid.Http;
 
 [CreateAssetMenu(menuName = "PluggableAI/Actions/Grid/CloudFolderClick")]
 public class CloudFolderClickAction : Action
@@ -28,7 +23,7 @@ public class CloudFolderClickAction : Action
         // current file.
         controller.MainListController.EnableCurrentFileLoadDelegate();
 
-        var provider = ProviderFactory.Get(Solutions.ContentManaging.ProviderType.GooglePhotosFolderProvider, GridList.MainListSelectedFile);
+        var provider = ProviderFactory.Get(Solutions.ContentManaging.ProviderType.GooglePhotosMainList, GridList.MainListSelectedFile);
         controller.MainListController.SetContentList(provider, new Vector2(4, 3));
         // Stored after the list is set so that OpenViewer picks this folder as its source.
         GridList.FirstGridSelectedFile = GridList.MainListSelectedFile;

@@ -1,10 +1,6 @@
 using Solutions.Platforms;
 using Quabevia;
-using UI.Controllers.MediaData;
-using UI.Grid;
-using UI.Side;
 using UnityEngine;
-using Grid.Client;
 using Solutions.GooglePhotosAPI.Model;
 
 [CreateAssetMenu(menuName = "PluggableAI/Actions/Grid/CloudSideListClickAction")]
@@ -83,7 +79,7 @@ public class CloudSideListClickAction : Action
         Account curAccount = Solutions.GooglePhotosAPI.AccountManager.GetByEmail (googleAccount);
 
         Solutions.GooglePhotosAPI.GooglePhotos.SetCredentials (curAccount);
-        var provider = Platforms.Generic.ProviderFactory.Get (Solutions.ContentManaging.ProviderType.GooglePhotosMdaListProvider, GridList.SideListSelectedFile);
+        var provider = Platforms.Generic.ProviderFactory.Get (Solutions.ContentManaging.ProviderType.GooglePhotosMainList, GridList.SideListSelectedFile);
 
         // Vector2.zero is passed here, unlike the 4 by 3 used by folder grids.
         controller.MainListController.SetContentList (provider, Vector2.zero);

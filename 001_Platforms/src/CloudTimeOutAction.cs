@@ -1,9 +1,5 @@
-using Models.Content.File.Media;
 using Quabevia;
-using UI.Grid;
 using UnityEngine;
-using Models.Srt.Controller;
-using Models.Cloud;
 
 [CreateAssetMenu(menuName = "PluggableAI/Actions/Grid/CloudTimeOutAction")]
 public class CloudTimeOutAction : Action

@@ -1,7 +1,6 @@
 using Solutions.CustomAnimator;
 using Solutions.InspectorPopulable;
 using Solutions.InspectorPopulable.InspectorDrawer;
-using StateMachine.View;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

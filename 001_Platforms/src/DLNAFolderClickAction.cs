@@ -1,7 +1,5 @@
-using Models.Content.Folder.VirtualFolder.Provider;
 using Platforms.Generic;
 using Quabevia;
-using UI.Grid;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "PluggableAI/Actions/Grid/DLNAFolderClick")]
@@ -25,8 +23,8 @@ public class DLNAFolderClickAction : Action
 
         // The root marker string is the same one ShowDlnaGrid writes into the side item's Data.
         var providerType = IsDlnaRoot()
-            ? Solutions.ContentManaging.ProviderType.MediaServerProvider
-            : Solutions.ContentManaging.ProviderType.DlnaFolderProvider;
+            ? Solutions.ContentManaging.ProviderType.DlnaServer
+            : Solutions.ContentManaging.ProviderType.Dlna;
 
         var provider = ProviderFactory.Get(providerType, GridList.MainListSelectedFile);
 

@@ -1,4 +1,3 @@
-using Pooptroop.ScrollableUi;
 using Solutions.Platforms;
 using UnityEngine;
 

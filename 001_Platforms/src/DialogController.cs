@@ -1,4 +1,3 @@
-using JetBrains.Annotations;
 using Solutions.InspectorPopulable;
 using Solutions.InspectorPopulable.InspectorDrawer;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Quabevia;
 using Solutions.Platforms;
-using UI.Grid;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "PluggableAI/Actions/Grid/DisconnectDlna")]

@@ -1,5 +1,4 @@
 using Quabevia;
-using UI.Grid;
 
 [UnityEngine.CreateAssetMenu(menuName = "PluggableAI/Decisions/Grid/DlnaClick")]
 public class DlnaClickDecision : Decision

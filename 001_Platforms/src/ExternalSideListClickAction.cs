@@ -1,15 +1,8 @@
-using Models.Content.File.Media;
-using Models.Content.Folder.VirtualFolder.Provider;
 using Platforms.Generic;
 using Quabevia;
 using Solutions.Platforms;
-using UI.Grid;
-using UI.Side;
-using UI.Viewer.Controllers;
 using UnityEngine;
 using VRGallery;
-using VRGallery.Grid.Http;
-using VRGallery.Grid.Sway.SongFolder.Provider;
 
 [CreateAssetMenu(menuName = "PluggableAI/Actions/ExternalSideListClick")]
 public class ExternalSideListClickAction : Action
@@ -80,7 +73,7 @@ public class ExternalSideListClickAction : Action
 
             ((Solutions.ContentManaging.Models.File)GridList.SideListSelectedFile).Data = OTGService.otgRoot;
 
-            var provider = ProviderFactory.Get(Solutions.ContentManaging.ProviderType.UsbFolderProvider, GridList.SideListSelectedFile);
+            var provider = ProviderFactory.Get(Solutions.ContentManaging.ProviderType.Usb, GridList.SideListSelectedFile);
             controller.MainListController.SetContentList(provider, new Vector2(4, 3));
 
             controller.GridSubActionController.SetContext(GridSubActionController.Context.SortBy);
@@ -124,7 +117,7 @@ public class ExternalSideListClickAction : Action
 
         ScrollInfo.ShowScrollInfo = false;
 
-		var provider = Platforms.Generic.ProviderFactory.Get (Solutions.ContentManaging.ProviderType.MockedVideosalbumProvider);
+		var provider = Platforms.Generic.ProviderFactory.Get (Solutions.ContentManaging.ProviderType.MockedAlbumList);
 
 		controller.MainListController.SetContentList (provider, Vector2.zero);
     }
@@ -146,7 +139,7 @@ public class ExternalSideListClickAction : Action
 
             ((Solutions.ContentManaging.Models.File)GridList.SideListSelectedFile).Data = "MediaServerXROOTY1Z";
 
-            var provider = ProviderFactory.Get(Solutions.ContentManaging.ProviderType.MediaServerProvider, GridList.SideListSelectedFile);
+            var provider = ProviderFactory.Get(Solutions.ContentManaging.ProviderType.DlnaServer, GridList.SideListSelectedFile);
             controller.MainListController.SetContentList(provider, new Vector2(4, 3));
         }
         else

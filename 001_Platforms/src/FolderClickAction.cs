@@ -1,7 +1,5 @@
-using Models.Content.Folder.VirtualFolder.Provider;
 using Platforms.Generic;
 using Quabevia;
-using UI.Grid;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "PluggableAI/Actions/FolderClick")]
@@ -23,7 +21,7 @@ public class FolderClickAction : Action
         
         controller.MainListController.EnableCurrentFileLoadDelegate();
 
-        var provider = ProviderFactory.Get(Solutions.ContentManaging.ProviderType.UsbFolderProvider, GridList.MainListSelectedFile);
+        var provider = ProviderFactory.Get(Solutions.ContentManaging.ProviderType.Usb, GridList.MainListSelectedFile);
         controller.MainListController.SetContentList(provider, new Vector2(4, 3));
         controller.MainListController.SetupBreadcrumb(GridList.MainListSelectedFile, BreadcrumbType.Usb);
 

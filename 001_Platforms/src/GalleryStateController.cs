@@ -1,25 +1,9 @@
-using CurvedUI;
 using Solutions.CustomAnimator;
-using UI.Viewer.MoreMenu.SubMenu;
-using UI.Dialog;
-using UI.Generic;
-using UI.SkyBox;
 using Grid.Controllers;
 using Solutions.MediaPlayer.Gif;
 using Solutions.MediaPlayer.Reticle;
 using Solutions.MediaPlayer.Video;
 using Quabevia;
-using UI.Angles;
-using UI.Camera;
-using UI.Grid;
-using UI.Minimap;
-using UI.More;
-using UI.Side;
-using UI.Slideshow;
-using UI.Splash;
-using UI.Viewer;
-using UI.Viewer.Controllers;
-using UI.Volume;
 using UnityEngine;
 
 /// <summary>

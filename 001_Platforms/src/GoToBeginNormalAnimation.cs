@@ -1,5 +1,4 @@
 using Solutions.CustomAnimator;
-using StateMachine.Model;
 using UnityEngine;
 
 [CreateAssetMenuAttribute(menuName = "CustomAnimations/Animations/GoToBeginNormal")]

@@ -9,7 +9,6 @@ using Solutions.ContentManaging.Interfaces;
 using Solutions.ContentManaging.Models;
 using Solutions.ContentManaging.ContentList;
 using Solutions.GooglePhotosAPI;
-using Solutions.GooglePhotosAPI.Model.GooglePhotos;
 using Solutions.Platforms;
 using Grid.Controllers;
 

@@ -11,6 +11,7 @@ using PlayerPrefs = UnityEngine.PlayerPrefs;
 using CreateAssetMenuAttribute = UnityEngine.CreateAssetMenuAttribute;
 using Account = Solutions.GooglePhotosAPI.Model.Account;
 using AccountManager = Solutions.GooglePhotosAPI.AccountManager;
+using GooglePhotos = Solutions.GooglePhotosAPI.GooglePhotos;
 
 /// <summary>
 /// State-machine action for the cloud photos tab; the side list holds albums and the main list
@@ -71,7 +72,7 @@ public class GooglePhotosTabClickAction : TabClickAction
                 controller.MainListController.Hide(false, null);
                 controller.MainListController.EnableCurrentFileLoadDelegate();
                 controller.SideListController.EnableCurrentFileLoadDelegate();
-                var contentProvider = ProviderFactory.Get(ProviderType.GoogleAlbum);
+                var contentProvider = ProviderFactory.Get(ProviderType.GooglePhotosAlbumList);
                 controller.SideListController.SetContentList(contentProvider);
             }
             else
@@ -119,7 +120,7 @@ public class GooglePhotosTabClickAction : TabClickAction
     protected override void OnSideListLoaded(GalleryStateController controller, Content file)
     {
         base.OnSideListLoaded(controller, file);
-        var contentProvider = ProviderFactory.Get(ProviderType.GoogleMedia);
+        var contentProvider = ProviderFactory.Get(ProviderType.GooglePhotosMainList);
         controller.MainListController.SetContentList(contentProvider);
     }
 }

@@ -1,5 +1,4 @@
 using Quabevia;
-using UI.Grid;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "PluggableAI/Decisions/Grid/HideLoading")]

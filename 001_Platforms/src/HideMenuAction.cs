@@ -22,8 +22,8 @@ public class HideMenuAction : Quabevia.Action
         controller.MoreSubMenuController.Hide();
         SmoothPointer.PointerEnabled = false;
 
-        // Subtitle alignment comes from prefs and defaults to Lower when nothing was saved.
-        var alignment = (Alignment) PlayerPrefs.GetInt("AlignmentKey", (int) Alignment.Lower);
+        // Subtitle alignment comes from prefs and defaults to Center (-25) when nothing was saved.
+        var alignment = (Alignment) PlayerPrefs.GetInt("AlignmentKey", (int) Alignment.Center);
         controller.ViewerController.SetSubtitleImageAlignment(alignment);
         controller.CameraController.Set3DAvailable(true);
     }   

@@ -100,8 +100,8 @@ public class HideViewerAction : Quabevia.Action
     {
         switch (providerType)
         {
-            case ProviderType.OAuthGooglePhotos:
-            case ProviderType.OAuthGooglePhotosVideos:
+            case ProviderType.GooglePhotosMainList:
+            case ProviderType.GooglePhotosVideoList:
                 return true;
             default:
                 return false;
@@ -112,8 +112,8 @@ public class HideViewerAction : Quabevia.Action
     {
         switch (providerType)
         {
-            case ProviderType.OAuthInstagramStories:
-            case ProviderType.OAuthFacebookStories:
+            case ProviderType.Story:
+            case ProviderType.StoryContent:
             case ProviderType.OAuthGoogleMyBusinessStories:
                 return true;
             default:

@@ -79,7 +79,7 @@ public class HorizontalListButton : GalleryButton
             }
 		    useImage = true;
             // The video already playing is disabled so it cannot be restarted from the list.
-            SetButtonInteractable(video.Data != Player.CurrentFile.Data);
+            SetButtonInteractable(video.Data != ((Video) Player.CurrentFile).Data);
 
             // A duration of zero means no time label.
             if (video.Duration != 0)
@@ -100,7 +100,7 @@ public class HorizontalListButton : GalleryButton
             // Without a current viewer file, interactability stays as it was.
             if (Viewer.CurrentFile != null)
             {
-                SetButtonInteractable(file.Index != Viewer.CurrentFile.MediaFilterId);
+                SetButtonInteractable(file.Index != Viewer.CurrentFile.FilterId);
             }
             
             useImage = true;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Scripts.Models;
 
 /// <summary>
 /// Style is chosen by an int, while subtitle text and paths are plain strings.

@@ -1,8 +1,6 @@
 using Models.Content.File.TexturedFile;
 using Models.Content.File.TexturedFile.Media.Image;
-using Models.Content.Folder.VirtualFolder.Provider;
 using Quabevia;
-using UI.Viewer;
 
 [UnityEngine.CreateAssetMenu(menuName = "PluggableAI/Decisions/ImageOrVideoClick")]
 public class ImageOrVideoClickDecision : Decision

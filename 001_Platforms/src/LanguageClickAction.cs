@@ -20,7 +20,7 @@ public class LanguageClickAction : Quabevia.Action
 
         controller.SubtitleListController.DestroyList();
 
-        var provider = ProviderFactory.Get(ProviderType.SubtitleLanguage, Player.CurrentFile, SubtitlePopup.CurrentSubtitleFile);
+        var provider = ProviderFactory.Get(ProviderType.Language, Player.CurrentFile, SubtitlePopup.CurrentSubtitleFile);
 
         // The language list is laid out as a 1 by 6 grid.
         controller.SubtitleListController.SetContentList(provider, new Vector2(1, 6));

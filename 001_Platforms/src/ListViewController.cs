@@ -124,14 +124,14 @@ public abstract class ListViewController : ViewController, IListService, IInspec
     private static ITextureLoader CreateTextureLoader(ProviderType providerType)
     {
         bool isDeviceCaptureProvider =
-            providerType == ProviderType.YoutubeCaptureProvider ||
+            providerType == ProviderType.GooglePhotosVideoList ||
             providerType == ProviderType.FacebookCaptureProvider ||
-            providerType == ProviderType.GooglePhotosCaptureProvider ||
+            providerType == ProviderType.GooglePhotosMainList ||
             providerType == ProviderType.GoogleDriveCaptureProvider ||
             providerType == ProviderType.FacebookCaptureProviderPage ||
             providerType == ProviderType.FacebookCaptureProviderTimeline ||
             providerType == ProviderType.OneDriveCaptureProvider ||
-            providerType == ProviderType.GoogleDriveProviderSearchResult;
+            providerType == ProviderType.GooglePhotosViewerList;
 
         if (isDeviceCaptureProvider)
         {
@@ -144,7 +144,7 @@ public abstract class ListViewController : ViewController, IListService, IInspec
 
         // Every provider not listed above loads from local storage; slide storage gets its own
         // flag.
-        return new Platforms.Android.LocalTextureLoader(providerType == ProviderType.SlidesStorageProvider);
+        return new Platforms.Android.LocalTextureLoader(providerType == ProviderType.StoryContent);
     }
 
     public virtual void Scroll(int index)

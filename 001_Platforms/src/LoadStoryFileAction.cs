@@ -77,7 +77,7 @@ public class LoadStoryFileAction : Quabevia.Action
         const int singleImageDuration = 3;
         int storyDuration = singleImageDuration * controller.ViewerListController.GetContentSize();
 
-        controller.SlideshowMediaPlayer.Prepare(url: null, width: 0, height: 0, overlayPath: null, selectedAudioLanguage: null, fixedDuration: storyDuration);
+        controller.SlideshowMediaPlayer.Prepare(path: null, width: 0, height: 0, subtitle: null, mimeType: null, duration: storyDuration);
 
         controller.MenuController.ChangeVideoMenuPlayIcon(true);
     }
@@ -104,7 +104,7 @@ public class LoadStoryFileAction : Quabevia.Action
         controller.ViewerListController.SetCurrentLoadDelegate(file => 
             ShowFileInStoryPlayer(controller, story, (TexturedFile) file));
 
-        IContentProvider storyListProvider = ProviderFactory.Get(ProviderType.StoryImageList, story);
+        IContentProvider storyListProvider = ProviderFactory.Get(ProviderType.StoryViewerList, story);
 
         controller.ViewerListController.SetContentList(storyListProvider);
     }
@@ -127,7 +127,7 @@ public class LoadStoryFileAction : Quabevia.Action
                 controller.LoadingController.Hide(false);
                 Texture overlayTexture = controller.ViewerListController.GetCurrentTexture();
                 // Seeking jumps to the image without animating it.
-                controller.ViewerController.SetupStoryImage(currentFile, overlayTexture, animate: !seek);
+                controller.ViewerController.SetupStoryImage(currentFile, overlayTexture, startAnimation: !seek);
                 _lastValidScrollIndex = currentImage;
             }
             else

@@ -117,7 +117,7 @@ public class LoadVideoFileAction : Quabevia.Action
         controller.VideoMediaPlayer.OnTextureUpdate = controller.ViewerController.UpdateAngleView;
         string url = file.Data;
 
-        if (controller.VideoListController.GetProviderType() == ProviderType.Youtube)
+        if (controller.VideoListController.GetProviderType() == ProviderType.GooglePhotosVideoList)
         {
             // Youtube URLs get the "=dv" suffix before they are prepared.
             url += "=dv";
@@ -363,7 +363,7 @@ public class LoadVideoFileAction : Quabevia.Action
         switch (controller.VideoListController.GetProviderType())
         {
             case ProviderType.Facebook:
-            case ProviderType.Youtube:
+            case ProviderType.GooglePhotosVideoList:
                 return false;
             default:
                 return true;

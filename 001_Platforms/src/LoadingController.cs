@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using static ContentManagerClasses;
-using static ObjectHelper;
 
 /// <summary>
 /// Controls the indicative loader's state.

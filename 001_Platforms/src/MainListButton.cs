@@ -1,5 +1,4 @@
 using Models.Content.File.TexturedFile.Media.Image;
-using Scripts.Models;
 using Solutions.ContentManaging.Models;
 using Solutions.InspectorPopulable;
 using Solutions.InspectorPopulable.InspectorDrawer;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Solutions.ContentManaging;
 using Solutions.ContentManaging.Interfaces;
 using Solutions.ContentManaging.Models;
 using Solutions.Platforms;
@@ -209,7 +210,7 @@ public class MainListController : ListViewController
         _breadcrumbSubController.Show(fade);
     }
 
-    public void HideAll(UnityAction callback)
+    public void HideAll(UnityAction callback = null)
     {
         Hide(callback);
         ScrollController.HideGoToTop();
@@ -331,11 +332,11 @@ public class MainListController : ListViewController
 
         var providerType = CurrentProvider.GetProviderType();
         // Slide storage uses placeholder buttons and slide-sized atlas thumbnails.
-        if(providerType == ProviderType.SlidesStorageProvider)
+        if(providerType == ProviderType.StoryContent)
         {
             ScrollController.SetPlaceholderButtons(true);
 
-            ScrollableList.InitCache(ScrollController.GetGridAtlasThumbnailSize(slidePlaceholder: true), viewAndPoolSizeAndColumns.x, viewAndPoolSizeAndColumns.y);
+            ScrollableList.InitCache(ScrollController.GetGridAtlasThumbnailSize(hasBigThumb: true), viewAndPoolSizeAndColumns.x, viewAndPoolSizeAndColumns.y);
         }
         else
         {

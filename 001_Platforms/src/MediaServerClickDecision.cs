@@ -1,4 +1,3 @@
-using Models.Content.Folder.VirtualFolder.Provider;
 using Quabevia;
 
 [UnityEngine.CreateAssetMenu(menuName = "PluggableAI/Decisions/Grid/MediaServerClick")]

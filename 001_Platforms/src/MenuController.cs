@@ -107,8 +107,8 @@ public class MenuController : ViewController
         _view.SetMenuText(file.DisplayName);
         // The slideshow is offered only when the list holds at least two items.
         _view.SetSlideshowAvailable(listSize >= 2);
-        // Videos get the VideoPlayer context. Every other content type gets Stories.
-        _view.SetContext(file is VRGallery.Video ? MenuView.Context.VideoPlayer : MenuView.Context.Stories);
+        // Videos get the VideoPlayer context. Every other content type gets Viewer.
+        _view.SetContext(file is VRGallery.Video ? MenuView.Context.VideoPlayer : MenuView.Context.Viewer);
         _view.SetViewMode(viewMode);
     }
 
@@ -140,13 +140,13 @@ public class MenuController : ViewController
     public void UpdateBrightnessIcon(float value)
     {
         // Zero or below shows the reduced icon.
-        _view.SetBrightnessIcon(value <= 0f ? MenuView.BrightnessIcon.Reduced : MenuView.BrightnessIcon.Normal);
+        _view.SetBrightnessIcon(value <= 0f ? MenuView.BrightnessIcon.NoBrightness : MenuView.BrightnessIcon.Standard);
     }
 
     public void UpdateVideoProgress(double currentTime, double totalTime, bool isSeek)
     {
-        _view.CurrentTime.text = currentTime.FormatTime();
-        _view.TotalTime.text = totalTime.FormatTime();
+        _view.CurrentTime.text = Utils.FormatTime(currentTime);
+        _view.TotalTime.text = Utils.FormatTime(totalTime);
         // A total time of 0 with current time 0 gives NaN, which is skipped. A nonzero current
         // time over 0 gives infinity, which the slider clamps to its maximum. During a seek the
         // labels still update but the slider is left to the user's drag.

@@ -1,5 +1,4 @@
 using Quabevia;
-using UI.Grid;
 using UnityEngine;
 using VRGallery;
 

@@ -1,5 +1,4 @@
 using Quabevia;
-using UI.Grid;
 
 [UnityEngine.CreateAssetMenu(menuName = "PluggableAI/Decisions/NavigateUp")]
 public class NavigateUpDecision : Decision

@@ -41,14 +41,14 @@ public class OpenFilterMenuAction : Action
         // A file with no cloud id is treated as local and gets the local filter list.
         if (string.IsNullOrEmpty(Viewer.CurrentFile.CloudId))
         {
-            contentProvider = ProviderFactory.Get(ProviderType.MEDIA_FILTER_LIST, Viewer.CurrentFile);
+            contentProvider = ProviderFactory.Get(ProviderType.FilterLocalList, Viewer.CurrentFile);
         }
         else
         {
-            contentProvider = ProviderFactory.Get(ProviderType.CLOUD_MEDIA_FILTER_LIST, Viewer.CurrentFile);
+            contentProvider = ProviderFactory.Get(ProviderType.FilterCloudType, Viewer.CurrentFile);
         }
         
         // The cast assumes the current file is an Image; any other file type throws here.
-        controller.HorizontalListController.SetContentList(contentProvider, mediaFilterId: ((Image) Viewer.CurrentFile).MediaFilterId);
+        controller.HorizontalListController.SetContentList(contentProvider, scrollIndex: ((Image) Viewer.CurrentFile).MediaFilterId);
     }
 }

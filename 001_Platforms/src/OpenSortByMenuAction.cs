@@ -1,4 +1,3 @@
-using Models.AppEvents;
 using Quabevia;
 using Solutions.SAnalytics;
 

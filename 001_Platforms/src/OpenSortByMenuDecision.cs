@@ -1,5 +1,4 @@
 using Quabevia;
-using UI.Grid;
 
 [UnityEngine.CreateAssetMenu(menuName = "PluggableAI/Decisions/OpenSortByMenu")]
 public class OpenSortByMenuDecision : Decision

@@ -1,12 +1,4 @@
-using Logging;
-using Models.Content.Folder.VirtualFolder.Provider;
-using Models.Player.Interface;
 using Quabevia;
-using UI.Grid;
-using UI.More;
-using UI.Side;
-using UI.Viewer;
-using UI.Viewer.Controllers;
 using UnityEngine.Events;
 
 [UnityEngine.CreateAssetMenu(menuName = "PluggableAI/Actions/Viewer/OpenViewer")]
@@ -71,10 +63,10 @@ public class OpenViewerAction : Action
 		// null.
 		switch (selectedProviderType) 
 		{
-		case Solutions.ContentManaging.ProviderType.UsbProvider:
-		case Solutions.ContentManaging.ProviderType.UsbFileProvider:
-		case Solutions.ContentManaging.ProviderType.PictureOnDiskProvider:
-		case Solutions.ContentManaging.ProviderType.DlnaProvider:
+		case Solutions.ContentManaging.ProviderType.RecommendedContentViewerList:
+		case Solutions.ContentManaging.ProviderType.UsbViewer:
+		case Solutions.ContentManaging.ProviderType.StoryViewerList:
+		case Solutions.ContentManaging.ProviderType.DlnaViewer:
 
 			provider = Platforms.Generic.ProviderFactory.Get (selectedProviderType, GridList.FirstGridSelectedFile);
 			break;
@@ -100,34 +92,34 @@ public class OpenViewerAction : Action
 	{
 		switch (providerType) 
 		{
-        case Solutions.ContentManaging.ProviderType.VideoOnDiskProvider:
-            return Solutions.ContentManaging.ProviderType.VideoFileOnDiskProvider;
+        case Solutions.ContentManaging.ProviderType.FavoriteMainList:
+            return Solutions.ContentManaging.ProviderType.FavoriteViewerList;
 
-		case Solutions.ContentManaging.ProviderType.PhotoOnDiskProvider:
-			return Solutions.ContentManaging.ProviderType.PictureOnDiskProvider;
+		case Solutions.ContentManaging.ProviderType.StoryContent:
+			return Solutions.ContentManaging.ProviderType.StoryViewerList;
 
-        case Solutions.ContentManaging.ProviderType.SwayFileCacheAndHostProvider:
-            return Solutions.ContentManaging.ProviderType.SwayImageProvider;
-        case Solutions.ContentManaging.ProviderType.SwayFolderProvider:
-            return Solutions.ContentManaging.ProviderType.SwayFileProvider;
+        case Solutions.ContentManaging.ProviderType.RecommendedMainList:
+            return Solutions.ContentManaging.ProviderType.RecommendedViewerList;
+        case Solutions.ContentManaging.ProviderType.AlbumMainList:
+            return Solutions.ContentManaging.ProviderType.AlbumViewerList;
 
-        case Solutions.ContentManaging.ProviderType.GooglePhotosMdaListProvider:
-			return Solutions.ContentManaging.ProviderType.GooglePhotosImageProvider;
+        case Solutions.ContentManaging.ProviderType.GooglePhotosMainList:
+			return Solutions.ContentManaging.ProviderType.GooglePhotosViewerList;
 
-		case Solutions.ContentManaging.ProviderType.UsbListProvider:
-			return Solutions.ContentManaging.ProviderType.UsbProvider;
-		case Solutions.ContentManaging.ProviderType.UsbFolderProvider:
-			return Solutions.ContentManaging.ProviderType.UsbFileProvider;
+		case Solutions.ContentManaging.ProviderType.RecommendedContentList:
+			return Solutions.ContentManaging.ProviderType.RecommendedContentViewerList;
+		case Solutions.ContentManaging.ProviderType.Usb:
+			return Solutions.ContentManaging.ProviderType.UsbViewer;
 
-        case Solutions.ContentManaging.ProviderType.DlnaFolderProvider:
-            return Solutions.ContentManaging.ProviderType.DlnaProvider;
+        case Solutions.ContentManaging.ProviderType.Dlna:
+            return Solutions.ContentManaging.ProviderType.DlnaViewer;
 
-        case Solutions.ContentManaging.ProviderType.MockedVideosalbumProvider:
-            return Solutions.ContentManaging.ProviderType.MockedVideosalbumFileProvider;
+        case Solutions.ContentManaging.ProviderType.MockedAlbumList:
+            return Solutions.ContentManaging.ProviderType.MockedAlbumViewerList;
 
-		case Solutions.ContentManaging.ProviderType.MediaServerListProvider:
+		case Solutions.ContentManaging.ProviderType.PicturesMainList:
         default:
-			return Solutions.ContentManaging.ProviderType.MediaServerFolderProvider;
+			return Solutions.ContentManaging.ProviderType.PicturesViewerList;
 
         }
 	}

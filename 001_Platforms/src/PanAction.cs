@@ -18,7 +18,7 @@ public class PanAction : Action {
     dragDelta.z = 0;
 
     // Gaze input pans the opposite way to pointer controllers, so the sign is flipped.
-    bool isDesktop = InputManager.CurrentControllerType == ControllerType.Gaze;
+    bool isDesktop = InputManager.CurrentControllerType == ControllerType.EditorController;
     controller.MinimapController.Move(isDesktop ? -dragDelta : dragDelta);
 
     // Stores the ray position before clamping so the next frame's delta starts from here.

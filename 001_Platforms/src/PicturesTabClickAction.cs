@@ -35,7 +35,7 @@ public class PicturesTabClickAction : TabClickAction
 
         // This is a static setting, so every tab sets its own format before any buttons are built.
         MainListButton.MetadataFormat = VRGallery.MetadataFormat.DateWithLocation;
-        IContentProvider contentProvider = ProviderFactory.Get(ProviderType.FolderList);
+        IContentProvider contentProvider = ProviderFactory.Get(ProviderType.PicturesSideList);
         controller.SideListController.SetContentList(contentProvider);
     }
 

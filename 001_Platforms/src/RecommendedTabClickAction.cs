@@ -29,7 +29,7 @@ public class RecommendedTabClickAction : TabClickAction
         
         // The side list is filled first; the main list is filled when OnSideListLoaded selects
         // entry 0.
-        IContentProvider contentProvider = ProviderFactory.Get(ProviderType.RecommendedList);
+        IContentProvider contentProvider = ProviderFactory.Get(ProviderType.RecommendedSideList);
         controller.SideListController.SetContentList(contentProvider);
     }
 }

@@ -1,5 +1,4 @@
 using Solutions.ContentManaging.Models;
-using Solutions.ContentManaging.Utils;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -22,7 +22,7 @@ public class ReloadSideListAction : Quabevia.Action
         ScrollInfo.ShowScrollInfo = false;
 
         // The account provider takes no parent, so null is passed.
-        var contentProvider = ProviderFactory.Get(ProviderType.GPAccounts, null);
+        var contentProvider = ProviderFactory.Get(ProviderType.GooglePhotosSideList, null);
         // Vector2.zero is the grid size passed for the side list.
         controller.SideListController.SetContentList(contentProvider, Vector2.zero);
     }

@@ -1,5 +1,4 @@
 using Solutions.GooglePhotosAPI;
-using Solutions.GooglePhotosAPI.Utils;
 using Solutions.ContentManaging;
 using UnityEngine;
 

@@ -10,7 +10,7 @@ public class ReorientButtonClickAction : Action
     public override void Act(StateController controller)
     {
         ReorientStateController stateController = (ReorientStateController) controller;
-        stateController.ReorientController.Show(isMinimapVisible: false);
+        stateController.ReorientController.Show(fade: false);
         // While this is true, the zoom decisions refuse to start a zoom.
         Reorient.Executing = true;
     }

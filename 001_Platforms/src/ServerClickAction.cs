@@ -19,7 +19,7 @@ public class ServerClickAction : Quabevia.Action
 		// The breadcrumb is set before loading, so it names the server being opened.
 		controller.MainListController.SetupBreadcrumb(GridList.MainListSelectedFile, BreadcrumbType.MediaServer);
 
-		var contentProvider = ProviderFactory.Get(ProviderType.UPnP, GridList.MainListSelectedFile);
+		var contentProvider = ProviderFactory.Get(ProviderType.Dlna, GridList.MainListSelectedFile);
         
 		// The 4 by 3 value is the grid layout passed to the main list.
 		controller.MainListController.SetContentList(contentProvider, new Vector2(4, 3));

@@ -1,5 +1,4 @@
 using Quabevia;
-using Common.Localization;
 using UnityEngine;
 
 [CreateAssetMenu (menuName ="PluggableAI/Actions/ShowDialog", fileName ="New DialogAction")]

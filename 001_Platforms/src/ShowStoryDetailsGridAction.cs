@@ -27,7 +27,7 @@ public class ShowStoryDetailsGridAction : Quabevia.Action
 
         controller.LoadingController.Show();
 
-        var contentProvider = ProviderFactory.Get(ProviderType.STORIES_ST_VIEW, GridList.MainListSelectedFile);
+        var contentProvider = ProviderFactory.Get(ProviderType.StoryContent, GridList.MainListSelectedFile);
         // Story contents use an 8 by 3 grid, against 3 by 2 for the story list.
         controller.MainListController.SetContentList(contentProvider, new Vector2(8, 3));
     }

@@ -21,7 +21,7 @@ public class ShowStoryGridAction : Quabevia.Action
         // At this level the back button leads home.
         controller.BackUiController.SetState(BackUi.State.Home);
 
-        var contentProvider = ProviderFactory.Get(ProviderType.STORIES, GridList.MainListSelectedFile);
+        var contentProvider = ProviderFactory.Get(ProviderType.Story, GridList.MainListSelectedFile);
         controller.MainListController.SetContentList(contentProvider, new Vector2(3, 2));
     }
 }

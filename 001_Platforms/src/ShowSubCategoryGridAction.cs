@@ -22,7 +22,7 @@ public class ShowSubCategoryGridAction : Quabevia.Action
         // The parent entry is stored before navigation replaces MainListSelectedFile.
         GridList.FirstGridSelectedFile = GridList.MainListSelectedFile;
 
-        var contentProvider = ProviderFactory.Get(ProviderType.CATEGORY, GridList.MainListSelectedFile);
+        var contentProvider = ProviderFactory.Get(ProviderType.RecommendedContentList, GridList.MainListSelectedFile);
         controller.MainListController.SetContentList(contentProvider);
     }
 }

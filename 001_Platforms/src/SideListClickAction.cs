@@ -1,6 +1,5 @@
 using Platforms.Generic;
 using Solutions.ContentManaging;
-using Solutions.ContentManaging.FileExtensions;
 using Solutions.Platforms;
 using Solutions.SAnalytics;
 using UnityEngine;
@@ -34,34 +33,34 @@ public class SideListClickAction : Quabevia.Action
     }
 
     /// <summary>
-    /// Maps a side list provider to the provider for its items. For example, LOCAL maps to
-    /// OFFLINE_FILES.
+    /// Maps a side list provider to the provider for its items. For example, PicturesSideList maps to
+    /// PicturesMainList.
     /// </summary>
     private static ProviderType ChooseProviderType(ProviderType providerType,int bucketId)
     {
         switch (providerType)
         {
-            case ProviderType.LOCAL:
-                return ProviderType.OFFLINE_FILES;
+            case ProviderType.PicturesSideList:
+                return ProviderType.PicturesMainList;
 	        
-            case ProviderType.GEAR360:
-                return ProviderType.GEAR360_NO_BUCKET;
+            case ProviderType.RecommendedSideList:
+                return ProviderType.RecommendedMainList;
 	        
-            case ProviderType.GOOGLE_PHOTOS:
+            case ProviderType.AlbumSideList:
                 // The favourites bucket gets its own provider. Every other Google Photos bucket
                 // uses the no-bucket provider.
                 if (PlatformService.FavoritesBucketId == bucketId)
                 {
-                    return ProviderType.GPFAVORITES;
+                    return ProviderType.FavoriteMainList;
                 }
-                return ProviderType.GOOGLE_PHOTOS_NO_BUCKET;
+                return ProviderType.AlbumMainList;
 	        
-            case ProviderType.GP_SEARCH:
-                return ProviderType.GP_NO_BUCKET;
+            case ProviderType.GooglePhotosAlbumList:
+                return ProviderType.GooglePhotosMainList;
 	        
-            // Any provider type not listed here maps to GEAR360_NO_BUCKET.
+            // Any provider type not listed here maps to RecommendedMainList.
             default:
-                return ProviderType.GEAR360_NO_BUCKET;
+                return ProviderType.RecommendedMainList;
         }
     }
 }

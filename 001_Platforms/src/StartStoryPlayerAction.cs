@@ -60,7 +60,7 @@ public class StartStoryPlayerAction : Quabevia.Action
             ProviderFactory.Get(ProviderType.Story, GridList.FirstGridSelectedFile);
 
         controller.StoryListController.SetContentList(storyProvider, 
-            index: GridList.FirstGridSelectedFile.Index);
+            scrollIndex: GridList.FirstGridSelectedFile.Index);
     }
 
     private static void ChangeStoryFile(bool next, GalleryStateController controller)

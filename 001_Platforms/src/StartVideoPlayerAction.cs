@@ -5,7 +5,6 @@ using Solutions.ContentManaging.Interfaces;
 using Solutions.ContentManaging;
 using Solutions.VRBasics.Scripts;
 using Platforms.Generic;
-using UI.GalleryGrid;
 using UnityEngine;
 using VRGallery;
 
@@ -66,19 +65,19 @@ public class StartVideoPlayerAction : Action
         controller.ViewerListController.CanRecreate = false;
         switch (providerType)
         {
-            case ProviderType.CLOUD_DIRECTORY_VIDEO_LIST:
-            case ProviderType.LOCAL_LOGICAL_DIRECTORY_VIDEO_LIST:
+            case ProviderType.DlnaVideo:
+            case ProviderType.UsbVideos:
                 // Directory and album lists are built from the file first selected in the grid.
                 contentProvider = ProviderFactory.Get(providerType, GridList.FirstGridSelectedFile);
                 break;
-            case ProviderType.CLOUD_LOGICAL_DIRECTORY_VIDEO_LIST:
-            case ProviderType.ALBUM_VIDEO_LIST:
+            case ProviderType.RecommendedContentVideoList:
+            case ProviderType.StoryVideoList:
                 contentProvider = ProviderFactory.Get(providerType, GridList.FirstGridSelectedFile);
                 break;
             default:
                 // Other lists use the side-list selection first and fall back to the main-list
                 // selection.
-                TexturedFile selectedFile = GridList.SideListSelectedFile ?? GridList.MainListSelectedFile;
+                Content selectedFile = GridList.SideListSelectedFile ?? GridList.MainListSelectedFile;
                 contentProvider = ProviderFactory.Get(providerType, selectedFile);
                 break;
         }
@@ -101,28 +100,28 @@ public class StartVideoPlayerAction : Action
     {
         switch (providerType)
         {
-            case ProviderType.LOCAL_DIRECTORY_PHOTO_LIST:
-                return ProviderType.LOCAL_DIRECTORY_VIDEO_LIST;
-            case ProviderType.LOCAL_LOGICAL_DIRECTORY_PHOTO_LIST:
-                return ProviderType.LOCAL_LOGICAL_DIRECTORY_VIDEO_LIST;
-            case ProviderType.FOLDER_MEDIA_FILTER_PHOTO_LIST:
-                return ProviderType.FOLDER_MEDIA_FILTER_VIDEO_LIST;
-            case ProviderType.LOCAL_MEDIA_FILTER_PHOTO_LIST:
-                return ProviderType.LOCAL_MEDIA_FILTER_VIDEO_LIST;
-            case ProviderType.ALBUM_MEDIA_FILTER_PHOTO_LIST:
-                return ProviderType.ALBUM_MEDIA_FILTER_VIDEO_LIST;
-            case ProviderType.CLOUD_MEDIA_FILTER_PHOTO_LIST:
-                return ProviderType.CLOUD_MEDIA_FILTER_VIDEO_LIST;
-            case ProviderType.CLOUD_DIRECTORY_PHOTO_LIST:
-                return ProviderType.CLOUD_DIRECTORY_VIDEO_LIST;
-            case ProviderType.CLOUD_LOGICAL_DIRECTORY_PHOTO_LIST:
-                return ProviderType.CLOUD_LOGICAL_DIRECTORY_VIDEO_LIST;
-            case ProviderType.ALBUM_PHOTO_LIST:
-                return ProviderType.ALBUM_VIDEO_LIST;
-            case ProviderType.LINKED_CLOUD_DIRECTORY_PHOTO_LIST:
-                return ProviderType.LINKED_CLOUD_DIRECTORY_VIDEO_LIST;
+            case ProviderType.MockedAlbumViewerList:
+                return ProviderType.MockedAlbumVideoList;
+            case ProviderType.UsbViewer:
+                return ProviderType.UsbVideos;
+            case ProviderType.FavoriteViewerList:
+                return ProviderType.FavoriteVideoList;
+            case ProviderType.PicturesViewerList:
+                return ProviderType.PicturesVideoList;
+            case ProviderType.AlbumViewerList:
+                return ProviderType.AlbumVideoList;
+            case ProviderType.RecommendedViewerList:
+                return ProviderType.RecommendedMainVideoList;
+            case ProviderType.DlnaViewer:
+                return ProviderType.DlnaVideo;
+            case ProviderType.RecommendedContentList:
+                return ProviderType.RecommendedContentVideoList;
+            case ProviderType.StoryViewerList:
+                return ProviderType.StoryVideoList;
+            case ProviderType.GooglePhotosViewerList:
+                return ProviderType.GooglePhotosVideoList;
             default:
-                return ProviderType.LOCAL_MEDIA_FILTER_VIDEO_LIST;
+                return ProviderType.PicturesVideoList;
         }
     }
 

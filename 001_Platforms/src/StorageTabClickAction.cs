@@ -27,7 +27,7 @@ public class StorageTabClickAction : TabClickAction
         ScrollInfo.ShowScrollInfo = false;
         // The breadcrumb is hidden explicitly, because an earlier tab may have left it showing.
         controller.MainListController.ShowBreadcrumb(false);
-        IContentProvider contentProvider = ProviderFactory.Get(ProviderType.Storage);
+        IContentProvider contentProvider = ProviderFactory.Get(ProviderType.StorageSideList);
         controller.SideListController.SetContentList(contentProvider);
     }
 }

@@ -27,7 +27,7 @@ public class StoriesTabClickAction : TabClickAction
         MainListButton.EnableStoryPlayIcon = false;
 
         // The provider is built from the file that was last selected in the main list.
-        IContentProvider contentProvider = ProviderFactory.Get(ProviderType.Stories, GridList.MainListSelectedFile);
+        IContentProvider contentProvider = ProviderFactory.Get(ProviderType.Story, GridList.MainListSelectedFile);
         // The grid is laid out 3 by 2.
         controller.MainListController.SetContentList(contentProvider, new Vector2(3, 2));
     }

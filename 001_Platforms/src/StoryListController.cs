@@ -1,5 +1,4 @@
 using UnityEngine;
-using StateMachine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Solutions.Platforms;

@@ -1,5 +1,4 @@
 using Solutions.CustomAnimator;
-using Solutions.GooglePhotos;
 using UnityEngine;
 using UnityEngine.UI;
 

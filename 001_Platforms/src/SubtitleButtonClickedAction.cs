@@ -32,7 +32,7 @@ public class SubtitleButtonClickedAction : Quabevia.Action
         // the file must be a TexturedFile or the cast throws.
         controller.SubtitleListController.Show();
         controller.SubtitleListController.ChangeVideoFile((TexturedFile)Player.CurrentFile);
-        IContentProvider provider = Platforms.Generic.ProviderFactory.Get(ProviderType.Google, Player.CurrentFile);
+        IContentProvider provider = Platforms.Generic.ProviderFactory.Get(ProviderType.Subtitle, Player.CurrentFile);
         controller.SubtitleListController.EnableCurrentFileLoadDelegate();
         // The content list is requested from the Google provider for the current file, laid out
         // with a 1 by 4 vector.

@@ -1,5 +1,3 @@
-using Scripts.Services;
-using Scripts.Models;
 using Scripts.I18N;
 using UnityEngine;
 using Solutions.InspectorPopulable;

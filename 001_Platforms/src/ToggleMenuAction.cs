@@ -1,6 +1,7 @@
 using Quabevia;
 using Solutions.VRBasics.Scripts;
 using UnityEngine;
+using VRGallery;
 
 [CreateAssetMenu(menuName = "PluggableAI/Actions/Viewer/Menu/ToggleMenu")]
 public class ToggleMenuAction : Action

@@ -1,5 +1,4 @@
 using Quabevia;
-using UI.Viewer;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "PluggableAI/Actions/Filter/Update360Thumb")]

@@ -46,14 +46,14 @@ public class VideoListClickAction : Quabevia.Action
         // recommended media by the selected side entry; anything else by the current file.
         switch (providerType)
         {
-            case ProviderType.AlbumMedia:
-            case ProviderType.StoryMedia:
-            case ProviderType.StorageMedia:
-            case ProviderType.CloudMedia:
+            case ProviderType.RecommendedContentVideoList:
+            case ProviderType.StoryVideoList:
+            case ProviderType.UsbVideos:
+            case ProviderType.DlnaVideo:
                 file = GridList.FirstGridSelectedFile;
                 break;
-            case ProviderType.FolderMedia:
-            case ProviderType.RecommendedMedia:
+            case ProviderType.PicturesVideoList:
+            case ProviderType.RecommendedMainVideoList:
                 file = GridList.SideListSelectedFile;
                 break;
             default:

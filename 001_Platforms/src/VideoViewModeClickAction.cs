@@ -16,7 +16,7 @@ public class VideoViewModeClickAction : Quabevia.Action
     {
         // Saves the chosen mode per file under the file data plus "_viewmode". The viewer loader
         // reads the same key when this file is opened again.
-        PlayerPrefs.SetInt(Player.CurrentFile.Data + "_viewmode", (int)Viewer.CurrentViewMode);
+        PlayerPrefs.SetInt(((Video) Player.CurrentFile).Data + "_viewmode", (int)Viewer.CurrentViewMode);
         PlayerPrefs.Save();
         SetVideoViewMode(controller);
     }

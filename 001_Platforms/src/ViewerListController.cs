@@ -1,6 +1,5 @@
 using Solutions.ContentManaging.Interfaces;
 using Solutions.ContentManaging.Models;
-using Solutions.VRBasics;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
@@ -195,6 +194,8 @@ public class ViewerListController : ListViewController {
     {
         this.gameObject.SetActive(active);
     }
+
+    protected override View GetView() => null;
 
     public override void DestroyList()
     {

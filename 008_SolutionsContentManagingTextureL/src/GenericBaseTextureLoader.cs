@@ -6,6 +6,7 @@ using System.Threading;
 using Solutions.ContentManaging.Interfaces;
 using Solutions.ContentManaging.Models;
 using UnityEngine;
+using File = System.IO.File;
 
 namespace Solutions.ContentManaging.TextureLoader
 {

@@ -88,7 +88,7 @@ namespace Solutions.CustomAnimator
         /// Only one scheduled action runs per animator, and a new schedule cancels the previous
         /// one.
         /// </summary>
-        public void Schedule(UnityAction<float> action, float time, float delay)
+        public void Schedule(UnityAction<float> action, float time, float delay = 0f)
         {
             StopCoroutine();
 

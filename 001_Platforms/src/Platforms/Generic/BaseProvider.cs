@@ -1,3 +1,4 @@
+using Solutions.ContentManaging;
 using Solutions.ContentManaging.ContentList;
 using Solutions.ContentManaging.Interfaces;
 using Solutions.ContentManaging.Models;

@@ -8,7 +8,7 @@ namespace Platforms.Generic
 {
     /// <summary>
     /// Maps each ProviderType to a concrete provider. optionalContent is used only for
-    /// LanguageTrack.
+    /// Language.
     /// </summary>
     public class GalleryProviderFactory : ProviderFactory
     {
@@ -28,36 +28,36 @@ namespace Platforms.Generic
                     return CreateRecommendedMainListProvider(content);
                 case ProviderType.RecommendedViewerList:
                     return CreateRecommendedViewerList(content);
-                    // RecommendedViewerContentList and RecommendedVideoList both use
+                    // RecommendedContentViewerList and RecommendedVideoList both use
                     // AndroidRecommendedContentProvider, with different viewer and video-only
                     // flags.
-                    case ProviderType.RecommendedViewerContentList:
+                    case ProviderType.RecommendedContentViewerList:
                         return CreateRecommendedContentViewerList(content);
                     case ProviderType.RecommendedVideoList:
                         return CreateRecommendedVideoProvider(content);
-                    case ProviderType.RecommendedVideoMainList:
+                    case ProviderType.RecommendedMainVideoList:
                         return CreateRecommendedVideoMainProvider(content);
                     case ProviderType.PicturesSideList:
                     return CreatePicturesSideListProvider(content);
-                case ProviderType.PicturesList:
+                case ProviderType.PicturesMainList:
                     return CreatePicturesListProvider(content);
                 case ProviderType.PicturesViewerList:
                     return CreatePicturesViewerListProvider(content);
                 case ProviderType.PicturesVideoList:
                     return CreatePicturesVideoListProvider(content);
-                case ProviderType.AlbumsSideList:
+                case ProviderType.AlbumSideList:
                     return CreateAlbumSideListProvider(content);
-                case ProviderType.AlbumsMainList:
+                case ProviderType.AlbumMainList:
                     return CreateAlbumMainListProvider(content);
                 case ProviderType.AlbumViewerList:
                     return CreateAlbumViewerListProvider(content);
                 case ProviderType.AlbumVideoList:
                     return CreateAlbumVideoListProvider(content);
-                case ProviderType.FavoritesMainList:
+                case ProviderType.FavoriteMainList:
                     return CreateFavoritesMainListProvider(content);
-                case ProviderType.FavoritesViewerList:
+                case ProviderType.FavoriteViewerList:
                     return CreateFavoritesViewerProvider(content);
-                case ProviderType.FavoritesVideoList:
+                case ProviderType.FavoriteVideoList:
                     return CreateFavoritesVideoProvider(content);
                 // The Google Photos side, album, viewer and video lists take no content. The main
                 // list casts its content to File.
@@ -71,9 +71,9 @@ namespace Platforms.Generic
                     return CreateGooglePhotosViewerListProvider();
                 case ProviderType.GooglePhotosVideoList:
                     return CreateGooglePhotosVideoListProvider();
-                case ProviderType.StoryMainList:
+                case ProviderType.Story:
                     return CreateStoryMainProvider(content);
-                case ProviderType.StoryContentList:
+                case ProviderType.StoryContent:
                     return CreateStoryContentProvider(content);
                 case ProviderType.StoryViewerList:
                     return CreateStoryViewerProvider(content);
@@ -81,34 +81,34 @@ namespace Platforms.Generic
                     return CreateStoryVideoProvider(content);
                 case ProviderType.StorageSideList:
                     return CreateStorageSideListProvider();
-                case ProviderType.OtgMainList:
+                case ProviderType.Usb:
                     return CreateOtgMainProvider(content);
-                case ProviderType.OtgViewerList:
+                case ProviderType.UsbViewer:
                     return CreateOtgViewerProvider(content);
-                case ProviderType.OtgVideoList:
+                case ProviderType.UsbVideos:
                     return CreateOtgVideoProvider(content);
-                case ProviderType.DlnaContent:
+                case ProviderType.Dlna:
                     return CreateDLNAContentProvider(content);
                 case ProviderType.DlnaServer:
                     return CreateDLNAServerProvider(content);
-                case ProviderType.DlnaViewerContent:
+                case ProviderType.DlnaViewer:
                     return CreateDLNAViewerContentProvider(content);
-                case ProviderType.DlnaVideoContetn:
+                case ProviderType.DlnaVideo:
                     return CreateDLNAVideoContentProvider(content);
-                case ProviderType.FilteredMedia:
+                case ProviderType.FilterLocalList:
                     return CreateFilteredMediaProvider(content);
-                case ProviderType.FilteredCloudMedia:
+                case ProviderType.FilterCloudType:
                     return CreateFilteredCloudMediaProvider(content);
-                case ProviderType.SubtitleTrack:
+                case ProviderType.Subtitle:
                     return CreateSubtitleProvider(content);
                 // Only this case passes optionalContent through.
-                case ProviderType.LanguageTrack:
+                case ProviderType.Language:
                     return CreateLanguageProvider(content, optionalContent);
-                case ProviderType.MockAlbumList:
+                case ProviderType.MockedAlbumList:
                     return CreateMockedProvider();
-                case ProviderType.MockAlbumViewerList:
+                case ProviderType.MockedAlbumViewerList:
                     return CreateMockedViewerProvider();
-                case ProviderType.MockAlbumVideoList:
+                case ProviderType.MockedAlbumVideoList:
                     return CreateMockedVideoProvider();
                 // Any unlisted type quietly falls back to the pictures side list, so a new enum
                 // value needs its own case here or it will show pictures.

@@ -8,7 +8,6 @@ using VRGallery;
 using Solutions.ContentManaging.Interfaces;
 using Solutions.ContentManaging.ContentList;
 using Solutions.GooglePhotosAPI;
-using Solutions.GooglePhotosAPI.Model.GooglePhotos;
 using Solutions.Platforms;
 
 namespace Platforms.Generic

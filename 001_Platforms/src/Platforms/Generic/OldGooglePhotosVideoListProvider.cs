@@ -8,7 +8,6 @@ using Models.Content.File.TexturedFile.Media.Image;
 using VRGallery;
 using Solutions.ContentManaging.Interfaces;
 using Solutions.GooglePhotosAPI;
-using Solutions.GooglePhotosAPI.Model.GooglePhotos;
 using Solutions.Platforms;
 
 namespace Platforms.Generic

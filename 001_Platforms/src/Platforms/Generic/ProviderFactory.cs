@@ -17,7 +17,7 @@ namespace Platforms.Generic
         /// The instance is created lazily on first use without locking, so access is assumed to be
         /// from one thread. It is always a GalleryProviderFactory.
         /// </summary>
-        public static IContentProvider Get(ProviderType type, Content content, Content content2 = null)
+        public static IContentProvider Get(ProviderType type, Content content = null, Content content2 = null)
         {
             if (mInstance == null)
             {

@@ -39,7 +39,7 @@ namespace Platforms.Generic
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.StorageType;
+            return ProviderType.StorageSideList;
         }
     }
 }

@@ -82,5 +82,14 @@ namespace Solutions.ContentManaging
         Subtitle,
         /* LANGUAGES */
         Language,
+
+        /* NETWORK SOURCES WITHOUT A PROVIDER HERE */
+        Facebook,
+        FacebookCaptureProvider,
+        FacebookCaptureProviderPage,
+        FacebookCaptureProviderTimeline,
+        GoogleDriveCaptureProvider,
+        OneDriveCaptureProvider,
+        OAuthGoogleMyBusinessStories,
     }
 }

@@ -28,7 +28,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.ALBUM;
+            return ProviderType.AlbumMainList;
         }
 
         protected override string GetClassName()

@@ -22,7 +22,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.ALBUM_SIDE_LIST;
+            return ProviderType.AlbumSideList;
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.ALBUM_VIDEOS;
+            return ProviderType.AlbumVideoList;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Platforms.Android.Providers
         
         public override ProviderType GetProviderType()
         {
-            return ProviderType.CLOUD_MEDIA_FILTER;
+            return ProviderType.FilterCloudType;
         }
     }
 }

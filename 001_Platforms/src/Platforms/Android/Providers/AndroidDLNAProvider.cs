@@ -29,7 +29,7 @@ namespace Platforms.Android.Providers
         
         public override ProviderType GetProviderType()
         {
-            return ProviderType.DLNA_SERVER;
+            return ProviderType.DlnaServer;
         }
     }
 
@@ -66,7 +66,7 @@ namespace Platforms.Android.Providers
         
         public override ProviderType GetProviderType()
         {
-            return ProviderType.DLNA_CONTENT;
+            return ProviderType.Dlna;
         }
     }
 
@@ -100,7 +100,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.DLNA_VIEWER;
+            return ProviderType.DlnaViewer;
         }
     }
 
@@ -134,7 +134,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.DLNA_VIDEO;
+            return ProviderType.DlnaVideo;
         }
     }
 }

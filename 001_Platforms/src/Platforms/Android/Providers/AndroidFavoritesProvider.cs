@@ -16,7 +16,7 @@ namespace Platforms.Android.Providers
         
         public override ProviderType GetProviderType()
         {
-            return ProviderType.FAVORITES;
+            return ProviderType.FavoriteMainList;
         }
 
         protected override string GetClassName()

@@ -16,7 +16,7 @@ namespace Platforms.Android.Providers
         
         public override ProviderType GetProviderType()
         {
-            return ProviderType.FAVORITES_VIEWER;
+            return ProviderType.FavoriteViewerList;
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Platforms.Android.Providers
 
 		public override ProviderType GetProviderType()
 		{
-			return ProviderType.LANGSUBTITLE_FILTER;
+			return ProviderType.Language;
 		}
 	}
 }

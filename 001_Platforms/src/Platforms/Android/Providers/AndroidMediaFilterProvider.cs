@@ -32,7 +32,7 @@ namespace Platforms.Android.Providers
 
 		public override ProviderType GetProviderType()
 		{
-			return ProviderType.IMAGE_FILTER;
+			return ProviderType.FilterLocalList;
 		}
 	}
 }

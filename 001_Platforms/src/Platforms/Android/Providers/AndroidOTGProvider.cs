@@ -34,7 +34,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.OTG_GRID;
+            return ProviderType.Usb;
         }
     }
 }

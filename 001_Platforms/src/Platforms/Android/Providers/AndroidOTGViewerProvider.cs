@@ -33,7 +33,7 @@ namespace Platforms.Android.Providers
         }
         public override ProviderType GetProviderType()
         {
-            return ProviderType.OTG_VIEWER;
+            return ProviderType.UsbViewer;
         }
     }
 }

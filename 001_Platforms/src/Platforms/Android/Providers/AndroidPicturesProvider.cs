@@ -35,7 +35,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.PICTURES_GRID;
+            return ProviderType.PicturesMainList;
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.PICTURES_SIDE_LIST;
+            return ProviderType.PicturesSideList;
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.PICTURES_VIDEO_VIEWER;
+            return ProviderType.PicturesVideoList;
         }
     }
 }

@@ -32,7 +32,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.PICTURES_VIDEO_VIEWER;
+            return ProviderType.PicturesVideoList;
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.RecommendedVideoMainList;
+            return ProviderType.RecommendedMainVideoList;
         }
     }
 }

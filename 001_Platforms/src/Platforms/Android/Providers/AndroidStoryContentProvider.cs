@@ -30,7 +30,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.StoryContentList;
+            return ProviderType.StoryContent;
         }
     }
 

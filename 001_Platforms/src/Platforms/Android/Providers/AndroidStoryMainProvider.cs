@@ -17,7 +17,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.StoryMainList;
+            return ProviderType.Story;
         }
     }
 

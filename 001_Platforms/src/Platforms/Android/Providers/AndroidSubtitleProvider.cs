@@ -30,7 +30,7 @@ namespace Platforms.Android.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.SubtitleTrack;
+            return ProviderType.Subtitle;
         }
     }
 

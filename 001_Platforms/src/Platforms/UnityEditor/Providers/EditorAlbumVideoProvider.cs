@@ -37,7 +37,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.EditorAlbumVideoList;
+            return ProviderType.AlbumVideoList;
         }
     }
 }

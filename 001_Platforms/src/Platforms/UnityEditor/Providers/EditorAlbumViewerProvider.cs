@@ -17,7 +17,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.EditorAlbumViewerList;
+            return ProviderType.AlbumViewerList;
         }
     }
 }

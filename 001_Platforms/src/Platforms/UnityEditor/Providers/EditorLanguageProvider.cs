@@ -53,7 +53,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.EditorLanguage;
+            return ProviderType.Language;
         }
     }
 }

@@ -81,7 +81,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.OtgMainListProvider;
+            return ProviderType.Usb;
         }
     }
 }

@@ -48,7 +48,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.OtgVideoProvider;
+            return ProviderType.UsbVideos;
         }
     }
 }

@@ -60,7 +60,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.OtgViewerProvider;
+            return ProviderType.UsbViewer;
         }
     }
 }

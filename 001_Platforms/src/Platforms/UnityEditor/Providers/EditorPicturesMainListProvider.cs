@@ -100,7 +100,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.PicturesMainListProvider;
+            return ProviderType.PicturesMainList;
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.PicturesSideListProvider;
+            return ProviderType.PicturesSideList;
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.PicturesVideoProvider;
+            return ProviderType.PicturesVideoList;
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.PicturesFileViewerProvider;
+            return ProviderType.PicturesViewerList;
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Platforms.UnityEditor.Providers
         public override void RequestAllMetadata(IProviderService providerService)
         {
             // Added before the base load so Back stays first; a repeated call adds another Back.
-            ElementsList.Add(new Back { DisplayName = "Back" });
+            ElementsList.Add(new VRGallery.Back { DisplayName = "Back" });
             
             base.RequestAllMetadata(providerService);
         }
@@ -62,7 +62,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.RecommendedContentProvider;
+            return ProviderType.RecommendedContentList;
         }
     }
 }

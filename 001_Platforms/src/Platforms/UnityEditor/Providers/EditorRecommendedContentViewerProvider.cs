@@ -52,7 +52,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.RecommendedContentViewerProvider;
+            return ProviderType.RecommendedContentViewerList;
         }
     }
 }

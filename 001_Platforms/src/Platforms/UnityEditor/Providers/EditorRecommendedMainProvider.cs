@@ -47,7 +47,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.RecommendedMainContentProvider;
+            return ProviderType.RecommendedMainList;
         }
     }
 }

@@ -40,7 +40,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.RecommendedVideoProvider;
+            return ProviderType.RecommendedVideoList;
         }
     }
 }

@@ -86,7 +86,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.StoryContentProvider;
+            return ProviderType.StoryContent;
         }
     }
 }

@@ -42,7 +42,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.StoryMainListProvider;
+            return ProviderType.Story;
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.StoryFileViewerProvider;
+            return ProviderType.StoryViewerList;
         }
     }
 }

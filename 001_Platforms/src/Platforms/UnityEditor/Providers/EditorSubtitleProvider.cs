@@ -62,7 +62,7 @@ namespace Platforms.UnityEditor.Providers
 
         public override ProviderType GetProviderType()
         {
-            return ProviderType.SubtitleProvider;
+            return ProviderType.Subtitle;
         }
     }
 }

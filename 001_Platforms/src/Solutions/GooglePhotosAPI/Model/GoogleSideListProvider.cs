@@ -71,7 +71,7 @@ namespace Solutions.GooglePhotosAPI.Model {
     }
 
     public override ProviderType GetProviderType() {
-      return ProviderType.GOOGLE_PHOTOS_SIDE_LIST;
+      return ProviderType.GooglePhotosSideList;
     }
 
     public void LoadAdditionalMetadata(int index) {

@@ -3,7 +3,7 @@ namespace Solutions.MediaPlayer.Gif
     /// <summary>
     /// Component that always builds the Android player, with no editor fallback.
     /// </summary>
-    public class GifMediaPlayer : global::MediaPlayer
+    public class GifMediaPlayer : MediaPlayer
     {
         protected override MediaPlayerBehaviour Initialize()
         {

@@ -5,7 +5,7 @@ namespace Solutions.MediaPlayer.Reticle
     /// <summary>
     /// Component that always builds the Android reticle player.
     /// </summary>
-    public class ReticleMediaPlayer : global::MediaPlayer
+    public class ReticleMediaPlayer : MediaPlayer
     {
         protected override MediaPlayerBehaviour Initialize()
         {

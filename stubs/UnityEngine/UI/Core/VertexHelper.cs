@@ -1,0 +1,58 @@
+// Stand-in for the Unity engine's UI (UnityEngine.UI.VertexHelper, IMeshModifier,
+// IMaterialModifier): the vertex and triangle lists a graphic fills in OnPopulateMesh; kept only
+// to be counted, nothing is rendered.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.UI
+{
+    public class VertexHelper : IDisposable
+    {
+        private readonly List<Vector3> m_Positions = new List<Vector3>();
+        private readonly List<Color32> m_Colors = new List<Color32>();
+        private readonly List<Vector2> m_Uv0S = new List<Vector2>();
+        private readonly List<int> m_Indices = new List<int>();
+
+        public VertexHelper() { }
+
+        public int currentVertCount => m_Positions.Count;
+        public int currentIndexCount => m_Indices.Count;
+
+        public void Clear()
+        {
+            m_Positions.Clear();
+            m_Colors.Clear();
+            m_Uv0S.Clear();
+            m_Indices.Clear();
+        }
+
+        public void Dispose()
+        {
+            Clear();
+        }
+
+        public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
+        {
+            m_Positions.Add(position);
+            m_Colors.Add(color);
+            m_Uv0S.Add(uv0);
+        }
+
+        public void AddTriangle(int idx0, int idx1, int idx2)
+        {
+            m_Indices.Add(idx0);
+            m_Indices.Add(idx1);
+            m_Indices.Add(idx2);
+        }
+    }
+
+    public interface IMeshModifier
+    {
+        void ModifyMesh(VertexHelper verts);
+    }
+
+    public interface IMaterialModifier
+    {
+        Material GetModifiedMaterial(Material baseMaterial);
+    }
+}
