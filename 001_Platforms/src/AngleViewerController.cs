@@ -137,8 +137,8 @@ public class AngleViewerController : MonoBehaviour, IInspectorPopulable
         switch (file)
         {
             case VRGallery.AngleViewerType.Outside:
-                // The video layout gets a background, a fixed 164x24 size and 2 px left padding.
-                // The image layout drops the background and padding.
+                // Outside (the video layout) gets a background, a fixed 164x24 size and 2 px left
+                // padding. Inside (the image layout) drops the background and padding.
                 SetParent(videoPosition.transform);
                     _view.backGroundImage.enabled = true;
                     this.gameObject.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(164f, 24f);

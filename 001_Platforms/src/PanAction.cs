@@ -17,7 +17,8 @@ public class PanAction : Action {
     Vector3 dragDelta = (Zoom.LastRayPosition - SmoothPointer.RayPointPosition) * 15;
     dragDelta.z = 0;
 
-    // Gaze input pans the opposite way to pointer controllers, so the sign is flipped.
+    // Gaze input (the desktop editor controller) pans the opposite way to pointer controllers, so
+    // the sign is flipped.
     bool isDesktop = InputManager.CurrentControllerType == ControllerType.EditorController;
     controller.MinimapController.Move(isDesktop ? -dragDelta : dragDelta);
 

@@ -81,6 +81,7 @@ namespace UnityEngine
                 if (state.Enabled && state.Started) CallIfExists(b, "LateUpdate");
             }
 
+            Canvas.ForceUpdateCanvases();
             _endOfFrame = true;
             ResumeCoroutines(true);
             _endOfFrame = false;

@@ -114,12 +114,34 @@ namespace UnityEngine
             {
                 foreach (var r in new[] { required.m_Type0, required.m_Type1, required.m_Type2 })
                 {
-                    if (r != null && !typeof(Transform).IsAssignableFrom(r) && GetComponent(r) == null) AddComponent(r);
+                    if (r == typeof(RectTransform) && !(transform is RectTransform)) UseRectTransform();
+                    else if (r != null && !typeof(Transform).IsAssignableFrom(r) && GetComponent(r) == null) AddComponent(r);
                 }
             }
             var component = AttachSilently((Component)CreateComponent(componentType));
             EngineLoop.Added(component);
             return component;
+        }
+
+        /// <summary>A UI component on a plain object turns its Transform into a RectTransform, as in Unity.</summary>
+        private void UseRectTransform()
+        {
+            var old = transform;
+            var rect = new RectTransform();
+            rect.gameObjectField = this;
+            rect.CopyLocalFrom(old);
+            components[components.IndexOf(old)] = rect;
+            transform = rect;
+            var parent = old.parent;
+            int index = old.GetSiblingIndex();
+            old.SetParentSilently(null);
+            if (parent != null)
+            {
+                rect.SetParentSilently(parent);
+                rect.SetSiblingIndex(index);
+            }
+            foreach (var child in old.children.ToArray()) child.SetParentSilently(rect);
+            old.destroyed = true;
         }
 
         public T GetComponent<T>()

@@ -12,25 +12,17 @@ namespace UnityEngine.UI
         /// </summary>
         public bool vScrollingNeeded
         {
-            get { return content != null && content.rect.height * content.localScale.y > ViewRect.rect.height + 0.01f; }
+            get { return content != null && content.rect.height * content.localScale.y > viewRect.rect.height + 0.01f; }
         }
 
         public bool hScrollingNeeded
         {
-            get { return content != null && content.rect.width * content.localScale.x > ViewRect.rect.width + 0.01f; }
-        }
-
-        /// <summary>
-        /// The viewport, or this object when none is set, as in ScrollRect.
-        /// </summary>
-        private RectTransform ViewRect
-        {
-            get { return viewport != null ? viewport : (RectTransform)transform; }
+            get { return content != null && content.rect.width * content.localScale.x > viewRect.rect.width + 0.01f; }
         }
 
         /// <summary>
         /// Called every frame while scrolling: the content moves at direction, in units per
-        /// second, through the inertia movement, and clamping stops it at the ends.
+        /// second, through the inertia movement, and the movement type holds it at the ends.
         /// </summary>
         public void AutoScroll(Vector2 direction)
         {

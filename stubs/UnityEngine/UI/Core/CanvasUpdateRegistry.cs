@@ -176,6 +176,7 @@ namespace UnityEngine.UI
                     }
                     catch (Exception e)
                     {
+                        EngineLoop.Exceptions.Add(e);
                         Debug.LogException(e);
                     }
                 }
@@ -196,6 +197,7 @@ namespace UnityEngine.UI
                     }
                     catch (Exception e)
                     {
+                        EngineLoop.Exceptions.Add(e);
                         Debug.LogException(e);
                     }
                 }

@@ -4,6 +4,7 @@
 //   var e = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, position = p };
 //   ExecuteEvents.Execute(go, e, ExecuteEvents.pointerClickHandler);
 // (ExecuteHierarchy walks up to the first ancestor that handles it, as the input module does).
+// A handler that throws is logged and recorded in EngineLoop.Exceptions; the others still run.
 using System;
 using System.Collections.Generic;
 
@@ -70,6 +71,7 @@ namespace UnityEngine.EventSystems
                 }
                 catch (Exception e)
                 {
+                    EngineLoop.Exceptions.Add(e);
                     Debug.LogException(e);
                 }
             }
