@@ -1,7 +1,7 @@
-// Not a Java class: the device's "main looper" seen from the engine. Every result the Java side
-// reports goes back through UnityPlayer.UnitySendMessage, which queues it with EngineLoop.Post for
-// the start of the next frame; work that must advance with time (a playing video, a GIF) re-posts
-// itself once per frame while it runs. The clock is the engine's (Time.time).
+// Not a Java class: the device's threads as the engine sees them. Every result the Java side
+// reports goes back through UnityPlayer.UnitySendMessage (EngineLoop.Post); work that advances with
+// time (a playing video and its subtitles) runs once per frame in the Update of a hidden object
+// ("AndroidDevice.Looper", kept across scene loads) while it lasts. The clock is Time.time.
 using System;
 using System.Collections.Generic;
 
@@ -41,19 +41,6 @@ namespace AndroidDevice.Internal
         public static double NowMs
         {
             get { return UnityEngine.Time.time * 1000.0; }
-        }
-
-        /// <summary>Finds the scene object by name and sends it the message (Unity's UnitySendMessage).</summary>
-        public static void Deliver(string gameObjectName, string methodName, string message)
-        {
-            if (string.IsNullOrEmpty(gameObjectName) || string.IsNullOrEmpty(methodName)) return;
-            var go = UnityEngine.GameObject.Find(gameObjectName);
-            if (go == null)
-            {
-                UnityEngine.Debug.LogWarning("[AndroidDevice] UnitySendMessage: no GameObject '" + gameObjectName + "' for " + methodName);
-                return;
-            }
-            go.SendMessage(methodName, message ?? string.Empty);
         }
 
         public static void Log(string text)

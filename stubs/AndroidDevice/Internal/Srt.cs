@@ -110,7 +110,15 @@ namespace AndroidDevice.Internal
                 SplitName(f, out s2, out l2);
                 if (string.Equals(s2, stem, StringComparison.OrdinalIgnoreCase)) result.Add(f);
             }
-            result.Sort(StringComparer.OrdinalIgnoreCase);
+            // The untagged file first, then the languages by file name.
+            result.Sort((a, b) =>
+            {
+                string sa, la, sb, lb;
+                SplitName(a, out sa, out la);
+                SplitName(b, out sb, out lb);
+                if ((la == null) != (lb == null)) return la == null ? -1 : 1;
+                return StringComparer.OrdinalIgnoreCase.Compare(a, b);
+            });
             return result;
         }
 

@@ -43,6 +43,34 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by scripts (Unity logs them and goes on); a host or test reads them.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
+        private static bool _editing;
+
+        /// <summary>
+        /// While set, objects are built as in the editor: active, but no Awake or OnEnable runs.
+        /// Clearing it wakes every active object, as loading a saved scene does.
+        /// </summary>
+        public static bool Editing
+        {
+            get { return _editing; }
+            set
+            {
+                _editing = value;
+                if (!value)
+                {
+                    foreach (var go in GameObjects.Where(g => g.transform.parent == null).ToList()) Activate(go.transform);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Host: turns a built object into a prefab asset: it leaves the scene (no callbacks, not
+        /// found by searches) and only its Instantiate copies live.
+        /// </summary>
+        public static void MakePrefab(GameObject go)
+        {
+            foreach (var t in go.GetComponentsInChildren<Transform>(true)) GameObjects.Remove(t.gameObject);
+        }
+
         /// <summary>Queues work to run on the main thread at the start of the next frame; thread-safe.</summary>
         public static void Post(Action action)
         {
@@ -53,7 +81,7 @@ namespace UnityEngine
         public static void Step(float deltaTime)
         {
             Time.Advance(deltaTime);
-            while (Posted.TryDequeue(out var action)) Run(action);
+            for (int n = Posted.Count; n > 0 && Posted.TryDequeue(out var action); n--) Run(action);
 
             foreach (var b in LiveBehaviours())
             {
@@ -134,7 +162,7 @@ namespace UnityEngine
 
         private static void Wake(Component c)
         {
-            if (!(c is Behaviour b) || c.destroyed || !c.gameObject.activeInHierarchy) return;
+            if (_editing || !(c is Behaviour b) || c.destroyed || !c.gameObject.activeInHierarchy) return;
             var state = StateOf(c);
             if (!state.Awoken)
             {

@@ -142,7 +142,7 @@ namespace com.quavilor.androidvrvideo
         public int getVideoOrientation() { return _measured != null ? _measured.Orientation : 0; }
 
         /// <summary>Raw JNI: (Ljava/lang/String;Landroid/view/Surface;Ljava/lang/String;Ljava/lang/String;)V</summary>
-        public void startMovie(string url, object surface, string mimeType, string subtitle)
+        public void startMovie(string url, IntPtr surface, string mimeType, string subtitle)
         {
             if (url != _measuredUrl || _measured == null)
             {
@@ -281,7 +281,7 @@ namespace com.quavilor.androidvrvideo
         // ------------------------------------------------------------ reticle (seek-bar preview)
 
         /// <summary>Raw JNI: (Ljava/lang/String;Landroid/view/Surface;I)V</summary>
-        public void startReticleMovie(string path, object surface, int position)
+        public void startReticleMovie(string path, IntPtr surface, int position)
         {
             var info = path != null && File.Exists(path) ? MediaInfo.ReadFile(path) : null;
             if (info == null || !info.Valid || info.Format != "mp4") return;
@@ -305,7 +305,7 @@ namespace com.quavilor.androidvrvideo
         // ------------------------------------------------------------ story effects and music
 
         /// <summary>Raw JNI: (Ljava/lang/String;Landroid/view/Surface;)V — a looping effect clip of the plug-in's resources.</summary>
-        public void startMovieFromResources(string resourceName, object surface)
+        public void startMovieFromResources(string resourceName, IntPtr surface)
         {
             StoryEffect = resourceName;
             State_("normal_render_start");

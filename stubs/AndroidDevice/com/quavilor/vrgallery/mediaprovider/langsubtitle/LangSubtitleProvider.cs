@@ -1,7 +1,7 @@
 // Stands in for vrgallery.mediaprovider.langsubtitle.LangSubtitleProvider: the languages of the
 // chosen subtitle track (setPaths(videoPath, subtitlePath)): one "LangSubtitle" per .srt file
 // beside the subtitle with the same name ("name.en.srt" → "English", "name.srt" → "Default", an
-// unknown tag as itself), by file name. DisplayName is the name the app selects and that the video
+// unknown tag as itself), the untagged file first, then by file name. DisplayName is the name the app selects and that the video
 // plug-in's subtitle updates carry. No track (closed captions) gives an empty list.
 using AndroidDevice.Internal;
 using com.quavilor.vrgallery.mediaprovider.model;

@@ -106,7 +106,7 @@ namespace com.quavilor.vrgallery.texture.load
         /// <summary>Indices currently loaded (for tests).</summary>
         public IReadOnlyCollection<int> LoadedIndices { get { return new List<int>(_byIndex.Keys); } }
 
-        /// <summary>Records the result and reports it on the next frame (callable from any thread).</summary>
+        /// <summary>Records the result and reports it (main thread; background loads post here first).</summary>
         protected void Report(string providerId, int index, string source, MediaInfo info, int filterId, bool forViewer)
         {
             if (_destroyed) return;
