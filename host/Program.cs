@@ -68,6 +68,11 @@ namespace Host
         {
             Application.platform = RuntimePlatform.Android;
             OVRInput.SetActiveController(OVRInput.Controller.RTrackedRemote);
+            UnityEngine.SceneManagement.SceneManager.LoadScene("LoadingScene");
+        }
+
+        static Program()
+        {
             // The headset's quit confirmation: the person at the host has confirmed.
             OVRManager.PlatformUIConfirmQuitRequested += Application.Quit;
             var logged = new System.Collections.Generic.HashSet<string>();
@@ -77,7 +82,6 @@ namespace Host
                 if (type == LogType.Log || logged.Add(message)) sink(type, message);
             };
             Scenes.Register();
-            UnityEngine.SceneManagement.SceneManager.LoadScene("LoadingScene");
         }
 
         /// <summary>Ends the run: every object of the scenes is destroyed.</summary>

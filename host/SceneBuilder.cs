@@ -101,8 +101,15 @@ namespace Host
         {
             foreach (var c in _built.ToList())
             {
-                Call(c, "OnValidate");
-                (c as IInspectorPopulable)?.PopulateOnInspector();
+                try
+                {
+                    Call(c, "OnValidate");
+                    (c as IInspectorPopulable)?.PopulateOnInspector();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError("Populating " + c.GetType().Name + " on " + c.name + ": " + (e.InnerException ?? e));
+                }
             }
         }
 
@@ -146,14 +153,21 @@ namespace Host
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (typeof(IList).IsAssignableFrom(type) && type.IsGenericType) return Activator.CreateInstance(type);
             if (typeof(UnityEventBase).IsAssignableFrom(type)) return Activator.CreateInstance(type);
-            if (type == typeof(GameObject)) return NewObject(Title(fieldName), owner.transform);
-            if (type == typeof(Transform) || type == typeof(RectTransform)) return NewObject(Title(fieldName), owner.transform).transform;
+            var named = owner.transform.Find(Title(fieldName));
+            if (type == typeof(GameObject)) return named?.gameObject ?? NewObject(Title(fieldName), owner.transform);
+            if (type == typeof(Transform) || type == typeof(RectTransform)) return named ?? NewObject(Title(fieldName), owner.transform).transform;
             if (typeof(Quabevia.State).IsAssignableFrom(type)) return null;
             if (typeof(ScriptableObject).IsAssignableFrom(type)) return type.IsAbstract ? null : ScriptableObject.CreateInstance(type);
             if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
             if (typeof(Component).IsAssignableFrom(type))
             {
-                if (type.IsAbstract) return null;
+                if (type.IsAbstract)
+                {
+                    var concrete = App.GetTypes().Where(t => type.IsAssignableFrom(t) && !t.IsAbstract).ToList();
+                    if (concrete.Count != 1) return null;
+                    type = concrete[0];
+                }
+                if (named != null && !Shared(type)) return named.GetComponent(type) ?? Attach(named.gameObject, type);
                 if (Shared(type)) return _built.FirstOrDefault(type.IsInstanceOfType) ?? Attach(NewObject(type.Name, null), type);
                 if (type.Assembly == App)
                 {

@@ -7,13 +7,9 @@ namespace GalleryTests
         [Fact]
         public void LaunchShowsTheSplashThenTheHomeTabs()
         {
-            System.IO.Directory.CreateDirectory("/storage/emulated/0");
-            Host.Program.Start();
-            Host.Program.Wait(0.1f);
-            var first = Host.Program.Show();
-            Host.Program.Wait(3f);
-            var home = Host.Program.Show();
-            Host.Program.Stop();
+            using var app = new App();
+            var first = app.Run("show");
+            var home = app.Run("wait 3", "show");
 
             Assert.Contains("LoadingScreen/Splash/Title", first);
             Assert.StartsWith("state: Home", home);
