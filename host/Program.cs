@@ -17,6 +17,13 @@ namespace Host
     ///   back           the headset's Back button (pressed and released)
     ///   wait SECONDS   let the app run
     ///   show           what the screen shows
+    ///   press/release BUTTON, hold BUTTON SECONDS   an OVRInput button of the active controller
+    ///   swipe left|right|up|down   a stroke on its touchpad; look YAW [PITCH]   turn head and controller
+    ///   controller NAME   the active OVRInput controller; headset off|on; hover PATH   pointer onto an object
+    ///   network off|on  the device's network (Wi-Fi) is switched off / on
+    ///   drag PATH DX DY   press the object and drag it by (DX, DY), e.g. a list's Scroll View by 0 300 scrolls down
+    ///   usb mount FOLDER, usb unmount   a USB stick holding that folder is plugged in / pulled out
+    ///   stroke DX DY   a finger drawn on the touchpad from its centre by (DX, DY), e.g. 0.05 0.8 up
     ///   quit
     /// </summary>
     public static class Program
@@ -47,6 +54,7 @@ namespace Host
                     Console.WriteLine("! " + e.Message);
                 }
             }
+            if (Application.quitRequested) Console.WriteLine("(the app has quit)");
             return 0;
         }
 
@@ -59,14 +67,19 @@ namespace Host
             var (name, value) = (setting.Substring(0, setting.IndexOf('=')), setting.Substring(setting.IndexOf('=') + 1));
             var type = typeof(com.quavilor.vrgallery.mediaprovider.MediaController).Assembly.GetTypes()
                 .First(t => t.Name == name.Substring(0, name.LastIndexOf('.')));
-            var field = type.GetField(name.Substring(name.LastIndexOf('.') + 1));
-            field.SetValue(null, Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
+            var member = name.Substring(name.LastIndexOf('.') + 1);
+            var field = type.GetField(member);
+            if (field != null) field.SetValue(null, Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
+            else type.GetProperty(member).SetValue(null, Convert.ChangeType(value, type.GetProperty(member).PropertyType, CultureInfo.InvariantCulture));
         }
 
         /// <summary>Loads the app as Unity does at launch: the first scene of the build.</summary>
         public static void Start()
         {
             Application.platform = RuntimePlatform.Android;
+            Application.quitRequested = false;
+            // A debug build: the APK's debug flag (the device's DebugMode) and Unity's development build go together.
+            Debug.isDebugBuild = com.quavilor.vrgallery.mediaprovider.MediaController.DebugMode;
             OVRInput.SetActiveController(OVRInput.Controller.RTrackedRemote);
             UnityEngine.SceneManagement.SceneManager.LoadScene("LoadingScene");
         }
@@ -88,6 +101,11 @@ namespace Host
         public static void Stop()
         {
             foreach (var root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)) Object.DestroyImmediate(root.gameObject);
+            // The run's scripts leave with it: a next run's scene loads reach only its own (as a new process would).
+            foreach (var e in new[] { "sceneLoaded", "sceneUnloaded" })
+            {
+                typeof(UnityEngine.SceneManagement.SceneManager).GetField(e, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            }
         }
 
         public static void Wait(float seconds)
@@ -124,6 +142,83 @@ namespace Host
                 case "show":
                     output.Write(Show());
                     break;
+                case "press" when argument.Contains('/'):
+                case "release" when argument.Contains('/'):
+                    Press(Find(argument), parts[0] == "press");
+                    Wait(0.1f);
+                    break;
+                case "press":
+                case "release":
+                    OVRInput.SetButton(Parse<OVRInput.Button>(argument), parts[0] == "press");
+                    Wait(0.1f);
+                    break;
+                case "hold":
+                    var held = argument.Split(' ');
+                    OVRInput.SetButton(Parse<OVRInput.Button>(held[0]), true);
+                    Wait(float.Parse(held[1], CultureInfo.InvariantCulture));
+                    OVRInput.SetButton(Parse<OVRInput.Button>(held[0]), false);
+                    Step();
+                    Step();
+                    break;
+                case "swipe":
+                    Swipe(argument);
+                    break;
+                case "stroke":
+                    var by = argument.Split(' ').Select(a => float.Parse(a, CultureInfo.InvariantCulture)).ToArray();
+                    OVRInput.SetTouch(OVRInput.Touch.One, true);
+                    for (int i = 0; i <= 12; i++)
+                    {
+                        OVRInput.SetAxis2D(OVRInput.Axis2D.PrimaryTouchpad, new Vector2(by[0], by[1]) * (i / 12f));
+                        Step();
+                    }
+                    goto case "lift";
+                case "lift":
+                    OVRInput.SetTouch(OVRInput.Touch.One, false);
+                    Step();
+                    OVRInput.SetAxis2D(OVRInput.Axis2D.PrimaryTouchpad, Vector2.zero);
+                    Wait(0.5f);
+                    break;
+                case "volume":
+                    com.unity3d.player.UnityPlayerActivity.PressKey(argument == "up" ? 24 : 25);
+                    Wait(0.1f);
+                    com.unity3d.player.UnityPlayerActivity.ReleaseKey();
+                    Wait(0.5f);
+                    break;
+                case "look":
+                    var angles = argument.Split(' ').Select(a => float.Parse(a, CultureInfo.InvariantCulture)).ToArray();
+                    var rotation = Quaternion.Euler(angles.Length > 1 ? angles[1] : 0f, angles[0], 0f);
+                    Camera.main.transform.rotation = rotation;
+                    OVRInput.SetControllerPose(OVRInput.Controller.Active, rotation, Vector3.zero, false);
+                    Wait(0.5f);
+                    break;
+                case "controller":
+                    OVRInput.SetActiveController(Parse<OVRInput.Controller>(argument));
+                    Wait(0.5f);
+                    break;
+                case "headset":
+                    if (argument == "on") OVRManager.RaiseHMDMounted();
+                    else OVRManager.RaiseHMDUnmounted();
+                    EngineLoop.SetPaused(argument != "on");
+                    Wait(0.5f);
+                    break;
+                case "network":
+                    Application.internetReachability = argument == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+                    Wait(0.5f);
+                    break;
+                case "hover":
+                    Hover(Find(argument));
+                    Wait(0.5f);
+                    break;
+                case "drag":
+                    var words = argument.Split(' ');
+                    Drag(Find(string.Join(" ", words.Take(words.Length - 2))), new Vector2(float.Parse(words[^2], CultureInfo.InvariantCulture), float.Parse(words[^1], CultureInfo.InvariantCulture)));
+                    Wait(1f);
+                    break;
+                case "usb":
+                    if (argument == "unmount") com.quavilor.androidvrframework.utils.OtgMountReceiver.Unmount();
+                    else com.quavilor.androidvrframework.utils.OtgMountReceiver.Mount(argument.Substring(argument.IndexOf(' ') + 1).Trim());
+                    Wait(0.5f);
+                    break;
                 case "quit":
                     return false;
                 default:
@@ -145,8 +240,72 @@ namespace Host
             throw new ArgumentException("nothing active at " + path);
         }
 
+        private static T Parse<T>(string name) where T : struct => Enum.Parse<T>(name, true);
+
+        private static GameObject _hovered;
+
+        /// <summary>The pointer moves onto the target (and off the one it was on).</summary>
+        public static void Hover(GameObject target)
+        {
+            var data = new PointerEventData(EventSystem.current) { position = target != null ? (Vector2)target.transform.position : Vector2.zero };
+            if (_hovered != null) ExecuteEvents.ExecuteHierarchy(_hovered, data, ExecuteEvents.pointerExitHandler);
+            _hovered = target;
+            if (target != null) ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
+        }
+
+        /// <summary>A finger stroke across the controller's touchpad, from one side to the other.</summary>
+        private static void Swipe(string direction)
+        {
+            var end = direction.StartsWith("left") ? Vector2.left : direction.StartsWith("right") ? Vector2.right : direction.StartsWith("up") ? Vector2.up : Vector2.down;
+            OVRInput.SetTouch(OVRInput.Touch.One, true);
+            for (int i = 0; i <= 6; i++)
+            {
+                OVRInput.SetAxis2D(OVRInput.Axis2D.PrimaryTouchpad, (end * (i / 3f - 1f)) * 0.6f);
+                Step();
+            }
+            // "held": the finger stays on the pad until `lift`.
+            if (direction.EndsWith(" held")) return;
+            OVRInput.SetTouch(OVRInput.Touch.One, false);
+            Step();
+            OVRInput.SetAxis2D(OVRInput.Axis2D.PrimaryTouchpad, Vector2.zero);
+            Wait(0.5f);
+        }
+
+        /// <summary>The pointer presses the target and drags it by delta (in its canvas' units) over a sixth of a second.</summary>
+        public static void Drag(GameObject target, Vector2 delta)
+        {
+            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, position = target.transform.position };
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.initializePotentialDrag);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.beginDragHandler);
+            for (int i = 0; i < 10; i++)
+            {
+                data.position += delta / 10f;
+                ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.dragHandler);
+                Step();
+            }
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.endDragHandler);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
+        }
+
+        /// <summary>The pointer goes down on the target and stays; or comes up (a click) and leaves it.</summary>
+        public static void Press(GameObject target, bool down)
+        {
+            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+            if (down)
+            {
+                ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
+                ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
+                return;
+            }
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerExitHandler);
+        }
+
         public static void Click(GameObject target)
         {
+            Hover(null);
             var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
@@ -168,21 +327,59 @@ namespace Host
             var sb = new StringBuilder();
             var controller = Object.FindObjectOfType<GalleryStateController>();
             sb.AppendLine("state: " + (controller != null && controller.CurrentState != null ? controller.CurrentState.name : "(loading)"));
+            var view = controller?.ReorientController?.transform.parent;
+            if (view != null && view.rotation != Quaternion.identity) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "view turned: yaw {0:0}, pitch {1:0}", Mathf.DeltaAngle(0f, view.eulerAngles.y), Mathf.DeltaAngle(0f, view.eulerAngles.x)));
+            // The story player's effect clip and music, which the video plug-in plays.
+            var story = com.quavilor.androidvrvideo.VideoController.getInstance();
+            if (story.StoryEffect != null || story.BgmPlaying) sb.AppendLine("story effect: " + (story.StoryEffect ?? "none") + ", music: " + (story.BgmPlaying ? "track " + story.BgmTrack : "off"));
             foreach (var root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)) Show(root, 1f, sb);
             return sb.ToString();
         }
 
-        private static void Show(Transform t, float alpha, StringBuilder sb)
+        /// <summary>An object's rect in world space (x, y), as the screen sees it.</summary>
+        private static Rect WorldRect(RectTransform rect)
+        {
+            var corners = new Vector3[4];
+            rect.GetWorldCorners(corners);
+            return Rect.MinMaxRect(corners[0].x, corners[0].y, corners[2].x, corners[2].y);
+        }
+
+        private static void Show(Transform t, float alpha, StringBuilder sb, Rect? clip = null)
         {
             if (!t.gameObject.activeInHierarchy) return;
+            // A scroll view's viewport masks its content: what lies outside it is not seen.
+            if (clip != null && t is RectTransform r && !WorldRect(r).Overlaps(clip.Value)) return;
+            if (t.parent != null && t.parent.GetComponent<ScrollRect>()?.viewport == t)
+            {
+                var view = WorldRect((RectTransform)t);
+                clip = new Rect(view.x + 1f, view.y + 1f, view.width - 2f, view.height - 2f);
+            }
             var group = t.GetComponent<CanvasGroup>();
             if (group != null) alpha = group.ignoreParentGroups ? group.alpha : alpha * group.alpha;
             if (alpha <= 0f) return;
+            // Culled graphics are not drawn; a button whose graphics are all culled is not seen.
+            var renderers = t.GetComponentsInChildren<CanvasRenderer>(true);
+            if (renderers.Length > 0 && !renderers.Any(r => r.gameObject.activeInHierarchy && !r.cull)) return;
             var shown = new StringBuilder();
             var text = t.GetComponent<Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) shown.Append(" \"" + text.text.Replace("\n", " / ") + "\"");
             var raw = t.GetComponent<RawImage>();
-            if (raw != null && raw.enabled && raw.texture != null) shown.Append(" [image " + raw.texture.width + "x" + raw.texture.height + "]");
+            // The part of the texture shown; a grid tile shows its slot of the list's atlas, holding its file's picture.
+            var tile = raw?.GetComponentInParent<GalleryButton>()?.GetFile() as Solutions.ContentManaging.Models.TexturedFile;
+            if (raw != null && raw.enabled && raw.texture != null) shown.Append(" [image " + Mathf.RoundToInt(raw.texture.width * raw.uvRect.width) + "x" + Mathf.RoundToInt(raw.texture.height * raw.uvRect.height)
+                + (tile != null ? ": " + System.IO.Path.GetFileName(tile.Data) + " " + tile.Width + "x" + tile.Height : "") + "]");
+            // A picture turned in its plane (the viewer's Rotate): clockwise degrees.
+            var turned = (360 - Mathf.RoundToInt(t.eulerAngles.z) % 360) % 360;
+            if (raw != null && raw.enabled && raw.texture != null && turned != 0) shown.Append(" [turned " + turned + "°]");
+            // The video plug-in draws the subtitle text into its subtitle texture.
+            var video = com.quavilor.androidvrvideo.VideoController.getInstance();
+            if (raw != null && raw.enabled && raw.texture != null && video.SubtitleTextureId != 0 && raw.texture.GetNativeTexturePtr() == new IntPtr(video.SubtitleTextureId)) shown.Append(" \"" + video.RenderedSubtitle.Replace("\n\n", " / ") + "\"");
+            var icon = t.GetComponent<Image>();
+            if (icon != null && icon.enabled && icon.sprite != null) shown.Append(" [sprite " + icon.sprite.name + "]");
+            var sprite = t.GetComponent<SpriteRenderer>();
+            if (sprite != null && sprite.enabled && sprite.sprite != null) shown.Append(" [sprite " + sprite.sprite.name + "]");
+            var sound = t.GetComponent<AudioSource>();
+            if (sound != null && sound.oneShotCount > 0) shown.Append(" [sound " + sound.lastOneShotClip.name + ", " + sound.oneShotCount + " played]");
             var slider = t.GetComponent<Slider>();
             if (slider != null) shown.Append(" [slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture) + "]");
             var toggle = t.GetComponent<Toggle>();
@@ -190,10 +387,10 @@ namespace Host
             if (t.GetComponent<IPointerClickHandler>() != null || t.GetComponent<IPointerDownHandler>() != null)
             {
                 var selectable = t.GetComponent<CustomSelectable>();
-                shown.Append(selectable != null && !selectable.interactable ? " (button, disabled)" : " (button)");
+                shown.Append(selectable != null && !selectable.interactable ? " (button, disabled)" : selectable?.animator?.GetBool("Selected") == true ? " (button, selected)" : " (button)");
             }
             if (shown.Length > 0) sb.AppendLine(PathOf(t) + shown);
-            for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), alpha, sb);
+            for (int i = 0; i < t.childCount; i++) Show(t.GetChild(i), alpha, sb, clip);
         }
     }
 }

@@ -99,7 +99,7 @@ namespace Host
 
         public void Populate()
         {
-            foreach (var c in _built.ToList())
+            foreach (var c in _built.Where(c => c != null).ToList())
             {
                 try
                 {
@@ -141,13 +141,13 @@ namespace Host
                 {
                     var value = f.GetValue(target);
                     if (value is Object o ? o != null : value != null) continue;
-                    var made = Make(f.FieldType, f.Name, owner);
+                    var made = Make(f.FieldType, f.Name, owner, target);
                     if (made != null) f.SetValue(target, made);
                 }
             }
         }
 
-        private object Make(Type type, string fieldName, GameObject owner)
+        private object Make(Type type, string fieldName, GameObject owner, object target)
         {
             if (type == typeof(string)) return "";
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
@@ -158,7 +158,12 @@ namespace Host
             if (type == typeof(Transform) || type == typeof(RectTransform)) return named ?? NewObject(Title(fieldName), owner.transform).transform;
             if (typeof(Quabevia.State).IsAssignableFrom(type)) return null;
             if (typeof(ScriptableObject).IsAssignableFrom(type)) return type.IsAbstract ? null : ScriptableObject.CreateInstance(type);
-            if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+            if (type == typeof(Sprite))
+            {
+                var sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+                sprite.name = Title(fieldName);
+                return sprite;
+            }
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract)
@@ -168,10 +173,10 @@ namespace Host
                     type = concrete[0];
                 }
                 if (named != null && !Shared(type)) return named.GetComponent(type) ?? Attach(named.gameObject, type);
-                if (Shared(type)) return _built.FirstOrDefault(type.IsInstanceOfType) ?? Attach(NewObject(type.Name, null), type);
+                if (Shared(type)) return _built.FirstOrDefault(c => c.GetType() == type) ?? Attach(NewObject(type.Name, null), type);
                 if (type.Assembly == App)
                 {
-                    var near = owner.GetComponentsInChildren<Component>(true).Concat(owner.GetComponentsInParent<Component>(true)).FirstOrDefault(type.IsInstanceOfType);
+                    var near = owner.GetComponentsInChildren<Component>(true).Concat(owner.GetComponentsInParent<Component>(true)).FirstOrDefault(c => type.IsInstanceOfType(c) && !Held(target, c));
                     if (near != null) return near;
                 }
                 if (OnOwner(type)) return owner.GetComponent(type) ?? Attach(owner, type);
@@ -185,6 +190,14 @@ namespace Host
                 return instance;
             }
             return null;
+        }
+
+        /// <summary>A component another field of the target already holds (each field of a type gets its own).</summary>
+        private static bool Held(object target, Component c)
+        {
+            for (var t = target.GetType(); t != null && t.Assembly == App; t = t.BaseType)
+                if (t.GetFields(Fields).Any(f => ReferenceEquals(f.GetValue(target), c))) return true;
+            return false;
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ using InputManager = Solutions.InputManager.Scripts.InputManager;
 public class CheckZoomByDoubleTapDecision : Decision
 {
     /// <summary>
-    /// Returns true on a second click within 0.25 seconds, in a 360 or 3D mode, on a valid file.
+    /// Returns true on a second click within 0.25 seconds, in a flat (2D or 3D) mode, on a valid file.
     /// </summary>
     public override bool Decide(StateController controller)
     {
@@ -29,7 +29,7 @@ public class CheckZoomByDoubleTapDecision : Decision
             return false;
         }
         
-        if (!(Viewer.CurrentViewMode == ViewMode.Normal360 ||
+        if (!(Viewer.CurrentViewMode == ViewMode.Normal2D ||
               Viewer.CurrentViewMode == ViewMode.SideBySide3D ||
               Viewer.CurrentViewMode == ViewMode.TopBottom3D))
         {

@@ -33,7 +33,7 @@ public class CheckZoomByTouchStartDecision : Decision
             return false;
         }
 
-        if (!(Viewer.CurrentViewMode == ViewMode.Normal360 ||
+        if (!(Viewer.CurrentViewMode == ViewMode.Normal2D ||
               Viewer.CurrentViewMode == ViewMode.SideBySide3D ||
               Viewer.CurrentViewMode == ViewMode.TopBottom3D))
         {

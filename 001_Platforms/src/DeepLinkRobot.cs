@@ -60,6 +60,9 @@ public class DeepLinkRobot : MonoBehaviour {
                     Home.SelectedMenu = HomeMenu.Pictures;
                 });
 
+                // The tab's side list loads first and selects its first entry itself.
+                Enqueue(() => { });
+
                 Enqueue(() => {
                     GridList.MainListButtonClicked = true;
                     GridList.MainListSelectedFile = mediaFile;
@@ -102,6 +105,8 @@ public class DeepLinkRobot : MonoBehaviour {
 
         // Always the last step, for every tab.
         Enqueue(() => {
+            // The played video has loaded: it starts at the link's time (ms).
+            if (playVideo && seekTime > 0) FindObjectOfType<GalleryStateController>().VideoMediaPlayer.SeekTo(seekTime / 1000.0);
             Splash.FinishDeeplinkFlow = true;
         });
 

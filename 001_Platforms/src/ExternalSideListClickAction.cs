@@ -35,8 +35,8 @@ public class ExternalSideListClickAction : Action
         }
         else
         {
-            // Index 1 is the media server; 0 and every other index go to USB.
-            switch (clickedSide.Index)
+            // Counted after the cfg folder entry: 1 is the media server; 0 and every other index go to USB.
+            switch (clickedSide.Index - (string.IsNullOrEmpty(Cfg.VideoFolderName) ? 0 : 1))
             {
                 case 0:
                     ShowUsbGrid(controller);
@@ -107,6 +107,9 @@ public class ExternalSideListClickAction : Action
     private static void ShowMockedAlbum(GalleryStateController controller)
     {
         controller.AccountPopupController.Hide();
+        // The album has no folders and no sorting: a USB or network breadcrumb and sub-action go.
+        controller.MainListController.ClearBreadcrumb();
+        controller.GridSubActionController.SetContext(GridSubActionController.Context.None);
 		controller.MainListController.EnableCurrentFileLoadDelegate();
 		controller.LoadingController.Show ();
 

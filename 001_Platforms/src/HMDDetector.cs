@@ -52,8 +52,7 @@ public class HMDDetector : MonoBehaviour
         {
             HMD.Mounted = false;
             PausePlayers();
-            // Minutes are reported; the int cast truncates, so 150 s gives 2.
-            SAnalytics.RegisterEvent(GalleryEvents.RunningTime.FromSeconds((int) (Time.time - startTimeApplication) / 60));
+            SAnalytics.RegisterEvent(GalleryEvents.RunningTime.FromSeconds((int) (Time.time - startTimeApplication)));
         }
     }
 

@@ -47,6 +47,7 @@ public class LoadStoryFileAction : Quabevia.Action
 
         controller.LoadingController.Hide(null);
         controller.BackUiController.SetAutoHideActive(true);
+        controller.SlideshowMediaPlayer.gameObject.SetActive(true);
         controller.SlideshowMediaPlayer.Looping = false;
         controller.SlideshowMediaPlayer.SetEffectsActive(true);
 

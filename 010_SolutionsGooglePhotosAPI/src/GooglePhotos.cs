@@ -18,11 +18,12 @@ namespace Solutions.GooglePhotosAPI {
     /// and pages through its albums, its media and its videos with UnityWebRequest coroutines.
     /// Every list fetched is kept in CacheDatabase so it can be shown offline.
     ///
-    /// Settings: ApiUrl (GOOGLE_PHOTOS_API_URL) and OAuthUrl (GOOGLE_OAUTH_URL; empty = Google's
-    /// own sign-in and token endpoints), RequestTimeOut seconds, AlbumPageSize, MediaPageSize.
+    /// Settings: ApiUrl (GOOGLE_PHOTOS_API_URL) and OAuthUrl (GOOGLE_OAUTH_URL), the servers that
+    /// stand in for Google's (unset: no server, every request fails, nothing leaves the machine),
+    /// RequestTimeOut seconds, AlbumPageSize, MediaPageSize.
     /// </summary>
     public static class GooglePhotos {
-        public static string ApiUrl = Setting("GOOGLE_PHOTOS_API_URL", "https://photoslibrary.googleapis.com");
+        public static string ApiUrl = Setting("GOOGLE_PHOTOS_API_URL", string.Empty);
         public static string OAuthUrl = Setting("GOOGLE_OAUTH_URL", string.Empty);
         public static float RequestTimeOut = 30f;
         public static int AlbumPageSize = 50;
@@ -51,11 +52,11 @@ namespace Solutions.GooglePhotosAPI {
         }
 
         internal static string AuthorizationEndpoint {
-            get { return string.IsNullOrEmpty(OAuthUrl) ? "https://accounts.google.com/o/oauth2/v2/auth" : OAuthUrl.TrimEnd('/') + "/o/oauth2/v2/auth"; }
+            get { return OAuthUrl.TrimEnd('/') + "/o/oauth2/v2/auth"; }
         }
 
         internal static string TokenEndpoint {
-            get { return string.IsNullOrEmpty(OAuthUrl) ? "https://oauth2.googleapis.com/token" : OAuthUrl.TrimEnd('/') + "/token"; }
+            get { return OAuthUrl.TrimEnd('/') + "/token"; }
         }
 
         internal static string OAuthScope {
@@ -193,7 +194,7 @@ namespace Solutions.GooglePhotosAPI {
         }
 
         public static void RequestNextPage(Action<bool> callback, string albumId) {
-            if (MediaList.Items == null || MediaList.Key != albumId) {
+            if (MediaList.Key != albumId || MediaList.Items == null && !MediaList.Busy) { // a first page on its way answers it
                 RequestMediaListItems(callback, albumId, false);
                 return;
             }
@@ -272,8 +273,7 @@ namespace Solutions.GooglePhotosAPI {
         private static void Next<T>(Paged<T> list, Action<bool> callback, Func<string, UnityWebRequest> request, Func<string, Paged<T>, string> read) {
             if (list.Busy) return; // the page on its way answers the scroll that asked again
             if (string.IsNullOrEmpty(list.NextToken)) {
-                if (NoMoreItems != null) NoMoreItems();
-                Finish(callback, true);
+                if (NoMoreItems != null) NoMoreItems(); // instead of the callback: nothing new to show
                 return;
             }
             Fetch(list, callback, request, read);

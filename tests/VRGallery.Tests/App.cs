@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 
 namespace GalleryTests
 {
@@ -9,6 +11,20 @@ namespace GalleryTests
         public App(params string[] device)
         {
             Directory.CreateDirectory("/storage/emulated/0");
+            // A run starts as a new process would: no tab chosen, no click or back press left from an earlier run.
+            Home.SelectedMenu = HomeMenu.None;
+            foreach (var type in new[] { typeof(GridList), typeof(Back), typeof(BackUi) })
+            {
+                foreach (var f in type.GetFields().Where(f => f.IsStatic && !f.IsLiteral && !f.IsInitOnly)) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            }
+            // Nor the input sources, headset state and quit request of an earlier run.
+            ((System.Collections.IList)typeof(Solutions.InputManager.Scripts.InputManager).GetField("instantiatedControllers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            (HMD.Mounted, Reorient.Executing, Loading.Executing) = (true, false, false);
+            // Nor the lists of an earlier run (the headset's resume rebuilds every running list).
+            ((System.Collections.IList)typeof(ListViewController).GetField("RunningLists", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            UnityEngine.Application.quitRequested = false;
+            // The viewer's first-time intro was seen on an earlier run (a test of the intro deletes the key).
+            UnityEngine.PlayerPrefs.SetInt("ViewerIntro", 0);
             foreach (var setting in device) Host.Program.SetDevice(setting);
             Host.Program.Start();
             Host.Program.Wait(0.1f);

@@ -29,8 +29,9 @@ namespace AndroidDevice.Internal
         /// <summary>EXIF/MP4 date when the file has one, else the file's last-modified time (as MediaStore does).</summary>
         public long DateTakenMs { get { return Info.DateTakenMs > 0 ? Info.DateTakenMs : LastModifiedMs; } }
         public bool Valid { get { return Info.Valid; } }
-        public int Width { get { return Info.Valid ? Info.Width : -1; } }
-        public int Height { get { return Info.Valid ? Info.Height : -1; } }
+        /// <summary>0 for a file that can't be read: MediaStore leaves its size empty.</summary>
+        public int Width { get { return Info.Valid ? Info.Width : 0; } }
+        public int Height { get { return Info.Valid ? Info.Height : 0; } }
         public int DurationMs { get { return (int)Math.Min(int.MaxValue, Info.DurationMs); } }
 
         /// <summary>Equirectangular 360 content: a 2:1 picture (or GPano projection "equirectangular" covering 360x180).</summary>

@@ -21,8 +21,8 @@ namespace UnityEngine
         public static bool isPlaying { get; set; } = true;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        /// <summary>Set by Quit; the host stops when it sees it.</summary>
-        public static bool quitRequested { get; private set; }
+        /// <summary>Set by Quit; the host stops when it sees it (and clears it for a new run).</summary>
+        public static bool quitRequested { get; set; }
 
         public static event Action quitting;
 

@@ -260,6 +260,8 @@ namespace UnityEngine
             var c = new Coroutine { owner = owner, routine = routine };
             Coroutines.Add(c);
             Advance(c);
+            // Unity queues a coroutine when it yields: one started during this first step resumes before it.
+            if (Coroutines.Remove(c)) Coroutines.Add(c);
             return c;
         }
 

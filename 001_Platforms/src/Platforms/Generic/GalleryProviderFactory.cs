@@ -215,7 +215,7 @@ namespace Platforms.Generic
         private static IContentProvider CreateRecommendedVideoProvider(Content content)
         {
             // Both flags are true, which gives the same native arguments as
-            // AndroidRecommendedContentVideoProvider but reports RecommendedVideoList as its type.
+            // AndroidRecommendedContentVideoProvider but reports RecommendedContentList as its type.
             return new AndroidRecommendedContentProvider(content, true, true);
         }
 

@@ -17,7 +17,7 @@
 // setSubtitle(path, languages) (see LangSubtitleProvider for how languages map to files), and
 // OnSubtitleError_VideoService "<file>|<reason>" for an unreadable one.
 // Read back for tests (instance): State, Url, PositionMs, Volume*, SeekSpeed, SubtitleStyle,
-// RenderedSubtitle, ActiveSubtitleLanguages, Reticle*, StoryEffect, Bgm*, Sensor. Static:
+// RenderedSubtitle (drawn into SubtitleTextureId), ActiveSubtitleLanguages, Reticle*, StoryEffect, Bgm*, Sensor. Static:
 // SubtitleFolders (refreshSubtitleList). Host input: InterruptBackgroundMusic() (audio focus lost).
 using System;
 using System.Collections.Generic;
@@ -82,6 +82,7 @@ namespace com.quavilor.androidvrvideo
         private int _subtitleTextureId;
         public int SubtitleStyle { get; private set; }
         public string RenderedSubtitle { get; private set; } = string.Empty;
+        public int SubtitleTextureId { get { return _subtitleTextureId; } }
         public IReadOnlyList<string> ActiveSubtitleLanguages { get { return _tracks.Select(t => t.Language).ToList(); } }
 
         // reticle (seek-bar preview), story effects, background music
@@ -156,7 +157,7 @@ namespace com.quavilor.androidvrvideo
             _seekSpeed = 0;
             State = Playing;
             int gen = ++_generation;
-            if (!string.IsNullOrEmpty(subtitle)) setSubtitle(subtitle, null);
+            setSubtitle(subtitle, null);   // a new movie has the subtitles it is started with, or none
             State_("normal_prepared");
             State_("normal_start");
             State_("normal_render_start");

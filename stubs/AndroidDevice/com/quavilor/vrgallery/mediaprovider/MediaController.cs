@@ -7,7 +7,8 @@
 //   requestAlbumFromPath()     its album: a "Folder" item (BucketId = the folder's bucket id)
 //   getDeepLinkSeek()/getDeepLinkNeedPlay()   the link's start position (ms) / whether to play
 //   getSetupMode()             the app mode (1 all tabs, 2 no cloud, 3 pictures only)
-//   getGoogleCode()            the sign-in code handed over at launch ("" when none);
+//   getGoogleCode()            the sign-in code handed over at launch ("" when none; null when
+//                              the sign-in came back without a code: permission denied);
 //                              dismissSignInNotification() clears it
 //   notifyOnNextUnmount(clientId, redirectUri)   a sign-in to finish outside VR is pending
 //   setDevelopmentMode(b) / getDebugMode()
@@ -16,7 +17,7 @@
 //   disconnectDlnaService()    stops the DLNA service (MediaServerProvider.ServiceRunning = false)
 //   hasReticleSupport()
 // Host/test settings (static): SetDeepLink(path, album, seekMs, play) / ClearDeepLink(); SetupMode
-// (1); GoogleCode (""); DebugMode (false); FreeBytes (-1 = measure the drive holding the shared
+// (1); GoogleCode (null: no sign-in came back; "": one came back denied); DebugMode (false); FreeBytes (-1 = measure the drive holding the shared
 // storage); MinimumFreeBytes (100 MB); ReticleSupport (true). Read back: DevelopmentMode,
 // PendingSignInClientId, PendingSignInRedirectUri, SignInNotificationDismissed.
 using System;
@@ -36,7 +37,7 @@ namespace com.quavilor.vrgallery.mediaprovider
         public static int DeepLinkSeekMs;
         public static bool DeepLinkPlay;
         public static int SetupMode = 1;
-        public static string GoogleCode = string.Empty;
+        public static string GoogleCode;
         public static bool DebugMode;
         public static long FreeBytes = -1;
         public static long MinimumFreeBytes = 100L * 1024 * 1024;
@@ -101,12 +102,12 @@ namespace com.quavilor.vrgallery.mediaprovider
 
         public int getSetupMode() { return SetupMode; }
 
-        public string getGoogleCode() { return GoogleCode ?? string.Empty; }
+        public string getGoogleCode() { return GoogleCode == null ? string.Empty : GoogleCode.Length == 0 ? null : GoogleCode; }
 
         public void dismissSignInNotification()
         {
             SignInNotificationDismissed = true;
-            GoogleCode = string.Empty;
+            GoogleCode = null;
         }
 
         public void notifyOnNextUnmount(string clientId, string redirectUri)

@@ -82,7 +82,7 @@ namespace com.quavilor.vrgallery.mediaprovider
             Send(AdditionalMetadataCallback, index.ToString());
         }
 
-        public void findIndex(string callback, string data)
+        public virtual void findIndex(string callback, string data)
         {
             if (data == null) return;
             // A story or subcategory tile shares its picture's path; the media entry itself wins.

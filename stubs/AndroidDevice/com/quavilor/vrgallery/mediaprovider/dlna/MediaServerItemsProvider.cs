@@ -1,6 +1,6 @@
 // Stands in for vrgallery.mediaprovider.dlna.MediaServerItemsProvider: one container (folder) of a
 // media server, set up with setup(data, bucketId, contentId, messageCallback, viewerMode, onlyVideo),
-// where data is the server's or a folder's DataPath.
+// where data is the server's or a folder's DataPath ("MediaServerXROOTY1Z/server/folder").
 //   grid (viewerMode false): the sub-containers ("Folder", ContentId = their path inside the server,
 //     BucketId = the server's), then the media, by name;
 //   viewer (viewerMode true): the media only; onlyVideo keeps only videos.
@@ -41,25 +41,26 @@ namespace com.quavilor.vrgallery.mediaprovider.dlna
         {
             var b = new Built();
             if (!MediaServerProvider.NetworkUp) { _status = "no_network"; return b; }
-            if (string.IsNullOrEmpty(_data) || !Directory.Exists(_data)) { _status = "not_available"; return b; }
+            var data = string.IsNullOrEmpty(_data) ? null : MediaServerProvider.Local(_data);
+            if (data == null || !Directory.Exists(data)) { _status = "not_available"; return b; }
             var root = Path.GetFullPath(MediaServerProvider.NetworkRoot);
-            if (!Path.GetFullPath(_data).StartsWith(root)) { _status = "not_available"; return b; }
+            if (!Path.GetFullPath(data).StartsWith(root)) { _status = "not_available"; return b; }
             if (!_viewerMode && !_onlyVideo)
             {
-                foreach (var d in MediaStore.VisibleSubfolders(_data).OrderBy(d => d.Name, System.StringComparer.OrdinalIgnoreCase))
+                foreach (var d in MediaStore.VisibleSubfolders(data).OrderBy(d => d.Name, System.StringComparer.OrdinalIgnoreCase))
                 {
                     b.Items.Add(new MediaItem("Folder")
                     {
                         Id = MediaStore.IdOf(d.FullName),
                         BucketId = _bucketId,
                         DisplayName = d.Name,
-                        DataPath = d.FullName,
+                        DataPath = MediaServerProvider.Virtual(d.FullName),
                         ContentId = ServerRelative(d.FullName),
                         ItemCount = MediaStore.VisibleSubfolders(d.FullName).Count + MediaStore.ListFolder(d.FullName).Count
                     });
                 }
             }
-            var media = MediaStore.Sort(MediaStore.ListFolder(_data), MediaStore.SortByName, MediaStore.OrderAscending)
+            var media = MediaStore.Sort(MediaStore.ListFolder(data), MediaStore.SortByName, MediaStore.OrderAscending)
                 .Where(r => !_onlyVideo || r.IsVideo);
             foreach (var r in media)
             {

@@ -1,6 +1,7 @@
 // Stands in for vrgallery.mediaprovider.dlna.MediaServerProvider: the media servers (DLNA/UPnP)
 // found on the local network. The network is a folder (NetworkRoot) and each visible sub-folder of
-// it is one server: a "Server" item (DisplayName = the folder's name, DataPath = the folder,
+// it is one server: a "Server" item (DisplayName = the folder's name, DataPath = "MediaServerXROOTY1Z/"
+// + the name, as the app's breadcrumb splits it; containers below are "MediaServerXROOTY1Z/server/folder",
 // ContentId = "0", its root container, BucketId = its bucket id), by name.
 // After the list is reported, the devices callback (setDevicesCallback, "OnMessageReceived") gets
 // "complete", or "no_items_in_folder" when no server answers, or "no_network" when there is no
@@ -48,7 +49,7 @@ namespace com.quavilor.vrgallery.mediaprovider.dlna
                     Id = MediaStore.IdOf(d.FullName),
                     BucketId = MediaStore.BucketIdOf(d.FullName),
                     DisplayName = d.Name,
-                    DataPath = d.FullName,
+                    DataPath = Virtual(d.FullName),
                     ContentId = "0"
                 });
             }
@@ -57,6 +58,12 @@ namespace com.quavilor.vrgallery.mediaprovider.dlna
             _status = b.Items.Count == 0 ? "no_items_in_folder" : "complete";
             return b;
         }
+
+        /// <summary>A server's or container's DataPath: the app's root marker, then the path below NetworkRoot.</summary>
+        internal static string Virtual(string path) => "MediaServerXROOTY1Z/" + System.IO.Path.GetRelativePath(NetworkRoot, path);
+
+        /// <summary>The folder a DataPath stands for.</summary>
+        internal static string Local(string data) => data.StartsWith("MediaServerXROOTY1Z/") ? System.IO.Path.Combine(NetworkRoot, data.Substring(20)) : data;
 
         protected override void AfterMetadataLoaded()
         {

@@ -2,6 +2,7 @@
 // favourites (on the device a flag in the gallery's database), sorted by the app's sort options.
 // Favourites are kept here, per process:
 //   FavoritesProvider.setFavorite(path, true/false)   mark / unmark a file (host/test input)
+//   FavoritesProvider.Favorite = path                 the same, as a host setting (--device)
 //   FavoritesProvider.isFavorite(path), Paths
 //   FavoritesProvider.BUCKET_ID                       the album id of the Favourites entry
 //                                                     (MediaController.getFavoritesBucketId)
@@ -33,6 +34,9 @@ namespace com.quavilor.vrgallery.mediaprovider.favorites
             }
             MediaStore.NotifyChange();
         }
+
+        /// <summary>Host setting: marks one more file (--device FavoritesProvider.Favorite=PATH).</summary>
+        public static string Favorite { set { setFavorite(value, true); } }
 
         public static bool isFavorite(string path)
         {

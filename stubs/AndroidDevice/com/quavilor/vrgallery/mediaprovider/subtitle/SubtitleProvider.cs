@@ -5,6 +5,7 @@
 // look in (VideoController.refreshSubtitleList), where "name.srt", "name.en.srt", "name.fr.srt" in
 // one folder are one track in several languages (DataPath = the untagged file, else the first one;
 // DisplayName = its file name). Tracks named after the video come first, then the others by name.
+// findIndex(callback, path less extension) reports the video's own track, else 0.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +25,17 @@ namespace com.quavilor.vrgallery.mediaprovider.subtitle
         {
             _videoName = videoName;
             if (Requested) RebuildAndNotify();
+        }
+
+        /// <summary>
+        /// The subtitle list asks for the video's own track by the video's path less its extension:
+        /// the first track starting with it, else closed captions (0).
+        /// </summary>
+        public override void findIndex(string callback, string data)
+        {
+            if (data == null) return;
+            var items = getContentList().Items;
+            Send(callback, Enumerable.Range(0, items.Count).FirstOrDefault(n => items[n].DataPath.StartsWith(data + ".", StringComparison.Ordinal)).ToString());
         }
 
         /// <summary>Every .srt file the device can see (hidden folders skipped).</summary>

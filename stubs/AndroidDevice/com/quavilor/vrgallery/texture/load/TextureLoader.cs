@@ -115,24 +115,30 @@ namespace com.quavilor.vrgallery.texture.load
             {
                 bool turned = info.Orientation == 90 || info.Orientation == 270;
                 int w = turned ? info.Height : info.Width, h = turned ? info.Width : info.Height;
-                var tex = new LoadedTexture { Source = source, Width = w, Height = h, FilterId = filterId };
-                NewTextureId(tex);
-                lock (_byIndex)
-                {
-                    LoadedTexture old;
-                    if (_byIndex.TryGetValue(index, out old)) lock (_textures) _textures.Remove(old.TextureId);
-                    _byIndex[index] = tex;
-                }
+                Store(index, new LoadedTexture { Source = source, Width = w, Height = h, FilterId = filterId });
                 message = providerId + "|" + index + "|true|" + w + "|" + h;
                 if (forViewer && filterId > 0)
                     DeviceLoop.Post(() => com.quavilor.vrgallery.mediaprovider.image.filter.ImageFilterProvider.OnFilteredPictureLoaded(source));
             }
             else
             {
+                // The slot still gets its (empty) texture: the grid asks for it and shows the file as corrupt.
+                Store(index, new LoadedTexture { Source = source, FilterId = filterId });
                 message = providerId + "|" + index + "|false||";
             }
             if (!string.IsNullOrEmpty(GameObjectName) && !string.IsNullOrEmpty(TextureLoadedCallback))
                 UnityPlayer.UnitySendMessage(GameObjectName, TextureLoadedCallback, message);
+        }
+
+        private void Store(int index, LoadedTexture tex)
+        {
+            NewTextureId(tex);
+            lock (_byIndex)
+            {
+                LoadedTexture old;
+                if (_byIndex.TryGetValue(index, out old)) lock (_textures) _textures.Remove(old.TextureId);
+                _byIndex[index] = tex;
+            }
         }
 
         /// <summary>Reads a local file (a path or file:// URL).</summary>

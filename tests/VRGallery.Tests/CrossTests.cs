@@ -1,0 +1,252 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using com.quavilor.androidvrcommon.utils;
+using com.quavilor.vrgallery.mediaprovider;
+using com.quavilor.vrgallery.mediaprovider.recommended;
+using com.unity3d.player;
+using Solutions.Platforms;
+using UnityEngine;
+using VRGallery;
+using Xunit;
+
+namespace GalleryTests
+{
+    /// <summary>Recenter, handheld menu, headset off and on, feedback, the app's texts, analytics, developer aids.</summary>
+    public class CrossTests
+    {
+        private static string TempDir()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "cross-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        /// <summary>A picture of its own, dated in a year of its own; returns its folder.</summary>
+        private static string Picture()
+        {
+            var dir = Path.Combine("/storage/emulated/0", "DCIM", "cross-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Directory.CreateDirectory(dir);
+            var path = Path.Combine(dir, "one.png");
+            File.WriteAllBytes(path, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAGCAIAAABxZ0isAAAAD0lEQVR42mNowAEYBlICABnRSAGUcDS9AAAAAElFTkSuQmCC"));
+            File.SetLastWriteTime(path, new DateTime(2437, 1, 1));
+            PlayerPrefs.SetInt("ViewerIntro", 0);
+            return dir;
+        }
+
+        /// <summary>Opens it from its year in the Pictures tab.</summary>
+        private static void Open(App app)
+        {
+            string Tile(string shown, string text) => Regex.Match(shown.Split('\n').First(l => l.Contains(text)), @"^.*?/Item\d+").Value;
+            var years = app.Run("wait 3", "click HomeController/HomeView/Tabs/Pictures", "wait 2", "show");
+            var grid = app.Run("click " + Tile(years, "TitleText \"2437"), "wait 2", "show");
+            app.Run("click " + Tile(grid, ": one.png "), "wait 2");
+        }
+
+        [Fact]
+        public void LookingAwayFromAPictureOffersToReorientAndAHeldClickTurnsTheView()
+        {
+            var picture = Picture();
+            string message, turned;
+            try
+            {
+                using var app = new App();
+                Open(app);
+                message = app.Run("look 90", "show");
+                turned = app.Run("press PrimaryTouchpad", "look 80", "release PrimaryTouchpad", "wait 0.5", "show", "look 0", "back");
+            }
+            finally
+            {
+                Directory.Delete(picture, true);
+            }
+
+            Assert.StartsWith("state: ReorientByClick", message);
+            Assert.Contains("Container/ReorientController/View/Text \"Tap to reorient the view\"", message);
+            Assert.StartsWith("state: Viewer\nview turned: yaw 80, pitch 0", turned.Replace("\r", ""));
+            Assert.DoesNotContain("Tap to reorient", turned);
+        }
+
+        [Fact]
+        public void HeadsetOffIgnoresClicksAndPuttingItOnRecentresTheView()
+        {
+            using var app = new App();
+            var turned = app.Run("wait 3", "hold Back 0.1", "hold Back 0.1", "look 40", "hold PrimaryTouchpad 0.2", "look 0", "show");
+            var off = app.Run("hold Back 0.1", "hold Back 0.1", "headset off", "hold PrimaryTouchpad 0.2", "show");
+            var mountedWhileOff = HMD.Mounted;
+            var on = app.Run("headset on", "show");
+
+            Assert.Contains("view turned: yaw 40", turned);
+            Assert.StartsWith("state: ReorientingByButton", off);
+            Assert.False(mountedWhileOff);
+            Assert.DoesNotContain("view turned", on);
+        }
+
+        [Fact]
+        public void PointingAndClickingGiveCursorStatesSoundsAndGridWarnings()
+        {
+            var (catalogue, previous) = (TempDir(), RecommendedSideListProvider.CatalogRoot);
+            string hover, grid;
+            try
+            {
+                using var app = new App("RecommendedSideListProvider.CatalogRoot=" + catalogue);
+                hover = app.Run("wait 3", "hover HomeController/HomeView/Tabs/Pictures", "show");
+                grid = app.Run("click HomeController/HomeView/Tabs/Recommended", "wait 2", "show", "back");
+            }
+            finally
+            {
+                RecommendedSideListProvider.CatalogRoot = previous;
+                Directory.Delete(catalogue);
+            }
+
+            Assert.Contains("CursorController/Animator/Dot [sprite cursor_hover]", hover);
+            Assert.Contains("SoundController [sound hover, 1 played]", hover);
+            Assert.Contains("CursorController/Animator/Dot [sprite cursor_dot]", grid);
+            Assert.Contains("SoundController [sound click", grid);
+            Assert.Contains("GridWarning/WarningLabel \"No items\"", grid);
+        }
+
+        [Fact]
+        public void TheDevicesTextsShowAndAMissingKeyShowsItsName()
+        {
+            var dir = TempDir();
+            var strings = Path.Combine(dir, "strings.xml");
+            File.WriteAllText(strings, "<resources><string name=\"app_name\">Galerie VR</string></resources>");
+            string home, moreInfo;
+            try
+            {
+                using var app = new App("UnityPlayerActivity.StringsPath=" + strings);
+                home = app.Run("wait 3", "show");
+                moreInfo = app.Run("click HomeController/HomeView/Tabs/MoreInfo", "show", "back");
+            }
+            finally
+            {
+                UnityPlayerActivity.StringsPath = null;
+                Directory.Delete(dir, true);
+            }
+
+            Assert.Contains("\"Galerie VR\"", home);
+            Assert.Contains("BackUIController/View/Text \":home:\"", moreInfo);
+        }
+
+        [Fact]
+        public void EventsTheJobsSendReachTheAnalyticsLog()
+        {
+            var dir = TempDir();
+            var previous = GSIMUtils.LogPath;
+            GSIMUtils.LogPath = Path.Combine(dir, "gsim.log");
+            string[] log;
+            try
+            {
+                using var app = new App();
+                app.Run("wait 3", "headset off", "headset on", "click HomeController/HomeView/Tabs/MoreInfo");
+                Time.timeScale = 20f;
+                app.Run("wait 3.1");
+                Time.timeScale = 1f;
+                app.Run("headset off", "headset on", "back");
+                log = File.ReadAllLines(GSIMUtils.LogPath);
+            }
+            finally
+            {
+                (GSIMUtils.LogPath, Time.timeScale) = (previous, 1f);
+                Directory.Delete(dir, true);
+            }
+
+            Assert.Contains(log, l => l.Contains("\"code\":\"HELP\""));
+            Assert.Contains("\"code\":\"SGRT\",\"extra\":\"1min to 5min\"", log[log.Length - 1]);
+        }
+
+        [Fact]
+        public void ADebugBuildShowsTheVersionAndTheTestPanelThatMountsASimulatedUsbStick()
+        {
+            string plain;
+            using (var app = new App()) plain = app.Run("wait 3", "show");
+            string debug;
+            bool mounted;
+            try
+            {
+                using var app = new App("MediaController.DebugMode=true");
+                debug = app.Run("wait 3", "click TestController/TestPanel/TestButton", "click TestController/SideCanvas/TestToggleOTGMount", "show");
+                mounted = OTGService.otgConnected;
+                app.Run("click TestController/SideCanvas/TestToggleOTGMount");
+            }
+            finally
+            {
+                MediaController.DebugMode = false;
+            }
+            Assert.Contains("DebugVersion/Txt \"1.0\"", debug);
+            Assert.Contains("TestController/SideCanvas/TestToggleOTGMount [on]", debug);
+            Assert.True(mounted);
+            Assert.DoesNotContain("DebugVersion", plain);
+            Assert.DoesNotContain("TestController", plain);
+        }
+
+        [Fact]
+        public void JavaPlaceholdersBecomeNetOnes()
+        {
+            Assert.Equal("{0} photos", AndroidPlatform.ParseStringFormat("%s photos"));
+            Assert.Equal("{1}, {0} and {1}", AndroidPlatform.ParseStringFormat("%2$s, %1$s and %2$s"));
+            Assert.Equal("100%% of {0}", AndroidPlatform.ParseStringFormat("100%% of %1$s"));
+            Assert.Equal("No items", AndroidPlatform.ParseStringFormat("No items"));
+        }
+
+        [Fact]
+        public void DoubleBackReorientsOnlyOutsideThe360Modes()
+        {
+            var decision = ScriptableObject.CreateInstance<ReorientByDoubleBackDecision>();
+            Back.ClickedTwice = true;
+            Viewer.CurrentViewMode = ViewMode.Normal360;
+            Assert.False(decision.Decide(null));
+            Assert.True(Back.ClickedTwice);
+
+            Viewer.CurrentViewMode = ViewMode.Normal2D;
+            Assert.True(decision.Decide(null));
+            Assert.False(decision.Decide(null));
+            Viewer.CurrentViewMode = ViewMode.None;
+        }
+
+        [Fact]
+        public void TheReorientMessageNeedsALookPastTheThresholdOrTheImagesEdge()
+        {
+            var camera = new GameObject("MainCamera").AddComponent<Camera>();
+            camera.tag = "MainCamera";
+            var container = new GameObject("Container");
+            var controller = new GameObject("Controller").AddComponent<ReorientStateController>();
+            controller.ReorientController = new GameObject("Reorient").AddComponent<ReorientController>();
+            controller.ReorientController.transform.SetParent(container.transform);
+            var decision = ScriptableObject.CreateInstance<ShowReorientMessageDecision>();
+            typeof(ShowReorientMessageDecision).GetField("_angleThreshold", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(decision, 60f);
+            Solutions.VRBasics.Scripts.SmoothPointer.DisableSmoothness = true;
+
+            bool LookingAt(float yaw, float pitch = 0f)
+            {
+                camera.transform.rotation = Quaternion.Euler(pitch, yaw, 0f);
+                EngineLoop.Step(1f / 60f);
+                return decision.Decide(controller);
+            }
+
+            try
+            {
+                Assert.False(LookingAt(50));
+                Assert.True(LookingAt(-70));
+                container.transform.rotation = Quaternion.Euler(0, -40, 0);
+                Assert.False(LookingAt(-70));
+                container.transform.rotation = Quaternion.identity;
+                Viewer.CurrentViewMode = ViewMode.Normal360;
+                Assert.False(LookingAt(120));
+
+                Viewer.CurrentViewMode = ViewMode.Panorama;
+                Viewer.TextureSize = new Vector2(2400, 1200);
+                Assert.False(LookingAt(100));
+                Assert.True(LookingAt(120));
+                Assert.True(LookingAt(0, 80));
+            }
+            finally
+            {
+                (Viewer.CurrentViewMode, Viewer.TextureSize) = (ViewMode.None, Vector2.zero);
+                Solutions.VRBasics.Scripts.SmoothPointer.DisableSmoothness = false;
+                foreach (var go in new[] { camera.gameObject, container, controller.gameObject }) UnityEngine.Object.DestroyImmediate(go);
+            }
+        }
+    }
+}

@@ -1,0 +1,394 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using AndroidDevice.Internal;
+using com.quavilor.vrgallery.mediaprovider.favorites;
+using com.quavilor.vrgallery.mediaprovider.recommended;
+using Platforms.Android.Providers;
+using Platforms.Generic;
+using Solutions.ContentManaging;
+using Solutions.ContentManaging.ContentList;
+using Solutions.ContentManaging.Interfaces;
+using Solutions.ContentManaging.Models;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+using File = System.IO.File;
+using Object = UnityEngine.Object;
+
+namespace GalleryTests
+{
+    /// <summary>Home tabs, help, back/home/quit and grid browsing (J5–J12), on pictures made in a folder of their own.</summary>
+    public class GridTests : IDisposable
+    {
+        private const string Tabs = "HomeController/HomeView/Tabs/";
+        private const string Grid = "MainListController/View/Scroll View";
+        private const string Sort = "MainListController/View/GridSubActionController/View/GridSubActionButton";
+        private readonly string _id = Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly List<string> _made = new List<string>();
+
+        public GridTests()
+        {
+            PlayerPrefs.DeleteKey("SortByKey");
+            PlayerPrefs.DeleteKey("OrderKey");
+        }
+
+        public void Dispose()
+        {
+            GridList.ShowLoading = GridList.HideLoading = false;
+            foreach (var path in FavoritesProvider.Paths) FavoritesProvider.setFavorite(path, false);
+            foreach (var dir in _made) Directory.Delete(dir, true);
+            RecommendedSideListProvider.CatalogRoot = null;
+            PlayerPrefs.DeleteKey("SortByKey");
+            PlayerPrefs.DeleteKey("OrderKey");
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
+
+        [Fact]
+        public void J05_ATabHidesHomeAndShowsItsTitleListsAndHomeIcon()
+        {
+            using var app = new App("RecommendedSideListProvider.CatalogRoot=" + Folder("catalogue"));
+            var pictures = app.Run("wait 3", "click " + Tabs + "Pictures", "wait 2", "show");
+            var empty = app.Run("back", "click " + Tabs + "Recommended", "wait 2", "show");
+
+            Assert.StartsWith("state: Grid", pictures);
+            Assert.DoesNotContain(Tabs, pictures);
+            Assert.Contains("TabTitle \"Pictures\"", pictures);
+            Assert.Contains("BackUIController/View/Icon [sprite HomeIcon]", pictures);
+            Assert.Contains("Item0/TitleText \"All(", pictures);
+            Assert.Matches(@"Content/Item\d+/Container/Image \[image \d+x\d+: ", pictures);
+            Assert.Contains("TabTitle \"Recommended\"", empty);
+            Assert.Contains("MainListController/View/GridWarning/WarningLabel \"No items\"", empty);
+        }
+
+        [Fact]
+        public void J06_HelpShowsOneTextPerTabAndBackClosesIt()
+        {
+            using var app = new App();
+            var help = app.Run("wait 3", "click " + Tabs + "MoreInfo", "wait 1", "show");
+            var licenses = app.Run("click MoreInfoController/View/OpenSourceButton", "click MoreInfoController/View/OpenSourceButton", "show");
+            var home = app.Run("back", "wait 1", "show");
+
+            Assert.StartsWith("state: MoreInfo", help);
+            Assert.Contains("MoreInfoController/View/Info3DGameObject/Text \"To watch 3D", help);
+            Assert.DoesNotContain("OpenSourceGameObject", help);
+            Assert.Contains("MoreInfoController/View/OpenSourceGameObject/Text \"This app uses open source", licenses);
+            Assert.DoesNotContain("Info3DGameObject", licenses);
+            Assert.StartsWith("state: Home", home);
+            Assert.DoesNotContain("MoreInfoController", home);
+        }
+
+        [Fact]
+        public void J07_BackGoesHomeTheHomeIconTooAndBackAtHomeQuits()
+        {
+            using var app = new App();
+            var held = app.Run("wait 3", "click " + Tabs + "Pictures", "wait 2", "hold Back 0.5", "wait 1", "show");
+            var back = app.Run("back", "show");
+            var icon = app.Run("click " + Tabs + "Album", "wait 2", "click BackUIController/View/BackButton", "wait 1", "show");
+            app.Run("back");
+
+            Assert.StartsWith("state: Grid", held);
+            Assert.StartsWith("state: Home", back);
+            Assert.Contains("TabTitle \"VR Gallery\"", back);
+            Assert.StartsWith("state: Home", icon);
+            Assert.True(Application.quitRequested);
+        }
+
+        [Fact]
+        public void J08_RecommendedGoesFromCategoriesToSubcategoriesAndBack()
+        {
+            var catalogue = Folder("catalogue");
+            Png(Path.Combine(catalogue, "Nature", "Mountains", "peak.png"), 40, 30, 2030);
+            Png(Path.Combine(catalogue, "Nature", "sunset.png"), 30, 20, 2030);
+            Directory.CreateDirectory(Path.Combine(catalogue, "Empty"));
+            using var app = new App("RecommendedSideListProvider.CatalogRoot=" + catalogue);
+            var categories = app.Run("wait 3", "click " + Tabs + "Recommended", "wait 2", "show");
+            var nature = app.Run("click " + Tile(categories, "\"Nature(2)\""), "wait 2", "show");
+            var mountains = app.Run("click " + Tile(nature, "\"Mountains\""), "wait 2", "show");
+            var backTile = app.Run("click " + Tile(mountains, "\"< Back\""), "wait 2", "show");
+            var empty = app.Run("click " + Tile(backTile, "\"Empty\""), "wait 2", "show");
+
+            Assert.Contains(": sunset.png 30x20]", nature);
+            Assert.StartsWith("state: SubCategoryGrid", mountains);
+            Assert.Contains("meta_textBottom \"Nature\"", mountains);
+            Assert.Contains(": peak.png 40x30]", mountains);
+            Assert.StartsWith("state: Grid", backTile);
+            Assert.Contains("meta_textCenter \"Mountains\"", backTile);
+            Assert.Contains("GridWarning/WarningLabel \"No items\"", empty);
+        }
+
+        [Fact]
+        public void J09_PicturesOfAYearComeInDayGroupsWithTheirPlaceAndTheScrollBubble()
+        {
+            var album = Album("j9", ("june.png", 20, 20, 2441));
+            File.SetLastWriteTime(Path.Combine(album, "june.png"), new DateTime(2441, 6, 2, 12, 0, 0));
+            Jpeg(Path.Combine(album, "paris.jpg"), 60, 40, new DateTime(2441, 5, 1, 10, 0, 0), 48.8566, 2.3522);
+            Jpeg(Path.Combine(album, "broken.jpg"), 60, 40, new DateTime(2441, 5, 1, 9, 0, 0), null, null);
+            File.WriteAllBytes(Path.Combine(album, "broken.jpg"), File.ReadAllBytes(Path.Combine(album, "broken.jpg")).Take(40).ToArray());
+            File.SetLastWriteTime(Path.Combine(album, "broken.jpg"), new DateTime(2441, 5, 1, 9, 0, 0));
+            using var app = new App();
+            var years = app.Run("wait 3", "click " + Tabs + "Pictures", "wait 2", "show");
+            var year = app.Run("click " + Tile(years, "\"2441("), "wait 2", "hover " + Grid + "/Scrollbar Vertical", "show");
+
+            Assert.Contains("meta_textCenter \"Jun 2, 2441 / \"", year);
+            Assert.Contains("meta_locationText \"May 1, 2441 / 48.8566° N, 2.3522° E\"", year);
+            Assert.Contains(": paris.jpg 60x40]", year);
+            Assert.Contains("Container/Icon [sprite PhotoErrorIcon]", year);
+            Assert.Contains("Scrollbar Vertical/ScrollInfo/Line2/Date \"May 1, 2441\"", year);
+            Assert.Contains("Scrollbar Vertical/ScrollInfo/Line2/Location \"May 2441\"", year);
+        }
+
+        [Fact]
+        public void J10_AlbumsStartOnFavoritesWithSortAndOpenADeviceAlbum()
+        {
+            var album = Album("j10", ("kept.png", 30, 20, 2030), ("other.png", 20, 30, 2030));
+            using var app = new App();
+            var none = app.Run("wait 3", "click " + Tabs + "Album", "wait 2", "show");
+            FavoritesProvider.setFavorite(Path.Combine(album, "kept.png"), true);
+            var favorites = app.Run("back", "click " + Tabs + "Album", "wait 2", "show");
+            var device = app.Run("click " + Tile(favorites, "\"" + Path.GetFileName(album) + "(2)\""), "wait 2", "show");
+
+            Assert.Contains("GridWarning/WarningLabel \"No items\"", none);
+            Assert.DoesNotContain("Sort by", none);
+            Assert.Contains("Item0/TitleText \"Favorites(1)\"", favorites);
+            Assert.Contains(": kept.png 30x20]", favorites);
+            Assert.DoesNotContain("other.png", favorites);
+            Assert.Contains(Sort + "/Text \"Sort by\"", favorites);
+            Assert.Contains(": other.png 20x30]", device);
+            Assert.Contains(": kept.png 30x20]", device);
+        }
+
+        [Fact]
+        public void J11_TheGridScrollsByWholeRowsHoverScrollsItsEdgeAndGoToTopReturns()
+        {
+            var album = Album("j11", Enumerable.Range(0, 40).Select(i => ("p" + i.ToString("00") + ".png", 10 + i, 10, 2030)).ToArray());
+            for (int i = 0; i < 40; i++) File.SetLastWriteTime(Path.Combine(album, "p" + i.ToString("00") + ".png"), new DateTime(2030, 1, 1).AddHours(i));
+            using var app = new App();
+            var albums = app.Run("wait 3", "click " + Tabs + "Album", "wait 2", "show");
+            var top = app.Run("click " + Tile(albums, "\"" + Path.GetFileName(album) + "(40)\""), "wait 2", "drag " + Grid + " 0 -200", "wait 1", "show");
+            var row = app.Run("drag " + Grid + " 0 60", "wait 2", "show");
+            var end = app.Run("hover " + Grid + "/AutoScrollBottom", "wait 4", "hover " + Grid + "/Viewport", "show");
+            var back = app.Run("click " + Grid + "/GoToTopBegin", "wait 1", "show");
+
+            Assert.Contains(": p39.png", top);
+            Assert.DoesNotContain(": p15.png", top);
+            Assert.DoesNotContain("GoToTopBegin", top);
+            Assert.DoesNotContain(": p39.png", row);
+            Assert.Contains(": p31.png", row);
+            Assert.Contains(": p08.png", row);
+            Assert.DoesNotContain(": p07.png", row);
+            Assert.Contains(": p00.png", end);
+            Assert.Contains(": p39.png", back);
+            Assert.DoesNotContain(": p00.png", back);
+        }
+
+        [Fact]
+        public void J12_DoneSortsTheGridAndCancelKeepsTheOrder()
+        {
+            var album = Album("j12", ("b.png", 10, 10, 2031), ("c.png", 10, 10, 2030), ("a.png", 10, 10, 2029));
+            FavoritesProvider.setFavorite(Path.Combine(album, "a.png"), true);
+            using var app = new App();
+            var albums = app.Run("wait 3", "click " + Tabs + "Album", "wait 2", "show");
+            var byTime = app.Run("click " + Tile(albums, "\"" + Path.GetFileName(album) + "(3)\""), "wait 2", "show");
+            var menu = app.Run("click " + Sort, "wait 1", "show");
+            var byName = app.Run("click SortByController/View/NameToggle", "click SortByController/View/AscendingToggle", "click SortByController/View/DoneButton", "wait 2", "show");
+            var cancelled = app.Run("click " + Sort, "wait 1", "click SortByController/View/SizeToggle", "click SortByController/View/CancelButton", "wait 2", "show");
+
+            Assert.Equal("bca", Order(byTime, "a", "b", "c"));
+            Assert.StartsWith("state: SortBy", menu);
+            Assert.Contains("SortByController/View/TimeToggle (button, selected)", menu);
+            Assert.Contains("SortByController/View/DescendingToggle (button, selected)", menu);
+            Assert.Equal("abc", Order(byName, "a", "b", "c"));
+            Assert.Equal((0, 0), (PlayerPrefs.GetInt("SortByKey"), PlayerPrefs.GetInt("OrderKey")));
+            Assert.StartsWith("state: Grid", cancelled);
+            Assert.Equal("abc", Order(cancelled, "a", "b", "c"));
+            Assert.Equal(0, PlayerPrefs.GetInt("SortByKey"));
+        }
+
+        [Fact]
+        public void ASortableProviderAsksTheDeviceForTheStoredOrderElseNewestFirst()
+        {
+            var album = Album("sort", ("b.png", 10, 10, 2031), ("c.png", 10, 10, 2030), ("a.png", 10, 10, 2029));
+            string Names()
+            {
+                var provider = new AndroidAlbumProvider(new VRGallery.Folder { BucketId = MediaStore.BucketIdOf(album) });
+                provider.Init();
+                provider.SetCallbackNames("nobody", "loaded", "more", "size");
+                provider.RequestAllMetadata(null);
+                var list = provider.GetContentList();
+                return string.Concat(Enumerable.Range(0, list.GetSize()).Select(i => list.Get(i).DisplayName[0]));
+            }
+
+            var stored = Names();
+            PlayerPrefs.SetInt("SortByKey", (int)VRGallery.SortBy.Name);
+            PlayerPrefs.SetInt("OrderKey", (int)VRGallery.Order.Ascending);
+
+            Assert.Equal("bca", stored);
+            Assert.Equal("abc", Names());
+        }
+
+        [Fact]
+        public void ADynamicListAsksForItsNextPageNearTheEndOnlyOnlineAndTheNewPageEndsTheLoading()
+        {
+            using var app = new App();
+            app.Run("wait 3");
+            var list = Object.FindObjectOfType<MainListController>();
+            var pages = new Pages();
+            list.SetContentList(pages);
+            app.Run("wait 1");
+            var first = (pages.Requests, list.GetListSize(), GridList.ShowLoading, GridList.HideLoading);
+            GridList.ShowLoading = GridList.HideLoading = false;
+            list.ScrollController.Scroll(0);
+            var farFromEnd = pages.Requests;
+            list.ScrollController.Scroll(16);
+            var nearEnd = (pages.Requests, list.GetListSize());
+            Application.internetReachability = NetworkReachability.NotReachable;
+            GridList.ShowLoading = false;
+            list.ScrollController.Scroll(64);
+
+            // Thirty items fill four rows of eight, within three rows of the end at once.
+            Assert.Equal((1, 60, true, true), first);
+            Assert.Equal(1, farFromEnd);
+            Assert.Equal((2, 90), nearEnd);
+            Assert.Equal(2, pages.Requests);
+            Assert.False(GridList.ShowLoading);
+        }
+
+        // ---- helpers ----
+
+        /// <summary>A source that gives thirty folders a page, as a cloud album does.</summary>
+        private sealed class Pages : BaseProvider, IDynamicContentProvider
+        {
+            private readonly List<Content> _items = new List<Content>();
+            public int Requests;
+
+            private void AddPage()
+            {
+                for (int i = 0; i < 30; i++) _items.Add(new VRGallery.Folder { DisplayName = "f" + _items.Count, Index = _items.Count });
+                mContentList = new GenericContentList(_items);
+            }
+
+            public override void RequestAllMetadata(IProviderService providerService)
+            {
+                mProviderService = providerService;
+                AddPage();
+                providerService.OnMetadataLoaded();
+            }
+
+            public void RequestMoreMetadata(UnityAction callback = null)
+            {
+                Requests++;
+                AddPage();
+                mProviderService.OnSizeChanged();
+                callback?.Invoke();
+            }
+
+            public override ProviderType GetProviderType() => ProviderType.AlbumMainList;
+        }
+
+        /// <summary>The path of the grid or side list tile on whose line text is shown.</summary>
+        private static string Tile(string shown, string text)
+        {
+            return Regex.Match(shown.Split('\n').First(l => l.Contains(text)), @"^.*?/Item\d+").Value;
+        }
+
+        /// <summary>The given files' letters in the order their tiles are shown.</summary>
+        private static string Order(string shown, params string[] names)
+        {
+            return string.Concat(names.OrderBy(n => shown.IndexOf(": " + n + ".png", StringComparison.Ordinal)));
+        }
+
+        private string Folder(string name)
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "grid-" + name + "-" + _id);
+            Directory.CreateDirectory(dir);
+            _made.Add(dir);
+            return dir;
+        }
+
+        /// <summary>An album of the device's camera folder: PNGs of the given sizes, dated in the given years.</summary>
+        private string Album(string name, params (string File, int Width, int Height, int Year)[] files)
+        {
+            var dir = Path.Combine(MediaStore.StorageRoot, "DCIM", "0grid-" + name + "-" + _id);
+            Directory.CreateDirectory(dir);
+            _made.Add(dir);
+            foreach (var f in files) Png(Path.Combine(dir, f.File), f.Width, f.Height, f.Year);
+            return dir;
+        }
+
+        private static void Png(string path, int width, int height, int year)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            var raw = new MemoryStream();
+            using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true)) z.Write(new byte[(width * 3 + 1) * height]);
+            var png = new MemoryStream();
+            png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 13, 10, 26, 10 });
+            Chunk(png, "IHDR", BigEndian(width).Concat(BigEndian(height)).Concat(new byte[] { 8, 2, 0, 0, 0 }).ToArray());
+            Chunk(png, "IDAT", raw.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            File.WriteAllBytes(path, png.ToArray());
+            File.SetLastWriteTime(path, new DateTime(year, 3, 1, 12, 0, 0));
+        }
+
+        /// <summary>A JPEG whose EXIF holds the date taken and, when given, where it was taken.</summary>
+        private static void Jpeg(string path, int width, int height, DateTime taken, double? latitude, double? longitude)
+        {
+            var date = Encoding.ASCII.GetBytes(taken.ToString("yyyy:MM:dd HH:mm:ss") + "\0");
+            var tiff = new List<byte> { (byte)'M', (byte)'M', 0, 42, 0, 0, 0, 8 };
+            int gps = 8 + 2 + 2 * 12 + 4 + date.Length;
+            tiff.AddRange(new byte[] { 0, 2 });
+            tiff.AddRange(Entry(0x0132, 2, date.Length, 8 + 2 + 2 * 12 + 4));
+            tiff.AddRange(Entry(0x8825, 4, 1, latitude == null ? 0 : gps));
+            tiff.AddRange(new byte[4]);
+            tiff.AddRange(date);
+            if (latitude != null)
+            {
+                int values = gps + 2 + 4 * 12 + 4;
+                tiff.AddRange(new byte[] { 0, 4 });
+                tiff.AddRange(Entry(1, 2, 2, 'N' << 24));
+                tiff.AddRange(Entry(2, 5, 3, values));
+                tiff.AddRange(Entry(3, 2, 2, 'E' << 24));
+                tiff.AddRange(Entry(4, 5, 3, values + 24));
+                tiff.AddRange(new byte[4]);
+                foreach (var degrees in new[] { latitude.Value, longitude.Value })
+                {
+                    tiff.AddRange(BigEndian((int)Math.Round(degrees * 10000)).Concat(BigEndian(10000)));
+                    tiff.AddRange(BigEndian(0).Concat(BigEndian(1)).Concat(BigEndian(0)).Concat(BigEndian(1)));
+                }
+            }
+            var exif = Encoding.ASCII.GetBytes("Exif\0\0").Concat(tiff).ToArray();
+            var jpeg = new List<byte> { 0xFF, 0xD8 };
+            jpeg.AddRange(Segment(0xE1, exif));
+            jpeg.AddRange(Segment(0xC0, new byte[] { 8, (byte)(height >> 8), (byte)height, (byte)(width >> 8), (byte)width, 1, 1, 0x11, 0 }));
+            jpeg.AddRange(Segment(0xDA, new byte[] { 1, 1, 0, 0, 0x3F, 0 }));
+            jpeg.AddRange(new byte[] { 0x28, 0xA0, 0x00, 0xFF, 0xD9 });
+            File.WriteAllBytes(path, jpeg.ToArray());
+        }
+
+        private static IEnumerable<byte> Entry(int tag, int type, int count, int value) =>
+            new[] { (byte)(tag >> 8), (byte)tag, (byte)(type >> 8), (byte)type }.Concat(BigEndian(count)).Concat(BigEndian(value));
+
+        private static IEnumerable<byte> Segment(int marker, byte[] payload) =>
+            new byte[] { 0xFF, (byte)marker, (byte)((payload.Length + 2) >> 8), (byte)(payload.Length + 2) }.Concat(payload);
+
+        private static void Chunk(Stream png, string type, byte[] data)
+        {
+            var body = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+            png.Write(BigEndian(data.Length).ToArray());
+            png.Write(body);
+            uint crc = 0xFFFFFFFF;
+            foreach (var b in body)
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320u & (uint)-(int)(crc & 1));
+            }
+            png.Write(BigEndian((int)~crc).ToArray());
+        }
+
+        private static IEnumerable<byte> BigEndian(int value) => new[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
+    }
+}
