@@ -152,7 +152,7 @@ namespace GalleryTests
         {
             Assert.Equal("Take off your headset and finish signing in on your phone, then come back to {0}.",
                 PlatformService.GetString("remove_your_phone_from_your_gearvr"));
-            Assert.Equal("Keep at least 2 languages selected.", PlatformService.GetString("video_subtitle_err_least", 2));
+            Assert.Equal("You can show up to 2 languages at a time.", PlatformService.GetString("video_subtitle_err_most", 2));
             Assert.Equal(":no_such_text:", PlatformService.GetString("no_such_text"));
             Assert.Equal("{1} of {0}", AndroidPlatform.ParseStringFormat("%2$s of %1$s"));
         }

@@ -13,7 +13,7 @@ namespace GalleryTests
             Directory.CreateDirectory("/storage/emulated/0");
             // A run starts as a new process would: no tab chosen, no click or back press left from an earlier run.
             Home.SelectedMenu = HomeMenu.None;
-            foreach (var type in new[] { typeof(GridList), typeof(Back), typeof(BackUi) })
+            foreach (var type in new[] { typeof(GridList), typeof(Back), typeof(BackUi), typeof(Viewer), typeof(ViewerMenu), typeof(Zoom) })
             {
                 foreach (var f in type.GetFields().Where(f => f.IsStatic && !f.IsLiteral && !f.IsInitOnly)) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
             }
@@ -27,6 +27,9 @@ namespace GalleryTests
             UnityEngine.PlayerPrefs.SetInt("ViewerIntro", 0);
             foreach (var setting in device) Host.Program.SetDevice(setting);
             Host.Program.Start();
+            // The app's services object (USB receiver, volume keys) is made once a process; an earlier run ended it.
+            var media = GalleryService.MediaController;
+            if (UnityEngine.GameObject.Find("ApplicationServices") == null) media.CreateApplicationServices();
             Host.Program.Wait(0.1f);
         }
 

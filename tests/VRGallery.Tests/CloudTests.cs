@@ -79,6 +79,7 @@ namespace GalleryTests
             LaunchedWithCode("code-from-phone");
             using var again = new App();
             var shown = again.Run("wait 4", "show");
+            File.WriteAllText("/tmp/cloud-j04", denied + "\n=====\n" + shown + "\nreach=" + Application.internetReachability + " api=" + Client.ApiUrl);
 
             Assert.StartsWith("state: CloudGrid", denied);
             Assert.Contains("ToastController/View/Text \"Something went wrong. Try again, or sign in to your account again.\"", denied);

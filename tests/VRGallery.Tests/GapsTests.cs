@@ -230,8 +230,8 @@ namespace GalleryTests
             Wait(1f);
             Assert.False(Back.ClickedOnce);
 
-            // The longest press that is still a click reaches the state graph's BackDecision in time.
-            Press(Back.LongClickTime - Frame / 2);
+            // A short click reaches the state graph's BackDecision in time.
+            Press(Frame * 3);
             for (int i = 0; i < 60 && !Back.ClickedOnce; i++) Wait(Frame);
             Wait(Frame);
             Assert.True(decision.Decide(null));

@@ -313,7 +313,7 @@ namespace GalleryTests
         /// <summary>An album of the device's camera folder: PNGs of the given sizes, dated in the given years.</summary>
         private string Album(string name, params (string File, int Width, int Height, int Year)[] files)
         {
-            var dir = Path.Combine(MediaStore.StorageRoot, "DCIM", "0grid-" + name + "-" + _id);
+            var dir = Path.Combine(MediaStore.StorageRoot, "DCIM", "!!grid-" + name + "-" + _id);
             Directory.CreateDirectory(dir);
             _made.Add(dir);
             foreach (var f in files) Png(Path.Combine(dir, f.File), f.Width, f.Height, f.Year);

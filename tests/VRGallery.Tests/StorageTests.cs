@@ -26,9 +26,9 @@ namespace GalleryTests
 
         public void Dispose()
         {
+            Directory.Delete(_dir, true);
             if (OtgMountReceiver.MountedRoot != null) OtgMountReceiver.Unmount();
             MediaServerProvider.NetworkRoot = null;
-            Directory.Delete(_dir, true);
         }
 
         [Fact]
@@ -38,8 +38,9 @@ namespace GalleryTests
             Picture("stick/Trip/a.jpg");
             Picture("stick/top.jpg");
             using var app = new App();
-            // The app's services object (OTG receiver) is made once a process; an earlier run in this one ended it.
-            if (GameObject.Find("ApplicationServices") == null) GalleryService.MediaController.CreateApplicationServices();
+            // The app's services object (the OTG receiver) is made once a process: an earlier run in this one ended it.
+            var media = GalleryService.MediaController;
+            if (GameObject.Find("ApplicationServices") == null) media.CreateApplicationServices();
             var shown = app.Run("wait 2", Storage, "show");
             shown = app.Run("click " + Side(shown, "USB storage"), "show");
             Assert.Contains("\"No USB storage connected", shown);
@@ -161,14 +162,14 @@ namespace GalleryTests
             var root = OTGService.otgRoot;
             try
             {
-                OTGService.otgRoot = "/mnt/usb";
+                OTGService.otgRoot = "/storage/1A2B-3C4D";
                 crumbs.SetupBreadcrumb(BreadcrumbType.Usb);
                 Assert.Equal(0, GridList.DirectoryLevel);
-                crumbs.Setup(new VRGallery.Folder { Data = "/mnt/usb/Trip" }, BreadcrumbType.Usb);
-                crumbs.Setup(new VRGallery.Folder { Data = "/mnt/usb/Trip/Day 1" }, BreadcrumbType.Usb);
+                crumbs.Setup(new VRGallery.Folder { Data = "/storage/1A2B-3C4D/Trip" }, BreadcrumbType.Usb);
+                crumbs.Setup(new VRGallery.Folder { Data = "/storage/1A2B-3C4D/Trip/Day 1" }, BreadcrumbType.Usb);
                 Assert.Equal(2, GridList.DirectoryLevel);
                 crumbs.NavigateUp();
-                Assert.Equal("/mnt/usb/Trip", ((Solutions.ContentManaging.Models.File)GridList.MainListSelectedFile).Data);
+                Assert.Equal("/storage/1A2B-3C4D/Trip", ((Solutions.ContentManaging.Models.File)GridList.MainListSelectedFile).Data);
                 crumbs.SetupBreadcrumb(BreadcrumbType.MediaServer);
                 crumbs.Setup(new VRGallery.Folder { Data = "MediaServerXROOTY1Z/NAS", BucketId = 7, ContentId = "0" }, BreadcrumbType.MediaServer);
                 crumbs.Setup(new VRGallery.Folder { Data = "MediaServerXROOTY1Z/NAS/Movies", BucketId = 7, ContentId = "Movies" }, BreadcrumbType.MediaServer);

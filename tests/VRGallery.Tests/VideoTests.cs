@@ -104,6 +104,28 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void J31_TheVolumeSliderSetsTheDeviceVolumeAndFollowsTheVolumeKeys()
+        {
+            Videos(("long.mp4", 200));
+            using var app = new App();
+            Play(app, "long.mp4");
+            Solutions.Platforms.PlatformService.Volume = 0.6f;
+            var menu = app.Run("click " + Menu + "VolumeButton", "show");
+            var dragged = app.Run("drag VolumeMenuController/VolumeSlider/Handle Slide Area/Handle -120 0", "show");
+            int afterDrag = com.quavilor.androidvrframework.audio.AudioController.getInstance().getCurrentVolume();
+            var key = app.Run("volume up", "show");
+            var closed = app.Run("click " + Menu + "VolumeButton", "show");
+
+            Assert.StartsWith("state: VolumeMenu", menu);
+            Assert.Contains("VolumeSlider [slider 0.6]", menu);
+            Assert.Contains("VolumeSlider [slider 0.3]", dragged);
+            Assert.Equal(4, afterDrag);
+            Assert.Contains("VolumeSlider [slider 0.33]", key);
+            Assert.StartsWith("state: VideoPlayer", closed);
+            Assert.DoesNotContain("VolumeSlider", closed);
+        }
+
+        [Fact]
         public void J32_TheAspectRatioButtonOfA3DVideoDoublesTheFrameAndBack()
         {
             Videos(("scene_TB.mp4", 200));
@@ -233,6 +255,25 @@ namespace GalleryTests
             })).ToArray();
 
             Assert.Equal(new[] { ViewMode.Normal2D, ViewMode.Normal360, ViewMode.TopBottom3D, ViewMode.SideBySide3D, ViewMode.SideBySide3D, ViewMode.TopBottom360, ViewMode.Normal2D, ViewMode.TopBottom3D }, modes);
+        }
+
+        [Fact]
+        public void OneLanguageMustStayAndAVideoWithoutSubtitlesOffersOnlyNoSubtitles()
+        {
+            Videos(("talk.mp4", 200), ("quiet.mp4", 200));
+            Srt(("talk.srt", "Hello"), ("talk.en.srt", "Hi"));
+            using var app = new App();
+            Play(app, "talk.mp4");
+            var least = app.Run("click " + Menu + "MoreButton", "click " + More + "SubtitleButton", "wait 0.5", "click " + Popup + "LanguageButton", "wait 0.5", "click " + Rows + "Item0", "show");
+            var english = app.Run("click " + Rows + "Item1", "click " + Rows + "Item0", "click " + Popup + "Close", "wait 0.5", "show");
+            var quiet = app.Run("click " + Menu + "MoreButton", "click " + Menu + "FastForwardButton", "wait 0.5", "click " + Menu + "MoreButton", "click " + More + "SubtitleButton", "wait 0.5", "show");
+
+            Assert.Contains("ToastController/View/Text \"Keep at least one language selected.\"", least);
+            Assert.Contains("ViewerController/SubtitleImage [image 100x100] \"Hi\"", english);
+            Assert.EndsWith("quiet.mp4", VideoController.getInstance().Url);
+            Assert.Contains(Rows + "Item0 (button, disabled)", quiet);
+            Assert.Contains(Popup + "LanguageButton (button, disabled)", quiet);
+            Assert.DoesNotContain("SubtitleImage", quiet);
         }
 
         /// <summary>The album opened, the named video's tile, the viewer's Play, then a tap that shows the player's menu.</summary>

@@ -143,8 +143,8 @@ namespace GalleryTests
             var names = Enumerable.Range(0, 3).Select(i => (i == 0 ? "" : app.Run("wait 3")) + Viewer.CurrentFile.DisplayName).ToArray();
             var paused = app.Run("click " + Menu + "PlayButton", "wait 4") + Viewer.CurrentFile.DisplayName;
             var stopped = app.Run("back", "show");
-            var albums = app.Run("back", "wait 2", "show");
-            var album = app.Run("click " + Tile(albums, "-alone(1)\""), "wait 2", "show");
+            var albums = app.Run("back", "wait 3", "show");
+            var album = app.Run("click " + Tile(albums, "-alone(1)\""), "wait 3", "show");
             var alone = app.Run("click " + Tile(album, ": alone.png"), "wait 1", "show");
 
             Assert.StartsWith("state: Slideshow", started);

@@ -6,9 +6,11 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time { get; private set; }
+        private static double _time, _unscaledTime;
+
+        public static float time => (float)_time;
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
+        public static float unscaledTime => (float)_unscaledTime;
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
         public static float timeScale { get; set; } = 1f;
@@ -20,9 +22,9 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = dt;
-            unscaledTime += dt;
+            _unscaledTime += dt;
             deltaTime = dt * timeScale;
-            time += deltaTime;
+            _time += deltaTime;
         }
     }
 
