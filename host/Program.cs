@@ -24,6 +24,8 @@ namespace Host
     ///   drag PATH DX DY   press the object and drag it by (DX, DY), e.g. a list's Scroll View by 0 300 scrolls down
     ///   usb mount FOLDER, usb unmount   a USB stick holding that folder is plugged in / pulled out
     ///   stroke DX DY   a finger drawn on the touchpad from its centre by (DX, DY), e.g. 0.05 0.8 up
+    ///   press/release PATH   the pointer down on an object and up again; swipe DIR held ... lift   a stroke
+    ///                  whose finger stays on the pad; volume up|down   the device's volume key
     ///   quit
     /// </summary>
     public static class Program

@@ -20,6 +20,8 @@ public class CloseVideoPlayerAction : Quabevia.Action
         controller.BackUiController.SetState(BackUi.State.Back, false);
         controller.BackUiController.Show(true);
         controller.MenuController.Show(true);
+        // A video that failed to load left the menu's buttons disabled.
+        controller.MenuController.SetButtonsInteractable(true);
         ClickOutDetector.Detect = true;
         SmoothPointer.PointerEnabled = true;
         // Raising this flag makes the viewer reload its current file now that the player has

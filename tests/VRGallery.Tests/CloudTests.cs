@@ -78,8 +78,7 @@ namespace GalleryTests
             using (var app = new App()) denied = app.Run("wait 3", "show");
             LaunchedWithCode("code-from-phone");
             using var again = new App();
-            var shown = again.Run("wait 4", "show");
-            File.WriteAllText("/tmp/cloud-j04", denied + "\n=====\n" + shown + "\nreach=" + Application.internetReachability + " api=" + Client.ApiUrl);
+            var shown = Shows(again, "AccountEmail \"ann@example.org\"");
 
             Assert.StartsWith("state: CloudGrid", denied);
             Assert.Contains("ToastController/View/Text \"Something went wrong. Try again, or sign in to your account again.\"", denied);
@@ -99,13 +98,17 @@ namespace GalleryTests
             var bob = Serve(Folder("bob", "Dogs/b.png"), "bob@example.org\nBob");
             SignIn();
             using var app = new App();
-            var popup = app.Run("wait 3", Cloud, "wait 2", Accounts, "wait 1", "show");
+            app.Run("wait 3", Cloud);
+            Shows(app, "AccountEmail \"bob@example.org\"");
+            var popup = app.Run(Accounts, "wait 1", "show");
             // The stand-in serves one account a server: Ann's photos come from hers.
             (Client.ApiUrl, Client.OAuthUrl) = (ann.Url, ann.Url);
-            var switched = app.Run("click " + Popup + "AccountScreen/Scroll View/Viewport/Content/Item0", "click " + Popup + "AccountScreen/AcceptButton", "wait 2", "show");
+            app.Run("click " + Popup + "AccountScreen/Scroll View/Viewport/Content/Item0", "click " + Popup + "AccountScreen/AcceptButton");
+            var switched = Shows(app, Side + "Item1/TitleText \"Trip\"");
             var dialog = app.Run(Accounts, "wait 1", "click " + Popup + "AccountScreen/Scroll View/Viewport/Content/Item1",
                 "click " + Popup + "AccountScreen/RemoveAccountButton", "wait 1", "show");
-            var removed = app.Run("click DialogController/View/Buttons/Button1", "wait 2", "show");
+            app.Run("click DialogController/View/Buttons/Button1");
+            var removed = Shows(app, Side + "Item1/TitleText \"Trip\"");
 
             Assert.StartsWith("state: AccountScreen", popup);
             Assert.Contains(Popup + "AccountScreen/Scroll View/Viewport/Content/Item0/EmailText \"ann@example.org\"", popup);
@@ -130,10 +133,15 @@ namespace GalleryTests
             SignIn();
             Client.MediaPageSize = 2;
             using var app = new App();
-            var trip = app.Run("wait 3", Cloud, "wait 2", "click " + Side + "Item1", "wait 3", "show");
+            app.Run("wait 3", Cloud);
+            Shows(app, Side + "Item1/TitleText \"Trip\"");
+            app.Run("click " + Side + "Item1");
+            var trip = Shows(app, " 5x5]");
             Png(Path.Combine(folder, "Beach", "sea.png"), 6, 4);
-            var reloaded = app.Run("click CloudHeaderController/View/ReloadButton", "wait 3", "show");
-            var viewer = app.Run("click " + Grid + "Item0", "wait 2", "show");
+            app.Run("click CloudHeaderController/View/ReloadButton");
+            var reloaded = Shows(app, " 6x4]");
+            app.Run("click " + Grid + "Item0");
+            var viewer = Shows(app, "Image1/Image [image 6x4]");
 
             Assert.StartsWith("state: CloudGrid", trip);
             Assert.Equal(5, Enumerable.Range(1, 5).Count(i => trip.Contains(i + "x" + i + "]")));
@@ -151,10 +159,15 @@ namespace GalleryTests
             var server = Serve(Folder("ann", "Trip/a.png", "Zoo/b.png"), "ann@example.org\nAnn");
             SignIn();
             using var app = new App();
-            app.Run("wait 3", Cloud, "wait 2", "click " + Side + "Item1", "wait 2");
+            app.Run("wait 3", Cloud);
+            Shows(app, Side + "Item2/TitleText \"Zoo\"");
+            app.Run("click " + Side + "Item1");
+            Shows(app, Grid + "Item0/Container/Image");
             server.Dispose();
-            var stopped = app.Run("click CloudHeaderController/View/ReloadButton", "wait 2", "show");
-            var offline = app.Run("back", "network off", Cloud, "wait 2", "click " + Side + "Item1", "wait 2", "show");
+            app.Run("click CloudHeaderController/View/ReloadButton");
+            var stopped = Shows(app, "Error Connection");
+            app.Run("back", "network off", Cloud, "wait 1", "click " + Side + "Item1");
+            var offline = Shows(app, Grid + "Item0/");
             var notFetched = app.Run("click " + Side + "Item2", "wait 2", "show");
 
             Assert.Contains("MainListController/View/GridWarning/WarningLabel \"Error Connection\"", stopped);
@@ -170,7 +183,8 @@ namespace GalleryTests
             Serve(Folder("ann", "Trip/a.png"), "ann@example.org\nAnn");
             SignIn();
             using var app = new App();
-            var grid = app.Run("wait 3", Cloud, "wait 2", "show");
+            app.Run("wait 3", Cloud);
+            var grid = Shows(app, "AccountEmail \"ann@example.org\"");
             var cancelled = app.Run(Accounts, "wait 1", "click " + Popup + "AccountScreen/CancelButton", "wait 1", "show");
             var kept = app.Run(Accounts, "wait 1", "click " + Popup + "AccountScreen/RemoveAccountButton", "wait 1",
                 "click DialogController/View/Buttons/Button0", "wait 1", "show");
@@ -248,6 +262,15 @@ namespace GalleryTests
             MediaController.GoogleCode = code;
             var platform = typeof(PlatformService).GetField("Current", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             if (MediaController.GoogleCode != null) typeof(AndroidPlatform).GetMethod("SetupGooglePhotos", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(platform, null);
+        }
+
+        /// <summary>Lets the app run until it shows the text (the server answers in real time, not in the host's frames).</summary>
+        private static string Shows(App app, string text)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            string shown;
+            while (!(shown = app.Run("wait 0.25", "show")).Contains(text) && clock.Elapsed < TimeSpan.FromSeconds(15)) Thread.Sleep(20);
+            return shown;
         }
 
         private static string[] Lines(string shown, string prefix) => shown.Split('\n').Where(l => l.StartsWith(prefix, StringComparison.Ordinal)).ToArray();

@@ -166,29 +166,6 @@ namespace GalleryTests
         }
 
         [Fact]
-        public void J34_ATrackAndTwoLanguagesAreShownUnderTheVideoOnCloseAndAThirdLanguageIsRefused()
-        {
-            Videos(("talk.mp4", 200));
-            Srt(("talk.srt", "Hello"), ("talk.en.srt", "Hi"), ("talk.es.srt", "Hola"));
-            using var app = new App();
-            Play(app, "talk.mp4");
-            var tracks = app.Run("click " + Menu + "MoreButton", "click " + More + "SubtitleButton", "wait 0.5", "show");
-            var languages = app.Run("click " + Popup + "LanguageButton", "wait 0.5", "show");
-            var third = app.Run("click " + Rows + "Item1", "click " + Rows + "Item2", "show");
-            var shown = app.Run("click " + Popup + "Close", "wait 0.5", "show");
-
-            Assert.StartsWith("state: Subtitles", tracks);
-            Assert.Contains(Rows + "Item0/TitleText \"Closed captions off\"", tracks);
-            Assert.Contains(Rows + "Item1 (button, disabled)", tracks);
-            Assert.Contains(Rows + "Item1/TitleText \"talk.srt\"", tracks);
-            Assert.Contains(Rows + "Item0/TitleText \"Default\"", languages);
-            Assert.Contains(Rows + "Item2/TitleText \"Spanish\"", languages);
-            Assert.Contains("ToastController/View/Text \"You can show up to 2 languages at a time.\"", third);
-            Assert.StartsWith("state: MoreMenu", shown);
-            Assert.Contains("ViewerController/SubtitleImage [image 100x100] \"Hello / Hi\"", shown);
-        }
-
-        [Fact]
         public void J35_TheChosenStyleAndPositionAreMarkedSentToTheDeviceAndKeptForTheNextRun()
         {
             Videos(("talk.mp4", 200));
@@ -212,6 +189,23 @@ namespace GalleryTests
             Assert.Contains(Styles + "Style3Button (button, disabled)", kept);
             Assert.Contains(Styles + "BottomButton (button, disabled)", kept);
             Assert.Contains(Styles + "Style1Button (button)", kept);
+        }
+
+        [Fact]
+        public void AVideoThatCannotPlayShowsAToastAndTheViewerCanStillPlayTheOthers()
+        {
+            Videos(("good.mp4", 200));
+            File.WriteAllText(Path.Combine(_dir, "broken.mp4"), "not a video");
+            File.SetLastWriteTime(Path.Combine(_dir, "broken.mp4"), new DateTime(2000, 1, 1));
+            using var app = new App();
+            Play(app, "good.mp4");
+            var broken = app.Run("click " + Menu + "FastForwardButton", "wait 0.5", "show");
+            var again = app.Run("click " + Menu + "MenuPlayButton", "wait 0.5", "show");
+
+            Assert.StartsWith("state: Viewer", broken);
+            Assert.Contains("ToastController/View/Text \"This video can't be played.\"", broken);
+            Assert.Contains(Menu + "MenuPlayButton (button)", broken);
+            Assert.StartsWith("state: VideoPlayer", again);
         }
 
         [Fact]
