@@ -13,10 +13,11 @@ namespace GalleryTests
             Directory.CreateDirectory("/storage/emulated/0");
             // A run starts as a new process would: no tab chosen, no click or back press left from an earlier run.
             Home.SelectedMenu = HomeMenu.None;
-            foreach (var type in new[] { typeof(GridList), typeof(Back), typeof(BackUi), typeof(Viewer), typeof(ViewerMenu), typeof(Zoom) })
+            foreach (var type in new[] { typeof(GridList), typeof(Back), typeof(BackUi), typeof(Viewer), typeof(ViewerMenu), typeof(Zoom), typeof(Player), typeof(PlayerMenu), typeof(Seek), typeof(SubtitlePopup), typeof(HandHeld) })
             {
                 foreach (var f in type.GetFields().Where(f => f.IsStatic && !f.IsLiteral && !f.IsInitOnly)) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
             }
+            Player.CurrentAspectRatio = VRGallery.AspectRatio.X1;
             // Nor the input sources, headset state and quit request of an earlier run.
             ((System.Collections.IList)typeof(Solutions.InputManager.Scripts.InputManager).GetField("instantiatedControllers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             (HMD.Mounted, Reorient.Executing, Loading.Executing) = (true, false, false);

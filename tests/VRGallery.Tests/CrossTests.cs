@@ -68,6 +68,36 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void ALongPressOpensTheHandheldMenuWhichSwipesSelectInAndWhichHidesWhenIdleOrOnAnotherController()
+        {
+            var picture = Picture();
+            string menu, idle, changed, home;
+            try
+            {
+                using var app = new App();
+                Open(app);
+                menu = app.Run("hold PrimaryIndexTrigger 1.5", "wait 1", "swipe right", "show");
+                idle = app.Run("wait 6", "show");
+                changed = app.Run("hold PrimaryIndexTrigger 1.5", "controller Gamepad", "show", "controller RTrackedRemote");
+                home = app.Run("hold PrimaryIndexTrigger 1.5", "wait 1", "swipe right", "swipe right", "hold PrimaryTouchpad 0.1", "wait 1", "show");
+            }
+            finally
+            {
+                Directory.Delete(picture, true);
+            }
+
+            const string Menu = "GearVRControllerInput(Clone)/Controller/HandheldMenuPivot/Menu/View/";
+            Assert.StartsWith("state: HandHeldMenu", menu);
+            Assert.Contains(Menu + "CenterTitle \"Brightness\"", menu);
+            Assert.Contains(Menu + "Buttons/Reposition (button)", menu);
+            Assert.DoesNotContain("Buttons/Slideshow", menu);
+            Assert.StartsWith("state: Viewer", idle);
+            Assert.DoesNotContain(Menu, idle);
+            Assert.StartsWith("state: Viewer", changed);
+            Assert.StartsWith("state: Home", home);
+        }
+
+        [Fact]
         public void HeadsetOffIgnoresClicksAndPuttingItOnRecentresTheView()
         {
             using var app = new App();

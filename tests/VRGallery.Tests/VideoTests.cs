@@ -27,7 +27,6 @@ namespace GalleryTests
             PlayerPrefs.DeleteKey("OrderKey");
             PlayerPrefs.DeleteKey("StyleKey");
             PlayerPrefs.DeleteKey("AlignmentKey");
-            Player.CurrentAspectRatio = AspectRatio.X1;
             Directory.CreateDirectory(_dir);
         }
 
@@ -166,6 +165,29 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void J34_ATrackAndTwoLanguagesAreShownUnderTheVideoOnCloseAndAThirdLanguageIsRefused()
+        {
+            Videos(("talk.mp4", 200));
+            Srt(("talk.srt", "Hello"), ("talk.en.srt", "Hi"), ("talk.es.srt", "Hola"));
+            using var app = new App();
+            Play(app, "talk.mp4");
+            var tracks = app.Run("click " + Menu + "MoreButton", "click " + More + "SubtitleButton", "wait 0.5", "show");
+            var languages = app.Run("click " + Popup + "LanguageButton", "wait 0.5", "show");
+            var third = app.Run("click " + Rows + "Item1", "click " + Rows + "Item2", "show");
+            var shown = app.Run("click " + Popup + "Close", "wait 0.5", "show");
+
+            Assert.StartsWith("state: Subtitles", tracks);
+            Assert.Contains(Rows + "Item0/TitleText \"Closed captions off\"", tracks);
+            Assert.Contains(Rows + "Item1 (button, disabled)", tracks);
+            Assert.Contains(Rows + "Item1/TitleText \"talk.srt\"", tracks);
+            Assert.Contains(Rows + "Item0/TitleText \"Default\"", languages);
+            Assert.Contains(Rows + "Item2/TitleText \"Spanish\"", languages);
+            Assert.Contains("ToastController/View/Text \"You can show up to 2 languages at a time.\"", third);
+            Assert.StartsWith("state: MoreMenu", shown);
+            Assert.Contains("ViewerController/SubtitleImage [image 100x100] \"Hello / Hi\"", shown);
+        }
+
+        [Fact]
         public void J35_TheChosenStyleAndPositionAreMarkedSentToTheDeviceAndKeptForTheNextRun()
         {
             Videos(("talk.mp4", 200));
@@ -247,6 +269,7 @@ namespace GalleryTests
                 app.Run("click " + Menu + "FastForwardButton", "wait 0.5");
                 return Viewer.CurrentViewMode;
             })).ToArray();
+            foreach (var name in new[] { "g_360.mp4", "h_TB.mp4" }) PlayerPrefs.DeleteKey(Path.Combine(_dir, name) + "_viewmode");
 
             Assert.Equal(new[] { ViewMode.Normal2D, ViewMode.Normal360, ViewMode.TopBottom3D, ViewMode.SideBySide3D, ViewMode.SideBySide3D, ViewMode.TopBottom360, ViewMode.Normal2D, ViewMode.TopBottom3D }, modes);
         }
