@@ -23,5 +23,7 @@ public class ServerClickAction : Quabevia.Action
         
 		// The 4 by 3 value is the grid layout passed to the main list.
 		controller.MainListController.SetContentList(contentProvider, new Vector2(4, 3));
+
+		GridList.FirstGridSelectedFile = GridList.MainListSelectedFile;
 	}
 }

@@ -51,6 +51,7 @@ namespace GalleryTests
         [Fact]
         public void J05_ATabHidesHomeAndShowsItsTitleListsAndHomeIcon()
         {
+            Album("j5", ("tile.png", 20, 20, 2030));
             using var app = new App("RecommendedSideListProvider.CatalogRoot=" + Folder("catalogue"));
             var pictures = app.Run("wait 3", "click " + Tabs + "Pictures", "wait 2", "show");
             var empty = app.Run("back", "click " + Tabs + "Recommended", "wait 2", "show");

@@ -72,13 +72,19 @@ namespace GalleryTests
             MediaServerProvider.NetworkRoot = Path.Combine(_dir, "net");
             shown = app.Run("click " + Regex.Match(shown, @"^(.*/GridSubActionButton) \(button", RegexOptions.Multiline).Groups[1].Value, "wait 1", "show");
             Assert.Contains("meta_textBottom \"Home NAS\"", shown);
-            shown = app.Run("click " + Grid + "Item0", "wait 1", "click " + Grid + "Item0", "wait 1", "show");
+            shown = app.Run("click " + Grid + "Item0", "wait 1", "click " + Grid + "Item1", "wait 1", "show");
+            Assert.Contains("state: Viewer", shown);
+            Assert.Contains("FileName \"p.jpg\"", shown);
+            shown = app.Run("back", "wait 1", "click " + Grid + "Item0", "wait 1", "show");
             Assert.Equal(new[] { "Media servers", "Home NAS", "Movies" }, Crumbs(shown));
             Assert.Contains(": m.jpg 64x48]", shown);
             shown = app.Run("back", "show");
             Assert.Equal(new[] { "Media servers", "Home NAS" }, Crumbs(shown));
             Assert.Contains(": p.jpg 64x48]", shown);
-            Assert.Contains("state: Home", app.Run("back", "back", "show"));
+            shown = app.Run("back", "network off", "click MainListController/View/GridSubActionController/View/GridSubActionButton", "wait 1", "show", "network on");
+            Assert.Contains("\"No network connection", shown);
+            Assert.DoesNotContain("\"Home NAS\"", shown);
+            Assert.Contains("state: Home", app.Run("back", "show"));
             Assert.False(MediaServerProvider.ServiceRunning);
         }
 

@@ -5,7 +5,7 @@
 // ContentId = "0", its root container, BucketId = its bucket id), by name.
 // After the list is reported, the devices callback (setDevicesCallback, "OnMessageReceived") gets
 // "complete", or "no_items_in_folder" when no server answers, or "no_network" when there is no
-// network (NetworkRoot unset or missing).
+// network (the device's network off, or NetworkRoot unset or missing).
 // Host/test settings (static): NetworkRoot; ServiceRunning (false after
 // MediaController.disconnectDlnaService, true again on the next scan).
 using AndroidDevice.Internal;
@@ -30,7 +30,7 @@ namespace com.quavilor.vrgallery.mediaprovider.dlna
 
         internal static bool NetworkUp
         {
-            get { return !string.IsNullOrEmpty(NetworkRoot) && System.IO.Directory.Exists(NetworkRoot); }
+            get { return UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable && !string.IsNullOrEmpty(NetworkRoot) && System.IO.Directory.Exists(NetworkRoot); }
         }
 
         protected override Built Build()
