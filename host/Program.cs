@@ -12,7 +12,8 @@ namespace Host
 {
     /// <summary>
     /// The start: runs the app as on its headset (Application.platform is Android), loads
-    /// LoadingScene, steps frames of 1/60 s and reads commands from standard input or a file:
+    /// LoadingScene (or, with --scene UITweaks, 015_part's pointer-tweak scene), steps frames of
+    /// 1/60 s and reads commands from standard input or a file:
     ///   click PATH     pointer enter, down, up, click and exit on the object at that path
     ///   back           the headset's Back button (pressed and released)
     ///   wait SECONDS   let the app run
@@ -32,12 +33,16 @@ namespace Host
     {
         private const float Frame = 1f / 60f;
 
+        /// <summary>The scene loaded at launch: LoadingScene, or another the host builds (--scene UITweaks).</summary>
+        public static string FirstScene = "LoadingScene";
+
         public static int Main(string[] args)
         {
             TextReader input = Console.In;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--device") SetDevice(args[++i]);
+                else if (args[i] == "--scene") FirstScene = args[++i];
                 else input = new StreamReader(args[i]);
             }
             Start();
@@ -75,7 +80,7 @@ namespace Host
             else type.GetProperty(member).SetValue(null, Convert.ChangeType(value, type.GetProperty(member).PropertyType, CultureInfo.InvariantCulture));
         }
 
-        /// <summary>Loads the app as Unity does at launch: the first scene of the build.</summary>
+        /// <summary>Loads the app as Unity does at launch: the first scene of the build (or the one asked for).</summary>
         public static void Start()
         {
             Application.platform = RuntimePlatform.Android;
@@ -83,7 +88,7 @@ namespace Host
             // A debug build: the APK's debug flag (the device's DebugMode) and Unity's development build go together.
             Debug.isDebugBuild = com.quavilor.vrgallery.mediaprovider.MediaController.DebugMode;
             OVRInput.SetActiveController(OVRInput.Controller.RTrackedRemote);
-            UnityEngine.SceneManagement.SceneManager.LoadScene("LoadingScene");
+            UnityEngine.SceneManagement.SceneManager.LoadScene(FirstScene);
         }
 
         static Program()
@@ -328,7 +333,9 @@ namespace Host
         {
             var sb = new StringBuilder();
             var controller = Object.FindObjectOfType<GalleryStateController>();
-            sb.AppendLine("state: " + (controller != null && controller.CurrentState != null ? controller.CurrentState.name : "(loading)"));
+            // The tweak scene has no state machine: the pointer settings its areas switch instead.
+            if (FirstScene == "UITweaks") sb.AppendLine("scene: UITweaks, pointer smoothing " + (Solutions.VRBasics.Scripts.SmoothPointer.DisableSmoothness ? "off" : "on") + ", aim assist " + (Solutions.VRBasics.Scripts.AimAssistArea.AssistantsEnable ? "on" : "off"));
+            else sb.AppendLine("state: " + (controller != null && controller.CurrentState != null ? controller.CurrentState.name : "(loading)"));
             var view = controller?.ReorientController?.transform.parent;
             if (view != null && view.rotation != Quaternion.identity) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "view turned: yaw {0:0}, pitch {1:0}", Mathf.DeltaAngle(0f, view.eulerAngles.y), Mathf.DeltaAngle(0f, view.eulerAngles.x)));
             // The story player's effect clip and music, which the video plug-in plays.

@@ -212,6 +212,46 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void TheTweakSceneFillsBothGridsAlikeSwitchesThePointerAndShowsItsSlidersAndTheLog()
+        {
+            string[] Grid(string shown, string area) => Regex.Matches(shown, "/" + area + @"/Image\(Clone\)/Text ""(\d+)""").Select(m => m.Groups[1].Value).ToArray();
+            Host.Program.FirstScene = "UITweaks";
+            try
+            {
+                using var app = new App();
+                var first = app.Run("show");
+                var more = app.Run("drag UITweaks/SearchabilityTab/AmountSlider 100 0", "click UITweaks/SearchabilityTab/ResetButton", "show");
+                var again = app.Run("click UITweaks/SearchabilityTab/ResetButton", "show");
+                var plain = app.Run("hover UITweaks/SearchabilityTab/NonTweakedArea", "show");
+                var tweaked = app.Run("hover UITweaks/SearchabilityTab/TweakedArea", "show");
+                var sliders = app.Run("hover UITweaks/Timeline", "drag UITweaks/Timeline 150 0", "drag UITweaks/ValueSlider 37 0", "show");
+                VLog.Log("first");
+                VLog.Log("second", true);
+                VLog.DelayOverride(1f);
+                VLog.Log("held back");
+                var log = app.Run("show");
+
+                Assert.Contains("UITweaks/SearchabilityTab/AmountText \"100\"", first);
+                Assert.Equal(Enumerable.Range(1, 100).Select(n => n.ToString()), Grid(first, "TweakedArea").OrderBy(int.Parse));
+                Assert.Equal(Grid(first, "TweakedArea"), Grid(first, "NonTweakedArea"));
+                Assert.Contains("UITweaks/SearchabilityTab/AmountText \"200\"", more);
+                Assert.Equal(200, Grid(more, "NonTweakedArea").Distinct().Count());
+                Assert.Equal(Grid(again, "TweakedArea"), Grid(again, "NonTweakedArea"));
+                Assert.NotEqual(Grid(more, "TweakedArea"), Grid(again, "TweakedArea"));
+                Assert.Contains("pointer smoothing off, aim assist off", plain);
+                Assert.Contains("pointer smoothing on, aim assist on", tweaked);
+                Assert.Contains("UITweaks/Timeline/HoverPosition \"00:30:00\"", sliders);
+                Assert.Contains("UITweaks/Timeline/ActualPosition \"00:45:00\"", sliders);
+                Assert.Contains("UITweaks/ValueSlider/Text \"0.5925\"", sliders);
+                Assert.Contains("UITweaks/VLog \"first / second\"", log);
+            }
+            finally
+            {
+                Host.Program.FirstScene = "LoadingScene";
+            }
+        }
+
+        [Fact]
         public void JavaPlaceholdersBecomeNetOnes()
         {
             Assert.Equal("{0} photos", AndroidPlatform.ParseStringFormat("%s photos"));
