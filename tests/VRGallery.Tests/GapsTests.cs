@@ -209,6 +209,8 @@ namespace GalleryTests
             new GameObject("BackController").AddComponent<BackController>();
             var decision = ScriptableObject.CreateInstance<BackDecision>();
             Back.ClickedOnce = Back.ClickedTwice = false;
+            // The first click comes later than a double click's reach from the clock's start.
+            Wait(1f);
 
             Press(0.1f);
             Wait(0.3f);
