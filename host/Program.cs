@@ -230,7 +230,7 @@ namespace Host
             return true;
         }
 
-        /// <summary>An active object by its path of names from a root, e.g. HomeController/HomeView/Tabs/Pictures.</summary>
+        /// <summary>An active object by its path of names from a root, e.g. Container/HomeController/HomeView/Tabs/Pictures.</summary>
         public static GameObject Find(string path)
         {
             var names = path.Split('/');
@@ -338,22 +338,23 @@ namespace Host
             return sb.ToString();
         }
 
-        /// <summary>An object's rect in world space (x, y), as the screen sees it.</summary>
-        private static Rect WorldRect(RectTransform rect)
+        /// <summary>An object's rect in its root's space (x, y), as the screen sees it with the root in front (a recentre turns the content's container).</summary>
+        private static Rect RootRect(RectTransform rect)
         {
             var corners = new Vector3[4];
             rect.GetWorldCorners(corners);
-            return Rect.MinMaxRect(corners[0].x, corners[0].y, corners[2].x, corners[2].y);
+            var (min, max) = (rect.root.InverseTransformPoint(corners[0]), rect.root.InverseTransformPoint(corners[2]));
+            return Rect.MinMaxRect(min.x, min.y, max.x, max.y);
         }
 
         private static void Show(Transform t, float alpha, StringBuilder sb, Rect? clip = null)
         {
             if (!t.gameObject.activeInHierarchy) return;
             // A scroll view's viewport masks its content: what lies outside it is not seen.
-            if (clip != null && t is RectTransform r && !WorldRect(r).Overlaps(clip.Value)) return;
+            if (clip != null && t is RectTransform r && !RootRect(r).Overlaps(clip.Value)) return;
             if (t.parent != null && t.parent.GetComponent<ScrollRect>()?.viewport == t)
             {
-                var view = WorldRect((RectTransform)t);
+                var view = RootRect((RectTransform)t);
                 clip = new Rect(view.x + 1f, view.y + 1f, view.width - 2f, view.height - 2f);
             }
             var group = t.GetComponent<CanvasGroup>();

@@ -47,7 +47,6 @@ public class LoadStoryFileAction : Quabevia.Action
 
         controller.LoadingController.Hide(null);
         controller.BackUiController.SetAutoHideActive(true);
-        controller.SlideshowMediaPlayer.gameObject.SetActive(true);
         controller.SlideshowMediaPlayer.Looping = false;
         controller.SlideshowMediaPlayer.SetEffectsActive(true);
 

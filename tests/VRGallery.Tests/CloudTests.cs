@@ -23,11 +23,11 @@ namespace GalleryTests
     /// </summary>
     public class CloudTests : IDisposable
     {
-        private const string Cloud = "click HomeController/HomeView/Tabs/Cloud";
-        private const string Popup = "AccountListController/View/";
-        private const string Accounts = "click CloudHeaderController/View/AccountButton";
-        private const string Side = "SideListController/View/Scroll View/Viewport/Content/";
-        private const string Grid = "MainListController/View/Scroll View/Viewport/Content/";
+        private const string Cloud = "click Container/HomeController/HomeView/Tabs/Cloud";
+        private const string Popup = "Container/AccountListController/View/";
+        private const string Accounts = "click Container/CloudHeaderController/View/AccountButton";
+        private const string Side = "Container/SideListController/View/Scroll View/Viewport/Content/";
+        private const string Grid = "Container/MainListController/View/Scroll View/Viewport/Content/";
         private readonly string _root = Path.Combine(Path.GetTempPath(), "cloud-jobs-" + Guid.NewGuid().ToString("N"));
         private readonly string _persistent = Application.persistentDataPath, _api = Client.ApiUrl, _oauth = Client.OAuthUrl;
         private readonly List<GoogleServer> _servers = new List<GoogleServer>();
@@ -107,7 +107,7 @@ namespace GalleryTests
             var switched = Shows(app, Side + "Item1/TitleText \"Trip\"");
             var dialog = app.Run(Accounts, "wait 1", "click " + Popup + "AccountScreen/Scroll View/Viewport/Content/Item1",
                 "click " + Popup + "AccountScreen/RemoveAccountButton", "wait 1", "show");
-            app.Run("click DialogController/View/Buttons/Button1");
+            app.Run("click Container/DialogController/View/Buttons/Button1");
             var removed = Shows(app, Side + "Item1/TitleText \"Trip\"");
 
             Assert.StartsWith("state: AccountScreen", popup);
@@ -138,7 +138,7 @@ namespace GalleryTests
             app.Run("click " + Side + "Item1");
             var trip = Shows(app, " 5x5]");
             Png(Path.Combine(folder, "Beach", "sea.png"), 6, 4);
-            app.Run("click CloudHeaderController/View/ReloadButton");
+            app.Run("click Container/CloudHeaderController/View/ReloadButton");
             var reloaded = Shows(app, " 6x4]");
             app.Run("click " + Grid + "Item0");
             var viewer = Shows(app, "Image1/Image [image 6x4]");
@@ -164,7 +164,7 @@ namespace GalleryTests
             app.Run("click " + Side + "Item1");
             Shows(app, Grid + "Item0/Container/Image");
             server.Dispose();
-            app.Run("click CloudHeaderController/View/ReloadButton");
+            app.Run("click Container/CloudHeaderController/View/ReloadButton");
             var stopped = Shows(app, "Error Connection");
             app.Run("back", "network off", Cloud, "wait 1", "click " + Side + "Item1");
             var offline = Shows(app, Grid + "Item0/");
@@ -187,7 +187,7 @@ namespace GalleryTests
             var grid = Shows(app, "AccountEmail \"ann@example.org\"");
             var cancelled = app.Run(Accounts, "wait 1", "click " + Popup + "AccountScreen/CancelButton", "wait 1", "show");
             var kept = app.Run(Accounts, "wait 1", "click " + Popup + "AccountScreen/RemoveAccountButton", "wait 1",
-                "click DialogController/View/Buttons/Button0", "wait 1", "show");
+                "click Container/DialogController/View/Buttons/Button0", "wait 1", "show");
 
             foreach (var shown in new[] { cancelled, kept })
             {

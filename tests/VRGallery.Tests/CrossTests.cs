@@ -39,7 +39,7 @@ namespace GalleryTests
         private static void Open(App app)
         {
             string Tile(string shown, string text) => Regex.Match(shown.Split('\n').First(l => l.Contains(text)), @"^.*?/Item\d+").Value;
-            var years = app.Run("wait 3", "click HomeController/HomeView/Tabs/Pictures", "wait 2", "show");
+            var years = app.Run("wait 3", "click Container/HomeController/HomeView/Tabs/Pictures", "wait 2", "show");
             var grid = app.Run("click " + Tile(years, "TitleText \"2437"), "wait 2", "show");
             app.Run("click " + Tile(grid, ": one.png "), "wait 2");
         }
@@ -64,6 +64,7 @@ namespace GalleryTests
             Assert.StartsWith("state: ReorientByClick", message);
             Assert.Contains("Container/ReorientController/View/Text \"Tap to reorient the view\"", message);
             Assert.StartsWith("state: Viewer\nview turned: yaw 80, pitch 0", turned.Replace("\r", ""));
+            Assert.Contains("Container/ViewerController/View/Canvas/Viewer2D/Image1/Image [image", turned);
             Assert.DoesNotContain("Tap to reorient", turned);
         }
 
@@ -120,8 +121,8 @@ namespace GalleryTests
             try
             {
                 using var app = new App("RecommendedSideListProvider.CatalogRoot=" + catalogue);
-                hover = app.Run("wait 3", "hover HomeController/HomeView/Tabs/Pictures", "show");
-                grid = app.Run("click HomeController/HomeView/Tabs/Recommended", "wait 2", "show", "back");
+                hover = app.Run("wait 3", "hover Container/HomeController/HomeView/Tabs/Pictures", "show");
+                grid = app.Run("click Container/HomeController/HomeView/Tabs/Recommended", "wait 2", "show", "back");
             }
             finally
             {
@@ -147,7 +148,7 @@ namespace GalleryTests
             {
                 using var app = new App("UnityPlayerActivity.StringsPath=" + strings);
                 home = app.Run("wait 3", "show");
-                moreInfo = app.Run("click HomeController/HomeView/Tabs/MoreInfo", "show", "back");
+                moreInfo = app.Run("click Container/HomeController/HomeView/Tabs/MoreInfo", "show", "back");
             }
             finally
             {
@@ -169,7 +170,7 @@ namespace GalleryTests
             try
             {
                 using var app = new App();
-                app.Run("wait 3", "headset off", "headset on", "click HomeController/HomeView/Tabs/MoreInfo");
+                app.Run("wait 3", "headset off", "headset on", "click Container/HomeController/HomeView/Tabs/MoreInfo");
                 Time.timeScale = 20f;
                 app.Run("wait 3.1");
                 Time.timeScale = 1f;

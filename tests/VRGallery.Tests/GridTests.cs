@@ -25,9 +25,9 @@ namespace GalleryTests
     /// <summary>Home tabs, help, back/home/quit and grid browsing (J5–J12), on pictures made in a folder of their own.</summary>
     public class GridTests : IDisposable
     {
-        private const string Tabs = "HomeController/HomeView/Tabs/";
-        private const string Grid = "MainListController/View/Scroll View";
-        private const string Sort = "MainListController/View/GridSubActionController/View/GridSubActionButton";
+        private const string Tabs = "Container/HomeController/HomeView/Tabs/";
+        private const string Grid = "Container/MainListController/View/Scroll View";
+        private const string Sort = "Container/MainListController/View/GridSubActionController/View/GridSubActionButton";
         private readonly string _id = Guid.NewGuid().ToString("N").Substring(0, 8);
         private readonly List<string> _made = new List<string>();
 
@@ -70,8 +70,9 @@ namespace GalleryTests
         {
             using var app = new App();
             var help = app.Run("wait 3", "click " + Tabs + "MoreInfo", "wait 1", "show");
-            var licenses = app.Run("click MoreInfoController/View/OpenSourceButton", "click MoreInfoController/View/OpenSourceButton", "show");
+            var licenses = app.Run("click Container/MoreInfoController/View/OpenSourceButton", "click Container/MoreInfoController/View/OpenSourceButton", "show");
             var home = app.Run("back", "wait 1", "show");
+            var again = app.Run("click " + Tabs + "MoreInfo", "wait 1", "show");
 
             Assert.StartsWith("state: MoreInfo", help);
             Assert.Contains("MoreInfoController/View/Info3DGameObject/Text \"To watch 3D", help);
@@ -80,6 +81,8 @@ namespace GalleryTests
             Assert.DoesNotContain("Info3DGameObject", licenses);
             Assert.StartsWith("state: Home", home);
             Assert.DoesNotContain("MoreInfoController", home);
+            Assert.Contains("Info3DButton (button, selected)", again);
+            Assert.Contains("Info3DGameObject/Text", again);
         }
 
         [Fact]
@@ -88,7 +91,7 @@ namespace GalleryTests
             using var app = new App();
             var held = app.Run("wait 3", "click " + Tabs + "Pictures", "wait 2", "hold Back 0.5", "wait 1", "show");
             var back = app.Run("back", "show");
-            var icon = app.Run("click " + Tabs + "Album", "wait 2", "click BackUIController/View/BackButton", "wait 1", "show");
+            var icon = app.Run("click " + Tabs + "Album", "wait 2", "click Container/BackUIController/View/BackButton", "wait 1", "show");
             app.Run("back");
 
             Assert.StartsWith("state: Grid", held);
@@ -195,8 +198,8 @@ namespace GalleryTests
             var albums = app.Run("wait 3", "click " + Tabs + "Album", "wait 2", "show");
             var byTime = app.Run("click " + Tile(albums, "\"" + Path.GetFileName(album) + "(3)\""), "wait 2", "show");
             var menu = app.Run("click " + Sort, "wait 1", "show");
-            var byName = app.Run("click SortByController/View/NameToggle", "click SortByController/View/AscendingToggle", "click SortByController/View/DoneButton", "wait 2", "show");
-            var cancelled = app.Run("click " + Sort, "wait 1", "click SortByController/View/SizeToggle", "click SortByController/View/CancelButton", "wait 2", "show");
+            var byName = app.Run("click Container/SortByController/View/NameToggle", "click Container/SortByController/View/AscendingToggle", "click Container/SortByController/View/DoneButton", "wait 2", "show");
+            var cancelled = app.Run("click " + Sort, "wait 1", "click Container/SortByController/View/SizeToggle", "click Container/SortByController/View/CancelButton", "wait 2", "show");
 
             Assert.Equal("bca", Order(byTime, "a", "b", "c"));
             Assert.StartsWith("state: SortBy", menu);

@@ -20,8 +20,8 @@ namespace GalleryTests
     /// <summary>USB stick, DLNA media servers and the cfg.txt album (J13–J15), on folders made in a temp folder.</summary>
     public class StorageTests : IDisposable
     {
-        private const string Grid = "MainListController/View/Scroll View/Viewport/Content/";
-        private const string Storage = "click HomeController/HomeView/Tabs/Storage";
+        private const string Grid = "Container/MainListController/View/Scroll View/Viewport/Content/";
+        private const string Storage = "click Container/HomeController/HomeView/Tabs/Storage";
         private readonly string _dir = Directory.CreateTempSubdirectory("storage-").FullName;
 
         public void Dispose()
@@ -55,6 +55,7 @@ namespace GalleryTests
             shown = app.Run("click " + Grid + "Item1", "wait 1", "show");
             Assert.Contains("state: Viewer", shown);
             Assert.Contains("FileName \"a.jpg\"", shown);
+            Assert.Empty(Crumbs(shown));
             shown = app.Run("back", "back", "usb unmount", "show");
             Assert.Contains("\"No USB storage connected", shown);
             Assert.Contains("state: Home", app.Run("back", "show"));
@@ -90,8 +91,8 @@ namespace GalleryTests
             var clip = Video("cfg/clip.mp4");
             var shown = Child("// the album\ncolour:red\nfolderName:My Clips\ndisableTab:Stories\nmedia.mimeType:image/jpeg\nmedia.width:640\nmedia.height:480\nmedia.path:" + pic
                 + "\nmedia.mimeType:video/mp4\nmedia.viewMode:Normal360\nmedia.width:1920\nmedia.height:1080\nmedia.path:" + clip + "\n",
-                "wait 2", "show", Storage, "wait 1", "show", "click SideListController/View/Scroll View/Viewport/Content/Item1", "show",
-                "click SideListController/View/Scroll View/Viewport/Content/Item2", "show", "click SideListController/View/Scroll View/Viewport/Content/Item0",
+                "wait 2", "show", Storage, "wait 1", "show", "click Container/SideListController/View/Scroll View/Viewport/Content/Item1", "show",
+                "click Container/SideListController/View/Scroll View/Viewport/Content/Item2", "show", "click Container/SideListController/View/Scroll View/Viewport/Content/Item0",
                 "wait 1", "click " + Grid + "Item1", "wait 2", "show").Split("> show");
             Assert.DoesNotContain("Tabs/Stories", shown[1]);
             Assert.Contains("Item0/TitleText \"My Clips\"", shown[2]);
@@ -228,7 +229,7 @@ namespace GalleryTests
         }
 
         private static string Side(string shown, string title) =>
-            Regex.Match(shown, @"(SideListController/View/Scroll View/Viewport/Content/Item\d+)/TitleText """ + Regex.Escape(title) + "\"").Groups[1].Value;
+            Regex.Match(shown, @"(Container/SideListController/View/Scroll View/Viewport/Content/Item\d+)/TitleText """ + Regex.Escape(title) + "\"").Groups[1].Value;
 
         private static string[] Crumbs(string shown) =>
             Regex.Matches(shown, @"Breadcrumb\(Clone\)/Label ""([^""]*)""").Select(m => m.Groups[1].Value).ToArray();

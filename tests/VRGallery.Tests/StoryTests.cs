@@ -20,8 +20,8 @@ namespace GalleryTests
     /// <summary>Stories (J19, J20) and the launch from a deep link (J3), on media made in folders of their own, dated far ahead so their stories come first.</summary>
     public class StoryTests : IDisposable
     {
-        private const string Grid = "MainListController/View/Scroll View/Viewport/Content/";
-        private const string Menu = "MenuController/View/";
+        private const string Grid = "Container/MainListController/View/Scroll View/Viewport/Content/";
+        private const string Menu = "Container/MenuController/View/";
         private readonly string _dir = Path.Combine(MediaStore.StorageRoot, "DCIM", "stories-" + Guid.NewGuid().ToString("N").Substring(0, 8));
         // File times end at 2446-05-10 (later ones are cut to it): early 2446 is newer than most media.
         private readonly DateTime _day = new DateTime(2446, 1, 1, 8, 0, 0).AddDays(new System.Random().Next(100));
@@ -41,7 +41,7 @@ namespace GalleryTests
         {
             Pictures("-b", 0, "one.jpg", "two.jpg", "broken.jpg");
             using var app = new App();
-            var list = app.Run("wait 3", "click HomeController/HomeView/Tabs/Stories", "wait 2", "show");
+            var list = app.Run("wait 3", "click Container/HomeController/HomeView/Tabs/Stories", "wait 2", "show");
             var story = app.Run("click " + Grid + Item(list, Path.GetFileName(_dir) + "-b / "), "wait 2", "show");
             var back = app.Run("back", "wait 1", "show");
 
@@ -61,7 +61,7 @@ namespace GalleryTests
             Pictures("-a", 0, "a1.jpg", "a2.jpg", "a3.jpg");
             Pictures("-b", 5, "one.jpg", "broken.jpg", "three.jpg");
             using var app = new App();
-            var list = app.Run("wait 3", "click HomeController/HomeView/Tabs/Stories", "wait 2", "show");
+            var list = app.Run("wait 3", "click Container/HomeController/HomeView/Tabs/Stories", "wait 2", "show");
             var playing = app.Run("click " + Grid + Item(list, Path.GetFileName(_dir) + "-b / "), "wait 2", "click " + Grid + "Item0", "wait 1", "show");
             var paused = app.Run("click " + Menu + "MenuPlayButton", "wait 1", "show");
             var next = app.Run("click " + Menu + "MenuPlayButton", "click " + Menu + "FastForwardButton", "wait 1", "show");

@@ -15,8 +15,8 @@ namespace GalleryTests
     /// <summary>The video player (J28–J35), on videos made in an album of their own (named to be listed first).</summary>
     public class VideoTests : IDisposable
     {
-        private const string Menu = "MenuController/View/", Bar = Menu + "VideoSliderUi/", Handle = Bar + "VideoSlider/Handle Slide Area/Handle",
-            More = "MoreSubMenuController/MoreSubMenuController/", Popup = "SubtitleListController/View/",
+        private const string Menu = "Container/MenuController/View/", Bar = Menu + "VideoSliderUi/", Handle = Bar + "VideoSlider/Handle Slide Area/Handle",
+            More = "Container/MoreSubMenuController/MoreSubMenuController/", Popup = "Container/SubtitleListController/View/",
             Rows = Popup + "ScrollGameObject/Scroll View/Viewport/Content/", Styles = Popup + "StylesGameObject/StyleController/View/";
         private readonly string _dir = Path.Combine(MediaStore.StorageRoot, "DCIM", "!video-" + Guid.NewGuid().ToString("N").Substring(0, 8));
 
@@ -58,6 +58,9 @@ namespace GalleryTests
             Assert.StartsWith("state: Viewer", ended);
             Assert.StartsWith("state: Viewer", closed);
             Assert.Equal(VideoController.Stopped, VideoController.getInstance().State);
+            var again = app.Run("click " + Menu + "MenuPlayButton", "wait 1", "show");
+            Assert.StartsWith("state: VideoPlayer", again);
+            Assert.DoesNotContain("Spinner", again);
         }
 
         [Fact]
@@ -89,7 +92,7 @@ namespace GalleryTests
             Play(app, "first.mp4");
             var next = app.Run("click " + Menu + "FastForwardButton", "wait 0.5", "show");
             var previous = app.Run("click " + Menu + "RewindButton", "wait 0.5", "show");
-            var fast = app.Run("press " + Menu + "FastForwardButton", "wait 3", "show");
+            var fast = app.Run("hover " + Menu.TrimEnd('/'), "press " + Menu + "FastForwardButton", "wait 3", "show");
             var normal = app.Run("release " + Menu + "FastForwardButton", "wait 0.5", "show");
 
             Assert.Contains(Menu + "FileName \"second.mp4\"", next);
@@ -110,7 +113,7 @@ namespace GalleryTests
             Play(app, "long.mp4");
             Solutions.Platforms.PlatformService.Volume = 0.6f;
             var menu = app.Run("click " + Menu + "VolumeButton", "show");
-            var dragged = app.Run("drag VolumeMenuController/VolumeSlider/Handle Slide Area/Handle -120 0", "show");
+            var dragged = app.Run("drag Container/VolumeMenuController/VolumeSlider/Handle Slide Area/Handle -120 0", "show");
             int afterDrag = com.quavilor.androidvrframework.audio.AudioController.getInstance().getCurrentVolume();
             var key = app.Run("volume up", "show");
             var closed = app.Run("click " + Menu + "VolumeButton", "show");
@@ -149,10 +152,10 @@ namespace GalleryTests
             using var app = new App();
             Play(app, "first.mp4");
             var strip = app.Run("click " + Menu + "MoreButton", "click " + More + "VideosButton", "wait 0.5", "show");
-            var chosen = app.Run("click HorizontalListController/View/Scroll View/Viewport/Content/Item2", "wait 0.5", "show");
-            var closed = app.Run("click HorizontalListController/View/Close", "wait 0.5", "show");
+            var chosen = app.Run("click Container/HorizontalListController/View/Scroll View/Viewport/Content/Item2", "wait 0.5", "show");
+            var closed = app.Run("click Container/HorizontalListController/View/Close", "wait 0.5", "show");
 
-            const string Strip = "HorizontalListController/View/Scroll View/Viewport/Content/";
+            const string Strip = "Container/HorizontalListController/View/Scroll View/Viewport/Content/";
             Assert.StartsWith("state: VideoList", strip);
             Assert.Contains(Strip + "Item0 (button, disabled)", strip);
             Assert.Contains(Strip + "Item0/TopText \"first.mp4\"", strip);
@@ -266,7 +269,7 @@ namespace GalleryTests
             Play(app, "a.mp4");
             var modes = new[] { Viewer.CurrentViewMode }.Concat(Enumerable.Range(0, 7).Select(_ =>
             {
-                app.Run("click " + Menu + "FastForwardButton", "wait 0.5");
+                app.Run("click " + Menu + "FastForwardButton", "hover " + Menu.TrimEnd('/'), "wait 0.5");
                 return Viewer.CurrentViewMode;
             })).ToArray();
             foreach (var name in new[] { "g_360.mp4", "h_TB.mp4" }) PlayerPrefs.DeleteKey(Path.Combine(_dir, name) + "_viewmode");
@@ -296,12 +299,12 @@ namespace GalleryTests
         /// <summary>The album opened, the named video's tile, the viewer's Play, then a tap that shows the player's menu.</summary>
         private string Play(App app, string name)
         {
-            var home = app.Run("wait 3", "click HomeController/HomeView/Tabs/Album", "wait 2", "show");
+            var home = app.Run("wait 3", "click Container/HomeController/HomeView/Tabs/Album", "wait 2", "show");
             var grid = app.Run("click " + Tile(home, "\"" + Path.GetFileName(_dir) + "("), "wait 2", "show");
             var shown = app.Run("click " + Tile(grid, ": " + name + " "), "wait 1", "click " + Menu + "MenuPlayButton", "wait 1",
                 "press PrimaryTouchpad", "release PrimaryTouchpad", "wait 0.5", "show");
-            // The pointer stays on the menu, so it does not hide itself while the test uses it.
-            PointerInDetector.PointerIn = true;
+            // The pointer rests on the menu, so it does not hide itself while the test uses it.
+            app.Run("hover " + Menu.TrimEnd('/'));
             return shown;
         }
 

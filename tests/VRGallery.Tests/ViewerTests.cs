@@ -15,7 +15,7 @@ namespace GalleryTests
     /// <summary>The viewer (J21–J27), on pictures made in an album of their own (named to be listed first).</summary>
     public class ViewerTests : IDisposable
     {
-        private const string Menu = "MenuController/View/";
+        private const string Menu = "Container/MenuController/View/";
         private readonly string _dir = Path.Combine(MediaStore.StorageRoot, "DCIM", "!viewer-" + Guid.NewGuid().ToString("N").Substring(0, 8));
 
         public ViewerTests()
@@ -65,8 +65,8 @@ namespace GalleryTests
             var sphere = Open(app, "room_360.png");
             app.Run("click " + Menu + "Thumbs360NormalParent/Thumbs360/Thumb 3");
             var turned = Object.FindObjectOfType<Viewer2DController>().transform.localEulerAngles.y;
-            var modes = app.Run("click " + Menu + "ViewModeButton", "wait 1", "click ViewModeController/View/SideBySide3D", "show");
-            var menu = app.Run("click ViewModeController/View/Close", "wait 1", "show");
+            var modes = app.Run("click " + Menu + "ViewModeButton", "wait 1", "click Container/ViewModeController/View/SideBySide3D", "show");
+            var menu = app.Run("click Container/ViewModeController/View/Close", "wait 1", "show");
             app.Run("press PrimaryIndexTrigger", "release PrimaryIndexTrigger", "wait 0.5");
 
             Assert.Equal(VRGallery.ViewMode.SideBySide3D, Viewer.CurrentViewMode);
@@ -120,10 +120,11 @@ namespace GalleryTests
             Open(app, "one.png");
             var strip = app.Run("click " + Menu + "FilterModeButton", "wait 2", "show");
             var applied = app.Run("click " + Tile(strip, "\"Sepia\""), "wait 1", "show");
-            var closed = app.Run("click HorizontalListController/View/Close", "wait 1", "show");
+            var closed = app.Run("click Container/HorizontalListController/View/Close", "wait 1", "show");
 
             Assert.StartsWith("state: MediaFilterList", strip);
             Assert.Contains("Item0 (button, disabled)", strip);
+            Assert.Contains(Tile(strip, "\"Sepia\"") + "/Container/Image [image ", strip);
             Assert.StartsWith("state: MediaFilterList", applied);
             Assert.Contains(Tile(strip, "\"Sepia\"") + " (button, disabled)", applied);
             Assert.Equal(2, ImageFilterManager.Shared.get(id));
@@ -162,7 +163,8 @@ namespace GalleryTests
             Pictures(("a_one.png", 80, 60), ("b_room_360.png", 64, 32));
             using var app = new App();
             Open(app, "a_one.png");
-            var zooming = app.Run("wait 6", "press PrimaryIndexTrigger", "release PrimaryIndexTrigger", "press PrimaryIndexTrigger", "release PrimaryIndexTrigger", "show");
+            var onMenu = app.Run("hover " + Menu.TrimEnd('/'), "wait 6", "press PrimaryIndexTrigger", "release PrimaryIndexTrigger", "press PrimaryIndexTrigger", "release PrimaryIndexTrigger", "show");
+            var zooming = app.Run("hover Container/ViewerController/View/Canvas", "wait 6", "press PrimaryIndexTrigger", "release PrimaryIndexTrigger", "press PrimaryIndexTrigger", "release PrimaryIndexTrigger", "show");
             var zoomed = app.Run("wait 1") + Zoom.ZoomAmount;
             var pan = app.Run("press PrimaryTouchpad", "wait 1.6", "show");
             app.Run("look 10 5", "release PrimaryTouchpad", "look 0 0");
@@ -170,6 +172,8 @@ namespace GalleryTests
             var unzoomed = app.Run("stroke 0.05 -1") + Zoom.ZoomAmount;
             var sphere = app.Run("swipe left", "wait 6", "press PrimaryIndexTrigger", "release PrimaryIndexTrigger", "press PrimaryIndexTrigger", "release PrimaryIndexTrigger", "show");
 
+            Assert.StartsWith("state: Viewer", onMenu);
+            Assert.Contains(Menu + "FileName \"a_one.png\"", onMenu);
             Assert.StartsWith("state: Zoom", zooming);
             Assert.Contains("MinimapController/View/Map/Frame [sprite minimap_frame]", zooming);
             Assert.Equal("2.5", zoomed);
@@ -239,7 +243,7 @@ namespace GalleryTests
         /// <summary>The test's album opened, then the tile of the named file.</summary>
         private string Open(App app, string name)
         {
-            var home = app.Run("wait 3", "click HomeController/HomeView/Tabs/Album", "wait 2", "show");
+            var home = app.Run("wait 3", "click Container/HomeController/HomeView/Tabs/Album", "wait 2", "show");
             var grid = app.Run("click " + Tile(home, "\"" + Path.GetFileName(_dir) + "("), "wait 2", "show");
             return app.Run("click " + Tile(grid, ": " + name + " "), "wait 1", "show");
         }
