@@ -82,7 +82,7 @@ namespace GalleryTests
             shown = app.Run("back", "show");
             Assert.Equal(new[] { "Media servers", "Home NAS" }, Crumbs(shown));
             Assert.Contains(": p.jpg 64x48]", shown);
-            shown = app.Run("back", "network off", "click MainListController/View/GridSubActionController/View/GridSubActionButton", "wait 1", "show", "network on");
+            shown = app.Run("back", "network off", "click Container/MainListController/View/GridSubActionController/View/GridSubActionButton", "wait 1", "show", "network on");
             Assert.Contains("\"No network connection", shown);
             Assert.DoesNotContain("\"Home NAS\"", shown);
             Assert.Contains("state: Home", app.Run("back", "show"));
