@@ -38,9 +38,6 @@ namespace GalleryTests
             Picture("stick/Trip/a.jpg");
             Picture("stick/top.jpg");
             using var app = new App();
-            // The app's services object (the OTG receiver) is made once a process: an earlier run in this one ended it.
-            var media = GalleryService.MediaController;
-            if (GameObject.Find("ApplicationServices") == null) media.CreateApplicationServices();
             var shown = app.Run("wait 2", Storage, "show");
             shown = app.Run("click " + Side(shown, "USB storage"), "show");
             Assert.Contains("\"No USB storage connected", shown);
