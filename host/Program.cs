@@ -255,9 +255,18 @@ namespace Host
         public static void Hover(GameObject target)
         {
             var data = new PointerEventData(EventSystem.current) { position = target != null ? (Vector2)target.transform.position : Vector2.zero };
-            if (_hovered != null) ExecuteEvents.ExecuteHierarchy(_hovered, data, ExecuteEvents.pointerExitHandler);
+            MovePointer(target, data);
+        }
+
+        /// <summary>As Unity's input module: exit to the old object and each parent below the common ancestor of old and new, enter to the new one and each parent below it.</summary>
+        private static void MovePointer(GameObject target, PointerEventData data)
+        {
+            if (_hovered == target) return;
+            var common = target == null || _hovered == null ? null : target.transform;
+            while (common != null && !_hovered.transform.IsChildOf(common)) common = common.parent;
+            for (var t = _hovered != null ? _hovered.transform : null; t != null && t != common; t = t.parent) ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerExitHandler);
             _hovered = target;
-            if (target != null) ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
+            for (var t = target != null ? target.transform : null; t != null && t != common; t = t.parent) ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler);
         }
 
         /// <summary>A finger stroke across the controller's touchpad, from one side to the other.</summary>
@@ -301,26 +310,25 @@ namespace Host
             var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
             if (down)
             {
-                ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
+                MovePointer(target, data);
                 ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
                 return;
             }
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
-            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerExitHandler);
+            MovePointer(null, data);
         }
 
         public static void Click(GameObject target)
         {
-            Hover(null);
             var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
-            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
+            MovePointer(target, data);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             Step();
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
             Step();
-            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerExitHandler);
+            MovePointer(null, data);
         }
 
         private static string PathOf(Transform t)

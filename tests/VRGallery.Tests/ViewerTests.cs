@@ -58,6 +58,17 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void J21_TheMenuStaysUpWhileThePointerMovesFromItOntoOneOfItsButtons()
+        {
+            Pictures(("a_one.png", 80, 60));
+            using var app = new App();
+            Open(app, "a_one.png");
+            var onButton = app.Run("hover " + Menu.TrimEnd('/'), "hover " + Menu + "RotateButton", "wait 8", "show");
+
+            Assert.Contains(Menu + "RotateButton (button)", onButton);
+        }
+
+        [Fact]
         public void J22_A360PictureHasAngleThumbsAndAChosenModeIsKeptWithPerEyeCamerasFor3D()
         {
             var room = Pictures(("room_360.png", 64, 32))[0];
