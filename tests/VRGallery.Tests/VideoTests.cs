@@ -92,7 +92,7 @@ namespace GalleryTests
             Play(app, "first.mp4");
             var next = app.Run("click " + Menu + "FastForwardButton", "wait 0.5", "show");
             var previous = app.Run("click " + Menu + "RewindButton", "wait 0.5", "show");
-            var fast = app.Run("hover " + Menu.TrimEnd('/'), "press " + Menu + "FastForwardButton", "wait 3", "show");
+            var fast = app.Run("press " + Menu + "FastForwardButton", "wait 3", "show");
             var normal = app.Run("release " + Menu + "FastForwardButton", "wait 0.5", "show");
 
             Assert.Contains(Menu + "FileName \"second.mp4\"", next);
