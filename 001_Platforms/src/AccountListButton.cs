@@ -47,15 +47,18 @@ public class AccountListButton : GalleryButton
         _emailText.text = first;
         _usernameText.text = second;
 
-        // The active account cannot be reselected and is recorded as the current selection.
-        if (first == last)
+        // The active account cannot be reselected and is recorded as the current selection,
+        // unless a row of this list is chosen already: a reload of a button keeps that choice.
+        var list = GetComponentInParent<ListViewController>();
+        var selected = Cloud.AccountListFileSelected;
+        if (first == last && (selected == null || selected.Index >= list.GetContentSize() || list.ScrollableList.GetItemAtPosition(selected.Index) != selected))
         {
             //BUTTON DISABLE!
             Button.interactable = false;
             Cloud.AccountListFileSelected = file;
         } else
         {
-            Button.interactable = true;
+            Button.interactable = file != selected;
         }
 
         if (string.IsNullOrEmpty(second))

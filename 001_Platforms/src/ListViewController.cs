@@ -227,10 +227,8 @@ public abstract class ListViewController : ViewController, IListService, IInspec
 
     protected void NotifyNoContent()
     {
-        if(_notifyCurrentFileLoad)
+        if(_notifyCurrentFileLoad && _currentFileLoadCallback != null)
         {
-            // Unlike OnContentLoaded, this does not check for a null callback, so one must be set
-            // while notifying is on.
             _currentFileLoadCallback(null);
         }
     }
@@ -302,9 +300,8 @@ public abstract class ListViewController : ViewController, IListService, IInspec
         ListSize = ScrollableList.GetSize();
         ListContentSize = ScrollableList.GetContentSize();
 
-        // An empty list reports null to the load callback so waiters stop; the callback must not
-        // be null here.
-        if(_notifyCurrentFileLoad && ListSize <= 0)
+        // An empty list reports null to the load callback, when one is set, so waiters stop.
+        if(_notifyCurrentFileLoad && _currentFileLoadCallback != null && ListSize <= 0)
         {
             _currentFileLoadCallback(null);
         }
@@ -315,7 +312,7 @@ public abstract class ListViewController : ViewController, IListService, IInspec
         ListSize = ScrollableList.GetSize();
         ListContentSize = ScrollableList.GetContentSize();
 
-        if(_notifyCurrentFileLoad && ListSize <= 0)
+        if(_notifyCurrentFileLoad && _currentFileLoadCallback != null && ListSize <= 0)
         {
             _currentFileLoadCallback(null);
         }

@@ -154,6 +154,36 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void TheAccountListOpensEmptyWhenNoAccountIsStored()
+        {
+            using var app = new App();
+            var list = UnityEngine.Object.FindObjectOfType<AccountListController>();
+            list.SetContentList(Platforms.Generic.ProviderFactory.Get(Solutions.ContentManaging.ProviderType.GooglePhotosSideList), new Vector2(1, 4));
+            app.Run("wait 0.5");
+
+            Assert.Equal(0, list.GetContentSize());
+        }
+
+        [Fact]
+        public void AnAccountChosenInTheListStaysChosenWhenScrollingLoadsTheStoredOne()
+        {
+            foreach (var name in Enumerable.Range(0, 7).Select(i => "u" + i))
+            {
+                Serve(Folder(name, "Trip/a.png"), name + "@example.org\n" + name);
+                SignIn();
+            }
+            using var app = new App();
+            app.Run("wait 3", Cloud);
+            Shows(app, "AccountEmail \"u6@example.org\"");
+            var rows = Popup + "AccountScreen/Scroll View";
+            var chosen = app.Run(Accounts, "wait 1", "click " + rows + "/Viewport/Content/Item3", "drag " + rows + " 0 -300", "wait 1", "drag " + rows + " 0 300", "wait 1", "show");
+            app.Run("click " + Popup + "AccountScreen/AcceptButton", "wait 1");
+
+            Assert.Contains("EmailText \"u6@example.org\"", chosen);
+            Assert.Equal("u3@example.org", PlayerPrefs.GetString("LastGoogleCloudAccount"));
+        }
+
+        [Fact]
         public void AStoppedServerShowsTheConnectionWarningAndOfflineTheFetchedListsStillOpen()
         {
             var server = Serve(Folder("ann", "Trip/a.png", "Zoo/b.png"), "ann@example.org\nAnn");
