@@ -1,3 +1,5 @@
+using System.Text.RegularExpressions;
+
 public class AndroidStringConverter : StringConverter {
     public AndroidStringConverter() {
     }
@@ -9,7 +11,7 @@ public class AndroidStringConverter : StringConverter {
         string newString = text;
 
         for (int i = 0; i < value.Length; i++) {
-            newString = newString.Replace("%d", "{" + i + "}");
+            newString = new Regex("%d").Replace(newString, "{" + i + "}", 1);
         }
 
         return newString;

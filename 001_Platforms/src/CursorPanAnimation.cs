@@ -20,11 +20,11 @@ public class CursorPanAnimation : CustomAnimation
     public override void Play(CustomAnimator animator, SpriteRenderer[] renderers)
     {
         var imageRenderer = SearchByName(renderers, _imageName);
+        imageRenderer.enabled = true;
         imageRenderer.sprite = _imageSprite[0];
         imageRenderer.color = _imageColor;
 
-        // The closure holds this renderer, so the swap still happens if the state changes before
-        // 0.75 seconds pass.
+        // The animator stops this swap when the state changes before 0.75 seconds pass.
         animator.Schedule(() => { imageRenderer.sprite = _imageSprite[1]; }, 0.75f);
 
         var secondaryRenderer= SearchByName(renderers, _secondaryImageName);

@@ -114,6 +114,27 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void APanStartedWhileTheCursorIsHiddenShowsThePanCursor()
+        {
+            string pan;
+            using (var app = new App())
+            {
+                var cursor = UnityEngine.Object.FindObjectOfType<CursorController>().GetComponentInChildren<Solutions.CustomAnimator.CustomAnimator>();
+                cursor.SetTrigger("Hidden");
+                cursor.SetTrigger("DragZoom");
+                pan = app.Run("show");
+            }
+
+            Assert.Contains("CursorController/Animator/Dot [sprite cursor_grab]", pan);
+        }
+
+        [Fact]
+        public void AToastTextWithTwoCountsNumbersItsPlaceholdersInTurn()
+        {
+            Assert.Equal("{0} of {1}", new AndroidStringConverter().Converter(new[] { 3, 7 }, "%d of %d"));
+        }
+
+        [Fact]
         public void PointingAndClickingGiveCursorStatesSoundsAndGridWarnings()
         {
             var (catalogue, previous) = (TempDir(), RecommendedSideListProvider.CatalogRoot);
