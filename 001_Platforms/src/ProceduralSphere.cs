@@ -82,8 +82,8 @@ public class ProceduralSphere : MonoBehaviour, IInspectorPopulable
         float _pi = Mathf.PI;
         float _2pi = _pi * 2f;
 
-        // Negating positions mirrors the sphere through its centre, so normals derived from
-        // positions point inward for viewing from inside.
+        // Negating positions mirrors the sphere through its centre, which flips the winding for
+        // viewing from inside; GetNormals turns the normals inward to match.
         float normalCoef = invertedNormals ? -1 : 1;
 
         vertices[0] = Vector3.up * radius * normalCoef;
@@ -97,9 +97,9 @@ public class ProceduralSphere : MonoBehaviour, IInspectorPopulable
 
             for (int lon = 0; lon <= longitude; lon++)
             {
-                // The last column reuses angle 0, so the seam vertex shares the first column's
-                // position but gets U = 1.
-                float a2 = _2pi * (float) (lon == longitude ? 0 : lon) / longitude * spherePercentage;
+                // On a full sphere the last column reuses angle 0, so the seam vertex shares the
+                // first column's position but gets U = 1; a partial sphere ends at its sweep edge.
+                float a2 = _2pi * (float) (lon == longitude && spherePercentage >= 1 ? 0 : lon) / longitude * spherePercentage;
 
                 float sin2 = Mathf.Sin(a2);
                 float cos2 = Mathf.Cos(a2);
@@ -118,7 +118,7 @@ public class ProceduralSphere : MonoBehaviour, IInspectorPopulable
         Vector3[] normals = new Vector3[vertices.Length];
         for (int n = 0; n < vertices.Length; n++)
         {
-            normals[n] = vertices[n].normalized;
+            normals[n] = vertices[n].normalized * (invertedNormals ? -1 : 1);
         }
 
         return normals;

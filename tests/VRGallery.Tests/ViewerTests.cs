@@ -209,6 +209,32 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void AHalfSphereEndsItsRingsAtTheEdgeOfItsSweep()
+        {
+            var sphere = new GameObject("Sphere").AddComponent<ProceduralSphere>();
+            sphere.filter = sphere.gameObject.AddComponent<MeshFilter>();
+            (sphere.longitude, sphere.latitude, sphere.spherePercentage) = (4, 1, 0.5f);
+            sphere.UpdateUV();
+            var ring = sphere.filter.sharedMesh.vertices;
+            Object.Destroy(sphere.gameObject);
+
+            Assert.Equal(-sphere.radius, ring[5].x, 1);
+        }
+
+        [Fact]
+        public void ASphereSeenFromInsideHasItsNormalsPointingInward()
+        {
+            var sphere = new GameObject("Sphere").AddComponent<ProceduralSphere>();
+            sphere.filter = sphere.gameObject.AddComponent<MeshFilter>();
+            sphere.invertedNormals = true;
+            sphere.UpdateUV();
+            var mesh = sphere.filter.sharedMesh;
+            Object.Destroy(sphere.gameObject);
+
+            Assert.True(Vector3.Dot(mesh.normals[1], mesh.vertices[1]) < 0);
+        }
+
+        [Fact]
         public void ADoubleTapZoomStopsAtOneAndTwoAndAHalfTimes()
         {
             var stop = ScriptableObject.CreateInstance<StopZoomByDoubleTapDecision>();
