@@ -73,15 +73,14 @@ public class MainListButton : GalleryButton, IPointerEnterHandler, IPointerExitH
     {
         // Row and column counts are kept so the Story branch of Setup can rebuild the same atlas
         // slot later.
-        _row = totalButtons / columns;
+        _row = Mathf.CeilToInt(totalButtons / (float) columns);
         _columns = columns;
 
         float x = (Index % columns) / (float)columns;
         float w = 1 / (float) columns;
 
-        // Integer division: a partial last row is not counted, and fewer buttons than columns
-        // makes this zero, so y and h divide by zero.
-        int currRowCount = totalButtons / columns;
+        // A partial last row counts as a row, so fewer buttons than columns still make one.
+        int currRowCount = Mathf.CeilToInt(totalButtons / (float) columns);
 
         int rowMultiplier = Mathf.FloorToInt((Index) / (float) columns);
         float y = rowMultiplier / (float) currRowCount;

@@ -167,6 +167,17 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void AnAtlasWithAPartialLastRowKeepsEveryTileInsideTheTexture()
+        {
+            using var app = new App();
+            var button = (MainListButton)Object.FindObjectOfType<MainListController>().ScrollController.GetGalleryButtons()[4];
+            button.SetupAtlas(4, 6);
+            var uv = button.GetComponentInChildren<GridButtonImage>(true).GetUV();
+
+            Assert.True(uv.y > 0.5f && uv.yMax < 1f, uv.ToString());
+        }
+
+        [Fact]
         public void J11_TheGridScrollsByWholeRowsHoverScrollsItsEdgeAndGoToTopReturns()
         {
             var album = Album("j11", Enumerable.Range(0, 40).Select(i => ("p" + i.ToString("00") + ".png", 10 + i, 10, 2030)).ToArray());
