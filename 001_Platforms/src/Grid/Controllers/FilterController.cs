@@ -1,5 +1,6 @@
 using UnityEngine;
 using Grid.Controllers.Android;
+using Grid.Controllers.Desktop;
 
 namespace Grid.Controllers
 {
@@ -16,9 +17,9 @@ namespace Grid.Controllers
 		public static FilterController GetInstance ()
 		{
 			if (_instance == null) {
-				// Always the Android implementation on every platform; later calls return this
-				// same instance.
-				_instance = new AndroidFilterController ();
+				// The Android implementation on Android, the desktop one elsewhere; later calls
+				// return this same instance.
+				_instance = Application.platform == RuntimePlatform.Android ? (FilterController) new AndroidFilterController () : new DesktopFilterController ();
 			}
 			return _instance;
 		}
