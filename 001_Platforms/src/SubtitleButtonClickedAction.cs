@@ -34,7 +34,7 @@ public class SubtitleButtonClickedAction : Quabevia.Action
         controller.SubtitleListController.ChangeVideoFile((TexturedFile)Player.CurrentFile);
         IContentProvider provider = Platforms.Generic.ProviderFactory.Get(ProviderType.Subtitle, Player.CurrentFile);
         controller.SubtitleListController.EnableCurrentFileLoadDelegate();
-        // The content list is requested from the Google provider for the current file, laid out
+        // The content list is requested from the subtitle provider for the current file, laid out
         // with a 1 by 4 vector.
         controller.SubtitleListController.SetContentList(provider, new Vector2(1f, 4f));
         controller.SubtitleListController.SetContext(SubtitleListController.Context.Subtitles);
