@@ -17,6 +17,10 @@ public class HideViewerAction : Quabevia.Action
     private static Vector2 gridChosen;
     private static IContentProvider provider;
     private static int scrollIndex;
+    /// <summary>
+    /// The file the viewer showed, kept when the viewer clears it so the grid can scroll to it.
+    /// </summary>
+    private static TexturedFile viewedFile;
         
     public override void Act(StateController controller)
     {
@@ -31,6 +35,7 @@ public class HideViewerAction : Quabevia.Action
         // must reach it.
         controller.Lock();
         Viewer.CurrentViewMode = ViewMode.None;
+        viewedFile = Viewer.CurrentFile;
         Viewer.CurrentFile = null;
         controller.ViewerListController.SetCurrentLoadDelegate(null);
         controller.ViewerListController.OnRecreate = null;
@@ -84,7 +89,7 @@ public class HideViewerAction : Quabevia.Action
         controller.SideListController.DisableCurrentFileLoadDelegate();
         
         controller.MainListController.Show();
-        controller.MainListController.SetInitialContentToScroll(Viewer.CurrentFile);
+        controller.MainListController.SetInitialContentToScroll(viewedFile);
         controller.MainListController.SetContentList(provider, gridChosen, scrollIndex);
         
         // Google Photos sources also need the cloud header.

@@ -16,6 +16,7 @@ using Solutions.ContentManaging.Interfaces;
 using Solutions.ContentManaging.Models;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 using Xunit;
 using File = System.IO.File;
 using Object = UnityEngine.Object;
@@ -100,6 +101,24 @@ namespace GalleryTests
             Assert.Contains("TabTitle \"VR Gallery\"", back);
             Assert.StartsWith("state: Home", icon);
             Assert.True(Application.quitRequested);
+        }
+
+        [Fact]
+        public void J07_ClosingTheViewerShowsTheGridAtTheLastPictureViewed()
+        {
+            var album = Album("j7", Enumerable.Range(0, 40).Select(i => ("p" + i.ToString("00") + ".png", 10, 10, 2030)).ToArray());
+            for (int i = 0; i < 40; i++) File.SetLastWriteTime(Path.Combine(album, "p" + i.ToString("00") + ".png"), new DateTime(2030, 1, 1).AddHours(-i));
+            using var app = new App();
+            var albums = app.Run("wait 3", "click " + Tabs + "Album", "wait 2", "show");
+            var grid = app.Run("click " + Tile(albums, "\"" + Path.GetFileName(album) + "(40)\""), "wait 2", "show");
+            app.Run("click " + Tile(grid, ": p00.png"), "wait 1");
+            var viewer = app.Run(Enumerable.Repeat("swipe left", 35).Append("show").ToArray());
+            var back = app.Run("back", "wait 1", "show");
+
+            Assert.Contains("Container/MenuController/View/FileName \"p35.png\"", viewer);
+            Assert.StartsWith("state: Grid", back);
+            Assert.Contains(": p35.png", back);
+            Assert.DoesNotContain(": p00.png", back);
         }
 
         [Fact]
