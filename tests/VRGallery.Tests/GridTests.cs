@@ -233,6 +233,20 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void ACroppedTitleStillReportsTheWidthOfItsWholeText()
+        {
+            var title = new GameObject("TitleText", typeof(RectTransform)).AddComponent<CustomText>();
+            ((RectTransform)title.transform).sizeDelta = new Vector2(40, 20);
+            title.ClampWithEllipsis = true;
+            title.text = "Summer holidays at the lake";
+            float whole = title.preferredWidth;
+
+            title.Rebuild(CanvasUpdate.PreRender);
+            Assert.EndsWith("...", title.text);
+            Assert.Equal(whole, title.preferredWidth);
+        }
+
+        [Fact]
         public void ASortableProviderAsksTheDeviceForTheStoredOrderElseNewestFirst()
         {
             var album = Album("sort", ("b.png", 10, 10, 2031), ("c.png", 10, 10, 2030), ("a.png", 10, 10, 2029));

@@ -44,7 +44,7 @@ namespace UnityEngine.UI
         /// Based on ContentSizeFitter requirements, meaning when clamping is on the rect transform forces size
         /// instead of cropped text size being the rect transform bounding size.
         /// </summary>
-        public override float preferredWidth { get { return CalculatePreferredWidth(text); } }
+        public override float preferredWidth { get { return CalculatePreferredWidth(base.text + m_Suffix); } }
 
         /// <summary>
         /// Text that is being displayed
