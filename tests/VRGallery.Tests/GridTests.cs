@@ -247,6 +247,36 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void APooledGridFromTheLowerLeftPlacesItsLastElementsInsideItsContent()
+        {
+            var holder = new GameObject("Scroll View", typeof(RectTransform));
+            holder.SetActive(false);
+            var scroll = holder.AddComponent<ScrollController>();
+            var rect = holder.GetComponent<CustomScrollRect>();
+            (rect.horizontal, rect.vertical) = (false, true);
+            var content = new GameObject("Content", typeof(RectTransform));
+            content.transform.SetParent(holder.transform, false);
+            ((RectTransform)content.transform).sizeDelta = new Vector2(400, 0);
+            var grid = content.AddComponent<PooledGridLayoutGroup>();
+            var items = Enumerable.Range(0, 20).Select(i => new GameObject("Item" + i, typeof(RectTransform)).GetComponent<RectTransform>()).ToArray();
+            foreach (var item in items) item.SetParent(content.transform, false);
+            scroll.PopulateOnInspector();
+            grid.PopulateOnInspector();
+            holder.SetActive(true);
+            grid.OnEnableChild = null;
+            grid.startCorner = PooledGridLayoutGroup.Corner.LowerLeft;
+            grid.totalElements = 40;
+            grid.CalculateLayoutInputHorizontal();
+            grid.constraintCount = new Vector2(4, 3);
+
+            // Scrolled to the end: elements 24 to 39, the last in the top row of the content.
+            grid.UpdatePoolItems(new Vector2(0, 1));
+            float height = ((RectTransform)content.transform).rect.height;
+            Assert.Equal(-grid.cellSize.y / 2, items[39 % 20].anchoredPosition.y, 2);
+            Assert.All(Enumerable.Range(24, 16), i => Assert.InRange(items[i % 20].anchoredPosition.y, -height, 0f));
+        }
+
+        [Fact]
         public void ASortableProviderAsksTheDeviceForTheStoredOrderElseNewestFirst()
         {
             var album = Album("sort", ("b.png", 10, 10, 2031), ("c.png", 10, 10, 2030), ("a.png", 10, 10, 2029));

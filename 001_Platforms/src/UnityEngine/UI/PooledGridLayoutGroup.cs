@@ -410,12 +410,12 @@ namespace UnityEngine.UI {
                 cellsPerMainAxis = w;
                 actualCellCountX = Mathf.Clamp(w, 1, rectChildren.Count);
                 actualCellCountY = Mathf.Clamp(h, 1,
-                    Mathf.CeilToInt(rectChildren.Count / (float)cellsPerMainAxis));
+                    Mathf.CeilToInt(m_totalElements / (float)cellsPerMainAxis));
             } else {
                 cellsPerMainAxis = h;
                 actualCellCountY = Mathf.Clamp(h, 1, rectChildren.Count);
                 actualCellCountX = Mathf.Clamp(w, 1,
-                    Mathf.CeilToInt(rectChildren.Count / (float)cellsPerMainAxis));
+                    Mathf.CeilToInt(m_totalElements / (float)cellsPerMainAxis));
             }
 
             Vector2 requiredSpace = new Vector2(
@@ -451,7 +451,8 @@ namespace UnityEngine.UI {
                         positionY = i % cellsPerMainAxis;
                     }
 
-                    // Mirrors the position for right or lower start corners.
+                    // Mirrors the position for right or lower start corners, across the rows or
+                    // columns of all elements, not only of the pooled children.
                     if (cornerX == 1) {
                         positionX = actualCellCountX - 1 - positionX;
                     }
@@ -536,12 +537,12 @@ namespace UnityEngine.UI {
                 cellsPerMainAxis = w;
                 actualCellCountX = Mathf.Clamp(w, 1, rectChildren.Count);
                 actualCellCountY = Mathf.Clamp(h, 1,
-                    Mathf.CeilToInt(rectChildren.Count / (float)cellsPerMainAxis));
+                    Mathf.CeilToInt(m_totalElements / (float)cellsPerMainAxis));
             } else {
                 cellsPerMainAxis = h;
                 actualCellCountY = Mathf.Clamp(h, 1, rectChildren.Count);
                 actualCellCountX = Mathf.Clamp(w, 1,
-                    Mathf.CeilToInt(rectChildren.Count / (float)cellsPerMainAxis));
+                    Mathf.CeilToInt(m_totalElements / (float)cellsPerMainAxis));
             }
 
             // This can be zero when totalElements is 0; the integer modulo below would then throw.
