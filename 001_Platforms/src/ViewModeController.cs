@@ -42,7 +42,7 @@ public class ViewModeController : ViewController, IInspectorPopulable
         // This only raises flags and sets the requested mode. The viewer applies them elsewhere.
         ViewerViewMode.ClickedViewMode = true;
         // the surround image have the same type as equirectangular image, must differ it as different view type
-        if (Viewer.CurrentFile is Models.Content.File.TexturedFile.Media.Image.SurroundImage && Viewer.CurrentViewMode == VRGallery.ViewMode.Normal360)
+        if (Viewer.CurrentFile is Models.Content.File.TexturedFile.Media.Image.SurroundImage && viewMode == VRGallery.ViewMode.Normal360)
         {
             Viewer.CurrentViewMode = VRGallery.ViewMode.SurroundShot;
         }

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using AndroidDevice.Internal;
 using com.quavilor.androidvrframework.imagefilter.manager;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using File = System.IO.File;
 using Object = UnityEngine.Object;
@@ -243,6 +244,37 @@ namespace GalleryTests
             Assert.InRange(looped, 0, 0.15);
             Assert.True(completed > 0);
             Assert.True(player.GetCurrentTime() < 6);
+        }
+
+        [Fact]
+        public void J22_AnotherModeChosenForASurroundPictureShownIn360IsTheModeApplied()
+        {
+            var holder = new GameObject("ViewModeController");
+            holder.SetActive(false);
+            var controller = holder.AddComponent<ViewModeController>();
+            var view = new GameObject("View").AddComponent<ViewModeView>();
+            view.transform.SetParent(holder.transform);
+            CustomButton Button(VRGallery.ViewMode mode) => new GameObject(mode.ToString()).AddComponent<CustomButton>();
+            var flat = Button(VRGallery.ViewMode.Normal2D);
+            var sphere = Button(VRGallery.ViewMode.Normal360);
+            view.modes = new[] { new ViewModeView.Mode { viewMode = VRGallery.ViewMode.Normal2D, button = flat }, new ViewModeView.Mode { viewMode = VRGallery.ViewMode.Normal360, button = sphere } };
+            view.closeButton = new GameObject("Close").AddComponent<CustomButton>();
+            controller.PopulateOnInspector();
+            holder.SetActive(true);
+            try
+            {
+                Viewer.CurrentFile = new Models.Content.File.TexturedFile.Media.Image.SurroundImage();
+                Viewer.CurrentViewMode = VRGallery.ViewMode.Normal360;
+                flat.onClick.Invoke();
+                Assert.Equal(VRGallery.ViewMode.Normal2D, Viewer.CurrentViewMode);
+                sphere.onClick.Invoke();
+                Assert.Equal(VRGallery.ViewMode.SurroundShot, Viewer.CurrentViewMode);
+            }
+            finally
+            {
+                (Viewer.CurrentFile, Viewer.CurrentViewMode, ViewerViewMode.ClickedViewMode) = (null, VRGallery.ViewMode.None, false);
+                Object.Destroy(holder);
+            }
         }
 
         private static void Step(SlideshowPlayer player)
