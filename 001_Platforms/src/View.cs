@@ -43,10 +43,10 @@ public class View : MonoBehaviour, IInspectorPopulable
 
 	public virtual void PopulateOnInspector()
 	{
-		state = isActiveAndEnabled && canvasGroup.alpha == 1f ? State.Shown : State.Hidden;
 		canvasGroup = GetComponentInChildren<CanvasGroup>(true);
 		if (!canvasGroup)
 			canvasGroup = gameObject.AddComponent<CanvasGroup>();
+		state = isActiveAndEnabled && canvasGroup.alpha == 1f ? State.Shown : State.Hidden;
 	}
 
 	protected virtual void Awake ()

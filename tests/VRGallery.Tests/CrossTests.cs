@@ -23,6 +23,17 @@ namespace GalleryTests
             return dir;
         }
 
+        [Fact]
+        public void AFreshPanelFindsItsCanvasGroupAndIsShownWhenOpaque()
+        {
+            var panel = new GameObject("Panel").AddComponent<View>();
+
+            panel.PopulateOnInspector();
+            Assert.True(panel.isVisible);
+            panel.HideInstantly();
+            Assert.True(panel.isHidden);
+        }
+
         /// <summary>A picture of its own, dated in a year of its own; returns its folder.</summary>
         private static string Picture()
         {
