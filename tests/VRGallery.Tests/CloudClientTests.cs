@@ -211,6 +211,21 @@ public class CloudClientTests : IDisposable
     }
 
     [Fact]
+    public void AFailedVideoListStillEndsItsLoading()
+    {
+        var server = Serve(Folder("photos", ("a.png", 1, 1)));
+        SignIn(server);
+        server.FailNext = 1;
+        var provider = new OldGooglePhotosVideoListProvider();
+        var service = new Service();
+
+        provider.RequestAllMetadata(service);
+        Until(() => service.Loaded == 1);
+        Assert.Equal(1, _errors);
+        Assert.Equal(0, provider.GetContentList().GetSize());
+    }
+
+    [Fact]
     public void FetchedAlbumsAreShownOffline()
     {
         var server = Serve(Folder("photos", ("Trip/a.png", 1, 1), ("Zoo/b.png", 1, 1)));

@@ -58,7 +58,8 @@ namespace Platforms.Generic
             }
             else
             {
-                throw new UnityException();
+                // A failed page keeps the items already fetched, so loading still ends.
+                ParseMetadata();
             }
         }
 
@@ -139,7 +140,8 @@ namespace Platforms.Generic
             }
             else
             {
-                throw new UnityException();
+                // Without the next page the id is looked up in the items already fetched.
+                ParseMetadata(OnIndexFound);
             }
         }
 
