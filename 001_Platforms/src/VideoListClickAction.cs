@@ -43,7 +43,8 @@ public class VideoListClickAction : Quabevia.Action
 
         Content file;
         // Album, story, storage and cloud media are keyed by the selected grid file; folder and
-        // recommended media by the selected side entry; anything else by the current file.
+        // recommended media by the selected side entry; anything else by the current file, or by
+        // the viewer's file of the same source while the next video is still loading.
         switch (providerType)
         {
             case ProviderType.RecommendedContentVideoList:
@@ -57,14 +58,16 @@ public class VideoListClickAction : Quabevia.Action
                 file = GridList.SideListSelectedFile;
                 break;
             default:
-                file = Player.CurrentFile;
+                file = Player.CurrentFile ?? Viewer.CurrentFile;
                 break;
         }
 
         var contentProvider = Platforms.Generic.ProviderFactory.Get(providerType, file);
+        // While the next video is still loading, the index the video list moved to stands for it.
+        int index = Player.CurrentFile != null ? Player.CurrentFile.Index : controller.VideoListController.ScrollIndex;
         // The list starts one item before the current video so it has a neighbour on its left; for
         // example, index 5 starts at 4 and index 0 stays at 0.
         controller.HorizontalListController.SetContentList(contentProvider, default(Vector2),
-            Player.CurrentFile.Index > 0 ? Player.CurrentFile.Index - 1 : Player.CurrentFile.Index);
+            index > 0 ? index - 1 : index);
     }
 }
