@@ -133,16 +133,16 @@ public class LoadVideoFileAction : Quabevia.Action
         // Buffer progress is the fraction buffered; for example, 30 of 120 seconds gives 0.25. A
         // total time of zero yields infinity or NaN.
         float bufferProgress = (float)(bufferTime / totalTime);
-        // After a seek, the loading indicator is shown for providers other than Facebook and
-        // Youtube.
+        // After a seek, the loading indicator is shown only for Facebook and Youtube, the
+        // providers that stream over the network.
         if (Seek.HasSeek && !controller.LoadingController.isActiveAndEnabled && !GetProviderWithoutNetwork(controller))
         {
             controller.LoadingController.Show();
         }
 
-        // The seek ends once the seek time and buffer progress, each rounded to 2 decimals,
-        // differ; for example, 0.25 and 0.26 differ.
-        if (Seek.HasSeek && Math.Round(Seek.seekTime, 2) != Math.Round(bufferProgress, 2))
+        // The seek ends once the buffer progress reaches the seek time, each rounded to 2
+        // decimals; for example, 0.26 reaches 0.25, and 0.24 does not.
+        if (Seek.HasSeek && Math.Round(bufferProgress, 2) >= Math.Round(Seek.seekTime, 2))
         {
             Seek.HasSeek = false;
             controller.LoadingController.Hide();
