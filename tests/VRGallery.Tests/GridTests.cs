@@ -16,6 +16,7 @@ using Solutions.ContentManaging.Interfaces;
 using Solutions.ContentManaging.Models;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 using Xunit;
 using File = System.IO.File;
 using Object = UnityEngine.Object;
@@ -100,6 +101,24 @@ namespace GalleryTests
             Assert.Contains("TabTitle \"VR Gallery\"", back);
             Assert.StartsWith("state: Home", icon);
             Assert.True(Application.quitRequested);
+        }
+
+        [Fact]
+        public void J07_ClosingTheViewerShowsTheGridAtTheLastPictureViewed()
+        {
+            var album = Album("j7", Enumerable.Range(0, 40).Select(i => ("p" + i.ToString("00") + ".png", 10, 10, 2030)).ToArray());
+            for (int i = 0; i < 40; i++) File.SetLastWriteTime(Path.Combine(album, "p" + i.ToString("00") + ".png"), new DateTime(2030, 1, 1).AddHours(-i));
+            using var app = new App();
+            var albums = app.Run("wait 3", "click " + Tabs + "Album", "wait 2", "show");
+            var grid = app.Run("click " + Tile(albums, "\"" + Path.GetFileName(album) + "(40)\""), "wait 2", "show");
+            app.Run("click " + Tile(grid, ": p00.png"), "wait 1");
+            var viewer = app.Run(Enumerable.Repeat("swipe left", 35).Append("show").ToArray());
+            var back = app.Run("back", "wait 1", "show");
+
+            Assert.Contains("Container/MenuController/View/FileName \"p35.png\"", viewer);
+            Assert.StartsWith("state: Grid", back);
+            Assert.Contains(": p35.png", back);
+            Assert.DoesNotContain(": p00.png", back);
         }
 
         [Fact]
@@ -222,6 +241,50 @@ namespace GalleryTests
             Assert.StartsWith("state: Grid", cancelled);
             Assert.Equal("abc", Order(cancelled, "a", "b", "c"));
             Assert.Equal(0, PlayerPrefs.GetInt("SortByKey"));
+        }
+
+        [Fact]
+        public void ACroppedTitleStillReportsTheWidthOfItsWholeText()
+        {
+            var title = new GameObject("TitleText", typeof(RectTransform)).AddComponent<CustomText>();
+            ((RectTransform)title.transform).sizeDelta = new Vector2(40, 20);
+            title.ClampWithEllipsis = true;
+            title.text = "Summer holidays at the lake";
+            float whole = title.preferredWidth;
+
+            title.Rebuild(CanvasUpdate.PreRender);
+            Assert.EndsWith("...", title.text);
+            Assert.Equal(whole, title.preferredWidth);
+        }
+
+        [Fact]
+        public void APooledGridFromTheLowerLeftPlacesItsLastElementsInsideItsContent()
+        {
+            var holder = new GameObject("Scroll View", typeof(RectTransform));
+            holder.SetActive(false);
+            var scroll = holder.AddComponent<ScrollController>();
+            var rect = holder.GetComponent<CustomScrollRect>();
+            (rect.horizontal, rect.vertical) = (false, true);
+            var content = new GameObject("Content", typeof(RectTransform));
+            content.transform.SetParent(holder.transform, false);
+            ((RectTransform)content.transform).sizeDelta = new Vector2(400, 0);
+            var grid = content.AddComponent<PooledGridLayoutGroup>();
+            var items = Enumerable.Range(0, 20).Select(i => new GameObject("Item" + i, typeof(RectTransform)).GetComponent<RectTransform>()).ToArray();
+            foreach (var item in items) item.SetParent(content.transform, false);
+            scroll.PopulateOnInspector();
+            grid.PopulateOnInspector();
+            holder.SetActive(true);
+            grid.OnEnableChild = null;
+            grid.startCorner = PooledGridLayoutGroup.Corner.LowerLeft;
+            grid.totalElements = 40;
+            grid.CalculateLayoutInputHorizontal();
+            grid.constraintCount = new Vector2(4, 3);
+
+            // Scrolled to the end: elements 24 to 39, the last in the top row of the content.
+            grid.UpdatePoolItems(new Vector2(0, 1));
+            float height = ((RectTransform)content.transform).rect.height;
+            Assert.Equal(-grid.cellSize.y / 2, items[39 % 20].anchoredPosition.y, 2);
+            Assert.All(Enumerable.Range(24, 16), i => Assert.InRange(items[i % 20].anchoredPosition.y, -height, 0f));
         }
 
         [Fact]
