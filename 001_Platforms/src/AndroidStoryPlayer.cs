@@ -114,7 +114,7 @@ public class AndroidStoryPlayer : SlideshowPlayer
 	{
 		jvalue[] args = new jvalue[2];
 		args[0] = new jvalue();
-		// The Java string is a local reference created per call.
+		// The Java string is a local reference created per call and deleted after it.
 		args[0].l = AndroidJNI.NewStringUTF(res);
 		args[1] = new jvalue();
 		args[1].l = surfaceManager.GetSurface();
@@ -123,6 +123,7 @@ public class AndroidStoryPlayer : SlideshowPlayer
 		IntPtr method_startMovieFromResources = AndroidJNI.GetMethodID(GetRawClass(), "startMovieFromResources",
 			"(Ljava/lang/String;Landroid/view/Surface;)V");
 		AndroidJNI.CallVoidMethod(GetRawObject(), method_startMovieFromResources, args);
+		AndroidJNI.DeleteLocalRef(args[0].l);
 	}
 
 	private void PlayRandomFx()
@@ -153,6 +154,7 @@ public class AndroidStoryPlayer : SlideshowPlayer
 		args[0].l = AndroidJNI.NewStringUTF(index.ToString());
 		IntPtr method_startBGM = AndroidJNI.GetMethodID(GetRawClass(), "startBGM", "(Ljava/lang/String;)V");
 		AndroidJNI.CallVoidMethod(GetRawObject(), method_startBGM, args);
+		AndroidJNI.DeleteLocalRef(args[0].l);
 	}
 
 	public override void Pause()

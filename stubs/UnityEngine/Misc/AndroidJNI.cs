@@ -147,6 +147,12 @@ namespace UnityEngine
             return bytes == null ? IntPtr.Zero : JavaBridge.Handles.NewHandle(bytes);
         }
 
+        /// <summary>Deletes a local reference: the handle no longer resolves.</summary>
+        public static void DeleteLocalRef(IntPtr obj)
+        {
+            JavaBridge.Handles.Delete(obj);
+        }
+
         /// <summary>
         /// The method of class <paramref name="clazz"/> with this name whose parameters match the JNI
         /// signature, e.g. "(Ljava/lang/String;I)V". Throws AndroidJavaException (NoSuchMethodError) if none.
@@ -568,6 +574,12 @@ namespace UnityEngine
                     }
                     return new IntPtr(h);
                 }
+            }
+
+            /// <summary>Drops a fresh handle (a deleted local reference).</summary>
+            public static void Delete(IntPtr handle)
+            {
+                lock (Gate) ByHandle.Remove(handle.ToInt64());
             }
 
             /// <summary>A fresh handle (like a new local reference).</summary>
