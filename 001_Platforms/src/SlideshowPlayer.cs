@@ -57,7 +57,7 @@ public class SlideshowPlayer : MediaPlayerBehaviour
 		double startPosition)
 	{
 		isPlaying = true;
-		progress = 0;
+		progress = startPosition;
 		totalTime = duration;
 
 		StartProgressUpdate();
