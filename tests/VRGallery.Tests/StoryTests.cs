@@ -144,6 +144,28 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void ASlideshowPreparedPartwayStartsThere()
+        {
+            var player = new SlideshowPlayer();
+            player.Prepare(null, 0, 0, null, null, 6, 2);
+            Frames(player, 30);
+
+            Assert.Equal(2.5, player.GetCurrentTime(), 3);
+        }
+
+        [Fact]
+        public void TheDesktopStoryPlayerDrawsOnItsOwnTextureAndLeavesTheSharedBlackOne()
+        {
+            var player = new UnityStoryPlayer();
+            Texture target = null;
+            player.OnTargetTextureChanged = (texture, orientation) => target = texture;
+            player.Prepare(null, 0, 0, null, null, 6, 0);
+
+            Assert.Equal((1600, 900), (target.width, target.height));
+            Assert.Equal((4, 4), (Texture2D.blackTexture.width, Texture2D.blackTexture.height));
+        }
+
+        [Fact]
         public void TheDeepLinkRobotTakesOneStepPerListLoad()
         {
             var robot = new GameObject("robot-" + Guid.NewGuid().ToString("N")).AddComponent<DeepLinkRobot>();
