@@ -29,7 +29,7 @@ public class ReorientMessageController : MonoBehaviour, IInspectorPopulable {
     }
 
     public void SetRepositionMessageActive(bool active) {
-        _text.text = (active) ? _tapMessage : string.Empty;
+        _text.text = (active) ? _tapAndHoldMessage : string.Empty;
         gameObject.SetActive(active);
     }
 

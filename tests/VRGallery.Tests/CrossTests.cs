@@ -319,5 +319,18 @@ namespace GalleryTests
                 foreach (var go in new[] { camera.gameObject, container, controller.gameObject }) UnityEngine.Object.DestroyImmediate(go);
             }
         }
+
+        [Fact]
+        public void TheRepositionMessageAsksForATapAndHold()
+        {
+            var message = new GameObject("ReorientMessage").AddComponent<ReorientMessageController>();
+            var text = new GameObject("Text").AddComponent<UnityEngine.UI.Text>();
+            text.transform.SetParent(message.transform, false);
+            message.PopulateOnInspector();
+
+            message.SetRepositionMessageActive(true);
+            Assert.Equal("Tap and hold to reorient the view", text.text);
+            UnityEngine.Object.DestroyImmediate(message.gameObject);
+        }
     }
 }
