@@ -33,7 +33,8 @@ public class ToastController : MonoBehaviour, IInspectorPopulable
     {
         view.FadeIn();
         // Invoke finds Hide by name, so renaming Hide silently stops the toast from hiding; each
-        // Show queues its own Hide after three seconds.
+        // Show replaces a pending Hide with its own, three seconds on.
+        this.CancelInvoke("Hide");
         this.Invoke("Hide", visibleTime);
     }
 

@@ -296,6 +296,19 @@ namespace GalleryTests
             Assert.DoesNotContain("SubtitleImage", quiet);
         }
 
+        [Fact]
+        public void ASecondToastStaysItsFullTime()
+        {
+            Videos(("talk.mp4", 200));
+            Srt(("talk.srt", "Hello"), ("talk.en.srt", "Hi"));
+            using var app = new App();
+            Play(app, "talk.mp4");
+            app.Run("click " + Menu + "MoreButton", "click " + More + "SubtitleButton", "wait 0.5", "click " + Popup + "LanguageButton", "wait 0.5", "click " + Rows + "Item0", "wait 2");
+            var second = app.Run("click " + Rows + "Item0", "wait 2.5", "show");
+
+            Assert.Contains("ToastController/View/Text \"Keep at least one language selected.\"", second);
+        }
+
         /// <summary>The album opened, the named video's tile, the viewer's Play, then a tap that shows the player's menu.</summary>
         private string Play(App app, string name)
         {
