@@ -83,9 +83,11 @@ public class SubtitleListController : ListViewController
 	}
 	private void OnDisable()
 	{
-		// Needs ChangeVideoFile to have run first, since subtitleFile and languages are only set
+		// Logs nothing before ChangeVideoFile has run, since subtitleFile and languages are only set
 		// there. Index 0 logs Off and any other index logs On, then one event is logged per
 		// selected language name.
+		if (subtitleFile == null || languages == null)
+		{ return; }
 		SAnalytics.RegisterEvent(subtitleFile.Index != 0 ? GalleryEvents.VideoSubtitle.On : GalleryEvents.VideoSubtitle.Off);
 		for (int i = 0; i < languages.Count; i++)
 		{

@@ -309,6 +309,17 @@ namespace GalleryTests
             Assert.Contains("ToastController/View/Text \"Keep at least one language selected.\"", second);
         }
 
+        [Fact]
+        public void TheSubtitlePopupClosesWithTheAppBeforeAnyVideoWithoutAnError()
+        {
+            var app = new App();
+            app.Run("wait 1");
+            EngineLoop.Exceptions.Clear();
+            app.Dispose();
+
+            Assert.DoesNotContain(EngineLoop.Exceptions, e => e.TargetSite?.DeclaringType == typeof(SubtitleListController));
+        }
+
         /// <summary>The album opened, the named video's tile, the viewer's Play, then a tap that shows the player's menu.</summary>
         private string Play(App app, string name)
         {
