@@ -53,11 +53,12 @@ public class VolumeMenuController : ViewController, IInspectorPopulable
     
     /// <summary>
     /// Disabling stops this object's coroutines, so the overlay is restored here directly rather
-    /// than by a pending delayed call.
+    /// than by a pending delayed call. The handler is removed until OnEnable registers it again.
     /// </summary>
     private void OnDisable()
     {
         EnableVolumeUi();
+        PlatformService.OnVolumeChange -= OnVolumeChange;
     }
 
     private void DisableVolumeUi()
