@@ -211,7 +211,7 @@ public class ScrollController : MonoBehaviour, IInspectorPopulable
                 }
             }
 
-            if (galleryButtons[i] != null)
+            if (i < size && galleryButtons[i] != null)
             {
                 // The double-size placeholder is used only while lastScrollIndex is at most 36.
                 if (isBigThumb && i == 0 && lastScrollIndex <= 36)
