@@ -145,12 +145,15 @@ public class ScrollInfo : MonoBehaviour, IInspectorPopulable, IPointerEnterHandl
             // instead of the pointer.
             if (RectTransformUtility.RectangleContainsScreenPoint(thisRect, eventData.position))
             {
+                // The handle's travel along the bar, from -0.5 at the bottom to 0.5 at the top,
+                // places the overlay at the same share of the bar's height from its centre (a
+                // handle as tall as the bar has no travel and counts as at the bottom).
                 float scrollBarYMinOnWorld = scrollbarHandle.position.y - (scrollbarHandle.rect.size.y / 2);
-                float newYOnScrollbar = thisRect.position.y - (thisRect.position.y - scrollBarYMinOnWorld);
-                float normalizedYOnScrollbar = Mathf.Clamp01(newYOnScrollbar / scrollbarHandle.rect.size.y) - 0.5f;
+                float newYOnScrollbar = scrollBarYMinOnWorld - (thisRect.position.y - thisRect.rect.size.y / 2);
+                float normalizedYOnScrollbar = Mathf.Clamp01(newYOnScrollbar / Mathf.Max(thisRect.rect.size.y - scrollbarHandle.rect.size.y, 1f)) - 0.5f;
 
                 Vector3 pos = scrollbarHandle.position;
-                pos.y = thisRect.position.y * normalizedYOnScrollbar;
+                pos.y = thisRect.position.y + thisRect.rect.size.y * normalizedYOnScrollbar;
 
                 scrollInfo.position = pos;
             }
