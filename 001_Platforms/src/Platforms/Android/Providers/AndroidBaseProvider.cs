@@ -92,8 +92,8 @@ namespace Platforms.Android.Providers
         }
 
         /// <summary>
-        /// Only disposes the handle, without a native destroy call like the one AndroidContentList
-        /// makes.
+        /// Stops the change listening that Init started and disposes the handle, without a native
+        /// destroy call like the one AndroidContentList makes.
         /// </summary>
         public void Destroy()
         {
@@ -102,6 +102,7 @@ namespace Platforms.Android.Providers
                 return;
             }
 
+            JavaObject.Call("stopListenProviderChanges");
             JavaObject.Dispose();
             JavaObject = null;
         }
