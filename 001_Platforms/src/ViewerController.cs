@@ -56,7 +56,9 @@ public class ViewerController : ViewController, IInspectorPopulable
     {
         startScale = subtitleImage.transform.localScale;
         // One shared 300x150 render texture that 360 content is blitted into for the angle
-        // thumbnails. It is static, so every instance writes to the same texture.
+        // thumbnails. It is static, so every instance writes to the same texture; an earlier
+        // instance's texture is released before it is replaced.
+        if (thumbnailTexture != null) thumbnailTexture.Release();
         thumbnailTexture = new CustomRenderTexture(300, 150);
         thumbnailTexture.Create();
     }
