@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using com.quavilor.androidvrcommon.utils;
+using com.quavilor.androidvrframework.gif;
+using com.quavilor.androidvrvideo;
 using com.quavilor.androidvrframework.utils;
 using com.quavilor.vrgallery.mediaprovider;
 using Platforms.Android;
@@ -11,6 +13,8 @@ using Platforms.Generic;
 using Solutions.ContentManaging;
 using Solutions.ContentManaging.Interfaces;
 using Solutions.ContentManaging.Models;
+using Solutions.MediaPlayer.Gif;
+using Solutions.MediaPlayer.Reticle;
 using Solutions.MediaPlayer.Video;
 using Solutions.Platforms;
 using UnityEngine;
@@ -136,6 +140,55 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void AVideoPlayerSetToLoopStartsOverAtItsEndInsteadOfCompleting()
+        {
+            var path = Video(_temp + "/loop.mp4", 1000);
+            var player = new GameObject("VideoPlayer-" + _id).AddComponent<VideoMediaPlayer>();
+            bool prepared = false, completed = false;
+            player.OnPrepared = () => prepared = true;
+            player.OnCompleted = () => completed = true;
+            try
+            {
+                player.Looping = true;
+                player.Prepare(path, mimeType: "video/mp4");
+                Until(() => prepared);
+                Wait(1.5f);
+                Assert.False(completed);
+                Assert.InRange(player.CurrentTime, 0.3, 0.7);
+            }
+            finally
+            {
+                VideoController.getInstance().setLooping(false);
+            }
+        }
+
+        [Fact]
+        public void PlayersPreparedWithNoTextureListenerStillStart()
+        {
+            var gif = new AndroidGifPlayer("Gif-" + _id);
+            var reticle = new AndroidReticlePlayer("Reticle-" + _id);
+
+            gif.Prepare(Gif(_temp + "/anim.gif"), 0, 0, null, null, 0, 0);
+            reticle.Prepare(Video(_temp + "/clip.mp4", 1000), 0, 0, null, null, 0);
+            Assert.True(GifController.getInstance().IsAnimating);
+            Assert.True(VideoController.getInstance().ReticlePlaying);
+            gif.Release();
+            reticle.Release();
+        }
+
+        [Fact]
+        public void ReleasingAGifDestroysTheTextureItShowed()
+        {
+            Texture shown = null;
+            var player = new AndroidGifPlayer("Gif-" + _id) { OnTargetTextureChanged = (texture, orientation) => shown = texture };
+            player.Prepare(Gif(_temp + "/anim.gif"), 0, 0, null, null, 0, 0);
+            Assert.True(shown != null);
+            player.Release();
+            Wait(Frame);
+            Assert.True(shown == null);
+        }
+
+        [Fact]
         public void SubtitlesBesideAVideoAreOfferedFirstAfterNoSubtitles()
         {
             var name = "clip-" + _id;
@@ -248,6 +301,16 @@ namespace GalleryTests
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, Box("ftyp", Encoding.ASCII.GetBytes("isom\0\0\0\0"))
                 .Concat(Box("moov", Box("mvhd", mvhd), Box("trak", Box("tkhd", tkhd), Box("mdia", Box("hdlr", hdlr))))).ToArray());
+            return path;
+        }
+
+        /// <summary>A 4x4 GIF of three frames of 100 ms.</summary>
+        private static string Gif(string path)
+        {
+            var frame = new byte[] { 0x21, 0xF9, 4, 0, 10, 0, 0, 0, 0x2C, 0, 0, 0, 0, 4, 0, 4, 0, 0, 2, 2, 0x44, 0x01, 0 };
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, Encoding.ASCII.GetBytes("GIF89a").Concat(new byte[] { 4, 0, 4, 0, 0, 0, 0 })
+                .Concat(frame).Concat(frame).Concat(frame).Concat(new byte[] { 0x3B }).ToArray());
             return path;
         }
 

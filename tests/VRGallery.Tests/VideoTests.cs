@@ -5,6 +5,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 using AndroidDevice.Internal;
 using com.quavilor.androidvrvideo;
+using com.unity3d.player;
+using Solutions.MediaPlayer.Video;
 using UnityEngine;
 using VRGallery;
 using Xunit;
@@ -294,6 +296,18 @@ namespace GalleryTests
             Assert.Contains(Rows + "Item0 (button, disabled)", quiet);
             Assert.Contains(Popup + "LanguageButton (button, disabled)", quiet);
             Assert.DoesNotContain("SubtitleImage", quiet);
+        }
+
+        [Fact]
+        public void ThreeDAudioTurnedOnWhilePlayingGetsTheHeadsTurnFromTheVideo()
+        {
+            Videos(("sound.mp4", 200));
+            using var app = new App();
+            Play(app, "sound.mp4");
+            UnityPlayer.UnitySendMessage(UnityEngine.Object.FindObjectOfType<VideoMediaPlayer>().name, "On3dAudioEnableChanged_VideoService", "true");
+            app.Run("look 40", "wait 0.5");
+
+            Assert.Equal(new[] { 0, -40, 0 }, VideoController.getInstance().Sensor);
         }
 
         /// <summary>The album opened, the named video's tile, the viewer's Play, then a tap that shows the player's menu.</summary>

@@ -89,7 +89,7 @@ namespace Solutions.MediaPlayer.Gif
             // The texture is external: Unity samples the Java-owned texture directly and never
             // uploads pixels.
             curTexture = Texture2D.CreateExternalTexture(_width, _height, graphicsFormat, true, false, textureId);
-            OnTargetTextureChanged(curTexture, 0);
+            OnTargetTextureChanged?.Invoke(curTexture, 0);
             // Animation starts only after listeners have the new texture, so the first frames go
             // to the current target.
             gifController.Call("startAnimation");
@@ -104,6 +104,8 @@ namespace Solutions.MediaPlayer.Gif
                 prepared = false;
                 playing = false;
                 firstFrameShown = false;
+                // The external wrapper goes with the Java texture it aliases.
+                if (curTexture != null) UnityEngine.Object.Destroy(curTexture);
                 // Shuts down the surface plugin even though this class never initialises it.
                 surfaceManager.ShutdownSurface();
             }

@@ -57,7 +57,7 @@ namespace Solutions.MediaPlayer.Reticle
 
 			// Listeners get the texture before the movie starts, so the first rendered frame
 			// already has a target.
-			OnTargetTextureChanged(nativeTexture, GetVideoOrientation());
+			OnTargetTextureChanged?.Invoke(nativeTexture, GetVideoOrientation());
 			// Per-frame surface updates run only between Prepare and Release; otherwise Update is
 			// a no-op.
 			update = UpdateSurface;

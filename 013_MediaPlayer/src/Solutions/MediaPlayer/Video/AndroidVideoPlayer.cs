@@ -39,7 +39,7 @@ namespace Solutions.MediaPlayer.Video
 
         public override void SetLooping(bool loop)
         {
-            videoController.Set("setLooping", loop);
+            videoController.Call("setLooping", loop);
         }
 
         public override bool IsPlaying()
@@ -238,7 +238,7 @@ namespace Solutions.MediaPlayer.Video
             if (startedVideo && Mathf.Abs((float) (GetCurrentTime() - initialProgress)) > 0.1f)
             {
                 startedVideo = false;
-                OnTargetTextureChanged(nativeTexture, orientation);
+                OnTargetTextureChanged?.Invoke(nativeTexture, orientation);
                 SetVolume(1f);
             }
 
@@ -258,8 +258,9 @@ namespace Solutions.MediaPlayer.Video
             }
 
             // Sensor updates for 3D audio are throttled to one call every 13 frames, because the
-            // counter goes back to 0 and then counts 1 through 12 again.
-            if (is3dAudioEnabled && OnUpdateSensor != null && counter == 12)
+            // counter goes back to 0 and then counts 1 through 12 again. A counter that ran past 12
+            // while 3D audio was off or no listener was set fires on the next frame.
+            if (is3dAudioEnabled && OnUpdateSensor != null && counter >= 12)
             {
                 counter = 0;
                 OnUpdateSensor();

@@ -2,8 +2,8 @@
 // video player, the seek-bar preview (reticle), the story player and the subtitle controller. There
 // is no decoder: a movie is its file's header (MP4/MOV boxes: mvhd duration/timescale, the video
 // track's tkhd size and rotation) and a position that advances with the engine's clock
-// (Time.time) while it plays, at the seek speed's rate, ending in completion (or wrapping when the
-// `setLooping` field is true). States and errors go to the object named by setGameObjectName:
+// (Time.time) while it plays, at the seek speed's rate, ending in completion (or wrapping after
+// setLooping(true)). States and errors go to the object named by setGameObjectName:
 //   OnPlayerStateChanged_VideoService   "normal_got_video_dimensions|<url>", "normal_prepared",
 //                                       "normal_start", "normal_render_start", "normal_seek_complete",
 //                                       "normal_completion", "bgm_pause"
@@ -45,8 +45,7 @@ namespace com.quavilor.androidvrvideo
             get { lock (_subtitleFolders) return _subtitleFolders.ToArray(); }
         }
 
-        /// <summary>Set by the app through AndroidJavaObject.Set("setLooping", …): replay at the end.</summary>
-        public bool setLooping;
+        private bool _looping;
 
         private string _gameObjectName;
         private string _reticleGameObjectName;
@@ -94,6 +93,9 @@ namespace com.quavilor.androidvrvideo
         public bool BgmPlaying { get; private set; }
 
         // ------------------------------------------------------------ names
+
+        /// <summary>Replay at the end.</summary>
+        public void setLooping(bool looping) { _looping = looping; }
 
         public void setGameObjectName(string name) { _gameObjectName = name; }
         public void setReticleGameObjectName(string name) { _reticleGameObjectName = name; }
@@ -179,8 +181,8 @@ namespace com.quavilor.androidvrvideo
                 double pos = _basePosMs;
                 if (State == Playing) pos += (DeviceLoop.NowMs - _baseClockMs) * Rate;
                 if (pos < 0) pos = 0;
-                if (DurationMs > 0 && pos > DurationMs && !setLooping) pos = DurationMs;
-                if (DurationMs > 0 && setLooping && pos >= DurationMs) pos %= DurationMs;
+                if (DurationMs > 0 && pos > DurationMs && !_looping) pos = DurationMs;
+                if (DurationMs > 0 && _looping && pos >= DurationMs) pos %= DurationMs;
                 return pos;
             }
         }
@@ -200,7 +202,7 @@ namespace com.quavilor.androidvrvideo
                 if (raw < 0) { _basePosMs = 0; _baseClockMs = DeviceLoop.NowMs; }
                 if (DurationMs >= 0 && raw >= DurationMs)
                 {
-                    if (setLooping && DurationMs > 0)
+                    if (_looping && DurationMs > 0)
                     {
                         _basePosMs = raw % DurationMs;
                         _baseClockMs = DeviceLoop.NowMs;
