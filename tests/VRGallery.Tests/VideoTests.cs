@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using AndroidDevice.Internal;
 using com.quavilor.androidvrvideo;
 using com.unity3d.player;
+using Solutions.MediaPlayer.Reticle;
 using Solutions.MediaPlayer.Video;
 using UnityEngine;
 using VRGallery;
@@ -34,6 +35,7 @@ namespace GalleryTests
 
         public void Dispose()
         {
+            Host.Program.Stop();
             Directory.Delete(_dir, true);
             PlayerPrefs.DeleteKey("StyleKey");
             PlayerPrefs.DeleteKey("AlignmentKey");
@@ -310,6 +312,64 @@ namespace GalleryTests
             Assert.Equal(new[] { 0, -40, 0 }, VideoController.getInstance().Sensor);
         }
 
+        [Fact]
+        public void TheEditorPlayerGivesTheTrueLengthOfA60FpsVideo()
+        {
+            var player = new UnityVideoPlayer(new GameObject("EditorVideo"));
+            player.Prepare(EditorVideo("sixty.mp4", 4, 60), 0, 0, null, null, 0, 0);
+            Frames(3);
+
+            Assert.Equal(4, player.GetTotalTime());
+        }
+
+        [Fact]
+        public void TheEditorPlayerAnnouncesASecondVideoOnce()
+        {
+            var player = new UnityVideoPlayer(new GameObject("EditorVideo"));
+            int prepared = 0;
+            player.OnPrepared = () => prepared++;
+            player.Prepare(EditorVideo("one.mp4", 4, 30), 0, 0, null, null, 0, 0);
+            Frames(3);
+            player.Prepare(EditorVideo("two.mp4", 4, 30), 0, 0, null, null, 0, 0);
+            Frames(3);
+
+            Assert.Equal(2, prepared);
+        }
+
+        [Fact]
+        public void TheEditorPlayerDestroysTheTextureItReplacesAndTheOneItReleases()
+        {
+            var player = new UnityVideoPlayer(new GameObject("EditorVideo"));
+            var textures = new System.Collections.Generic.List<Texture>();
+            player.OnTargetTextureChanged = (texture, orientation) => textures.Add(texture);
+            player.Prepare(EditorVideo("one.mp4", 4, 30), 0, 0, null, null, 0, 0);
+            Frames(3);
+            player.Prepare(EditorVideo("two.mp4", 4, 30), 0, 0, null, null, 0, 0);
+            Frames(3);
+            Assert.True(textures[0] == null && textures[1] != null);
+            player.Release();
+            Frames(1);
+
+            Assert.True(textures[1] == null);
+        }
+
+        [Fact]
+        public void TheEditorPreviewDestroysTheTextureOfThePreviousVideo()
+        {
+            var player = new UnityReticlePlayer(new GameObject("EditorReticle"));
+            var textures = new System.Collections.Generic.List<Texture>();
+            player.OnTargetTextureChanged = (texture, orientation) => textures.Add(texture);
+            player.Prepare(EditorVideo("one.mp4", 4, 30), 0, 0, null, null, 0, 0);
+            Frames(3);
+            player.Prepare(EditorVideo("two.mp4", 4, 30), 0, 0, null, null, 0, 0);
+            Frames(3);
+
+            Assert.True(textures[0] == null && textures[1] != null);
+            player.Release();
+            Frames(1);
+            Assert.True(textures[1] == null);
+        }
+
         /// <summary>The album opened, the named video's tile, the viewer's Play, then a tap that shows the player's menu.</summary>
         private string Play(App app, string name)
         {
@@ -354,6 +414,23 @@ namespace GalleryTests
                 var mvhd = Box("mvhd", new byte[] { 1, 0, 0, 0 }, Be(made, 8), Be(made, 8), Be(1000), Be((ulong)videos[i].Seconds * 1000, 8));
                 File.WriteAllBytes(Path.Combine(_dir, videos[i].Name), Box("ftyp", Encoding.ASCII.GetBytes("isom"), Be(512)).Concat(Box("moov", mvhd, trak)).Concat(Box("mdat", new byte[8])).ToArray());
             }
+        }
+
+        /// <summary>An MP4 for the editor's player: its length and a 64x32 video track of that many frames a second.</summary>
+        private string EditorVideo(string name, int seconds, int fps)
+        {
+            static byte[] Be(ulong v) => Enumerable.Range(0, 4).Select(i => (byte)(v >> (8 * (3 - i)))).ToArray();
+            static byte[] Box(string type, params byte[][] parts) => Be((ulong)(8 + parts.Sum(p => p.Length))).Concat(Encoding.ASCII.GetBytes(type)).Concat(parts.SelectMany(p => p)).ToArray();
+            var header = new byte[12].Concat(Be(1000)).Concat(Be((ulong)seconds * 1000)).ToArray();
+            var mdia = Box("mdia", Box("hdlr", new byte[8], Encoding.ASCII.GetBytes("vide")), Box("mdhd", header), Box("minf", Box("stbl", Box("stsz", new byte[8], Be((ulong)(seconds * fps))))));
+            var path = Path.Combine(_dir, name);
+            File.WriteAllBytes(path, Box("moov", Box("mvhd", header), Box("trak", Box("tkhd", new byte[76], Be(64 << 16), Be(32 << 16)), mdia)));
+            return path;
+        }
+
+        private static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++) Host.Program.Step();
         }
 
         /// <summary>Subtitle files beside the videos, each one cue over the first three minutes.</summary>

@@ -37,6 +37,7 @@ namespace Solutions.MediaPlayer.Reticle
             videoPlayer.prepareCompleted -= OnVideoPrepared;
             videoPlayer.targetMaterialRenderer = null;
             videoPlayer.targetMaterialProperty = null;
+            if (videoPlayer.targetTexture != null) Object.Destroy(videoPlayer.targetTexture);
             videoPlayer.targetTexture = null;
         }
 
@@ -47,7 +48,9 @@ namespace Solutions.MediaPlayer.Reticle
 
         private void OnVideoPrepared(VideoPlayer vPlayer)
         {
-            // The render target matches the decoded size, so it is known only after preparation.
+            // The render target matches the decoded size, so it is known only after preparation. It
+            // replaces the previous one, which is destroyed.
+            if (videoPlayer.targetTexture != null) Object.Destroy(videoPlayer.targetTexture);
             videoPlayer.targetTexture = CreateRenderTexture((int)vPlayer.texture.width, (int)vPlayer.texture.height);
             if (OnTargetTextureChanged != null) OnTargetTextureChanged(videoPlayer.targetTexture, 0);
             if (OnPrepared != null) OnPrepared();

@@ -66,8 +66,9 @@ namespace Solutions.MediaPlayer.Video
         }
 
         /// <summary>
-        /// Event handlers are added on every call, and Release is what removes them. The ".jpg"
-        /// substring is removed from the path before it is used as the url.
+        /// Removing before adding keeps exactly one handler of each event across repeated calls, and
+        /// Release removes them. The ".jpg" substring is removed from the path before it is used as
+        /// the url.
         /// </summary>
         public override void Prepare(string path, int width, int height, string subtitle, string mimeType, double duration,
             double startPosition)
@@ -79,7 +80,9 @@ namespace Solutions.MediaPlayer.Video
 
             path = path.Replace(".jpg", String.Empty);
             videoPlayer.url = path;
+            videoPlayer.prepareCompleted -= OnVideoPrepared;
             videoPlayer.prepareCompleted += OnVideoPrepared;
+            videoPlayer.seekCompleted -= SeekCompleted;
             videoPlayer.seekCompleted += SeekCompleted;
             videoPlayer.Prepare();
         }
@@ -111,6 +114,7 @@ namespace Solutions.MediaPlayer.Video
             videoPlayer.seekCompleted -= SeekCompleted;
             videoPlayer.targetMaterialRenderer = null;
             videoPlayer.targetMaterialProperty = null;
+            if (videoPlayer.targetTexture != null) UnityEngine.Object.Destroy(videoPlayer.targetTexture);
             videoPlayer.targetTexture = null;
         }
 
@@ -136,11 +140,12 @@ namespace Solutions.MediaPlayer.Video
 
         private void OnVideoPrepared(VideoPlayer vPlayer)
         {
-            // Duration is derived from the frame count assuming 30 fps, floored to whole seconds.
-            // For example, 1000 frames gives 33.
-            totalTime = Mathf.FloorToInt(videoPlayer.frameCount / 30f);
-            // The render texture matches the decoded video size. The texture is announced before
-            // OnPrepared so that listeners already have it.
+            // Duration is the video's length, floored to whole seconds. For example, 33.4 s gives 33.
+            totalTime = Mathf.FloorToInt((float) videoPlayer.length);
+            // The render texture matches the decoded video size and replaces the previous one,
+            // which is destroyed. The texture is announced before OnPrepared so that listeners
+            // already have it.
+            if (videoPlayer.targetTexture != null) UnityEngine.Object.Destroy(videoPlayer.targetTexture);
             videoPlayer.targetTexture = CreateRenderTexture(vPlayer.texture.width, vPlayer.texture.height);
             OnTargetTextureChanged?.Invoke(videoPlayer.targetTexture, 0);
             OnPrepared?.Invoke();
