@@ -114,6 +114,34 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void TakingTheHeadsetOffPausesAsOftenAfterAnEarlierRunAsInIt()
+        {
+            var dir = TempDir();
+            var previous = GSIMUtils.LogPath;
+            GSIMUtils.LogPath = Path.Combine(dir, "gsim.log");
+            int Paused()
+            {
+                using var app = new App();
+                app.Run("wait 1", "headset off", "headset on");
+                var log = File.ReadAllLines(GSIMUtils.LogPath);
+                File.Delete(GSIMUtils.LogPath);
+                return log.Count(l => l.Contains("\"code\":\"SGRT\""));
+            }
+            int first, second;
+            try
+            {
+                (first, second) = (Paused(), Paused());
+            }
+            finally
+            {
+                GSIMUtils.LogPath = previous;
+                Directory.Delete(dir, true);
+            }
+
+            Assert.Equal(first, second);
+        }
+
+        [Fact]
         public void PointingAndClickingGiveCursorStatesSoundsAndGridWarnings()
         {
             var (catalogue, previous) = (TempDir(), RecommendedSideListProvider.CatalogRoot);

@@ -203,6 +203,55 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void InputManagerMakesOnlyTheForcedPlatformsSourcesWhenItIsForced()
+        {
+            ForgetInputSources();
+            var input = InputManagerOf((PlatformType.Oculus, ControllerType.GearVR), (PlatformType.Daydream, ControllerType.Daydream));
+            Set(input.GetComponent<InputManager>(), "forcePlatform", true);
+            Set(input.GetComponent<InputManager>(), "forcedPlatform", PlatformType.Daydream);
+            input.SetActive(true);
+
+            Assert.Single(Object.FindObjectsOfType<InputBase>());
+            Assert.Equal(ControllerType.Daydream, InputManager.CurrentControllerType);
+        }
+
+        [Fact]
+        public void ANewInputManagerFallsBackToItsOwnSourceOnceTheFirstIsGone()
+        {
+            World((PlatformType.Oculus, ControllerType.Gamepad));
+            Wait(Frame);
+            Host.Program.Stop();
+            InputManagerOf((PlatformType.Oculus, ControllerType.GearVR)).SetActive(true);
+            var beforeItsFirstFrame = InputManager.CurrentControllerType;
+            OVRInput.SetActiveController(OVRInput.Controller.Touchpad);
+            Wait(Frame);
+
+            Assert.Equal(ControllerType.GearVR, beforeItsFirstFrame);
+            Assert.Equal(ControllerType.GearVR, InputManager.CurrentControllerType);
+        }
+
+        [Fact]
+        public void SmoothRotatorTurnsAsFarInATenthOfASecondAtAnyFrameRate()
+        {
+            World((PlatformType.Oculus, ControllerType.GearVR));
+            var arm = Object.FindObjectOfType<InputBase>().GetComponentInChildren<SmoothRotator>();
+            arm.smoothRotation = true;
+            float Turned(int frames)
+            {
+                arm.transform.rotation = Quaternion.identity;
+                OVRInput.SetControllerPose(OVRInput.Controller.RTrackedRemote, Quaternion.Euler(0f, 90f, 0f), Vector3.zero, false);
+                for (int i = 0; i < frames; i++)
+                {
+                    OVRInput.NextFrame();
+                    EngineLoop.Step(0.1f / frames);
+                }
+                return Quaternion.Angle(Quaternion.identity, arm.transform.rotation);
+            }
+
+            Assert.InRange(Turned(12) - Turned(3), -1f, 1f);
+        }
+
+        [Fact]
         public void BackControllerTellsAClickADoubleClickAndALongPressApart()
         {
             World((PlatformType.Oculus, ControllerType.GearVR));
@@ -310,6 +359,12 @@ namespace GalleryTests
         private static void World(params (PlatformType Platforms, ControllerType Type)[] sources)
         {
             ForgetInputSources();
+            InputManagerOf(sources).SetActive(true);
+        }
+
+        /// <summary>The world's objects, its input manager's object left inactive (not yet awake).</summary>
+        private static GameObject InputManagerOf(params (PlatformType Platforms, ControllerType Type)[] sources)
+        {
             OVRInput.SetActiveController(OVRInput.Controller.RTrackedRemote);
             Build<CursorController>();
             Build<SoundController>();
@@ -328,7 +383,7 @@ namespace GalleryTests
             var input = new GameObject("InputManager");
             input.SetActive(false);
             Set(input.AddComponent<InputManager>(), "controllerPrefabs", prefabs);
-            input.SetActive(true);
+            return input;
         }
 
         /// <summary>The input manager's sources outlive it (static); a new run of the app starts without them.</summary>

@@ -58,6 +58,17 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void J21_HoldingTheGamepadsStickRightFlipsToTheNextPictureOnly()
+        {
+            Pictures(("a_one.png", 80, 60), ("b_two.png", 60, 90), ("c_three.png", 70, 70));
+            using var app = new App();
+            Open(app, "a_one.png");
+            var held = app.Run("controller Gamepad", "hold PrimaryThumbstickRight 0.5", "wait 1", "show");
+
+            Assert.Contains(Menu + "FileName \"b_two.png\"", held);
+        }
+
+        [Fact]
         public void J21_TheMenuStaysUpWhileThePointerMovesFromItOntoOneOfItsButtons()
         {
             Pictures(("a_one.png", 80, 60));

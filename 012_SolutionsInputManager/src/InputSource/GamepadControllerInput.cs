@@ -23,13 +23,13 @@ namespace Solutions.InputManager.InputSource
         {
             if (OnSwipe != null)
             {
-                // Fires every frame the stick is held right or left, not once per push, so
-                // listeners see repeated swipes.
-                if (OVRInput.Get(OVRInput.Button.PrimaryThumbstickRight, OVRInput.Controller.Active))
+                // Fires on the frame the stick is pushed right or left, so holding it gives one
+                // swipe per push.
+                if (OVRInput.GetDown(OVRInput.Button.PrimaryThumbstickRight, OVRInput.Controller.Active))
                 {
                     OnSwipe.Invoke(true);
                 }
-                else if (OVRInput.Get(OVRInput.Button.PrimaryThumbstickLeft, OVRInput.Controller.Active))
+                else if (OVRInput.GetDown(OVRInput.Button.PrimaryThumbstickLeft, OVRInput.Controller.Active))
                 {
                     OnSwipe.Invoke(false);
                 }

@@ -7,6 +7,11 @@ namespace Solutions.InputManager.InputSource {
 
     public class GearVRControllerInput : InputBase {
         /// <summary>
+        /// The headset handlers this instance added, removed again when it is destroyed.
+        /// </summary>
+        private readonly System.Action onHMDMounted, onHMDUnmounted;
+
+        /// <summary>
         /// Private, so Unity creates it as a component rather than code calling new.
         /// </summary>
         private GearVRControllerInput() {
@@ -14,8 +19,8 @@ namespace Solutions.InputManager.InputSource {
             // Flips vertical scroll so that dragging the touchpad moves content the other way; a
             // drag of 0.02 on y becomes -1.
             scrollDeltaMultiplier.y *= -1f;
-            // These handlers are added once per instance and never removed.
-            OVRManager.HMDMounted += () => {
+            // These handlers are added once per instance and removed in OnDestroy.
+            OVRManager.HMDMounted += onHMDMounted = () => {
                 if (OnMountHMD != null) {
                     OnMountHMD.Invoke(true);
                 }
@@ -23,13 +28,18 @@ namespace Solutions.InputManager.InputSource {
                 // off.
                 Scripts.InputManager.IsActive = true;
             };
-            OVRManager.HMDUnmounted += () => {
+            OVRManager.HMDUnmounted += onHMDUnmounted = () => {
                 if (OnMountHMD != null) {
                     OnMountHMD.Invoke(false);
                 }
                 Scripts.InputManager.IsActive = false;
 
             };
+        }
+
+        private void OnDestroy() {
+            OVRManager.HMDMounted -= onHMDMounted;
+            OVRManager.HMDUnmounted -= onHMDUnmounted;
         }
 
         /// <summary>

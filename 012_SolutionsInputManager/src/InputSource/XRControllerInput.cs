@@ -31,8 +31,8 @@ namespace Solutions.InputManager.InputSource
         {
             base.Update();
             // Eases toward the target rotation; at 90 fps the step is about 0.28, and once 25
-            // times deltaTime passes 1 it overshoots, as LerpUnclamped does not clamp.
-            transform.rotation = Quaternion.LerpUnclamped(transform.rotation, Rotation, 25F * Time.deltaTime);
+            // times deltaTime passes 1 (frames over 40 ms) Lerp clamps it, landing on the target.
+            transform.rotation = Quaternion.Lerp(transform.rotation, Rotation, 25F * Time.deltaTime);
         }
         public override Quaternion Rotation => _rot;
         public override Vector3 Position => _pos;

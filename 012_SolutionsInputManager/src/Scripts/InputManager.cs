@@ -20,8 +20,9 @@ namespace Solutions.InputManager.Scripts
         /// </summary>
         private static InputManager _i;
         /// <summary>
-        /// Static, so the list outlives scene reloads; index 0 is the fallback controller and is
-        /// never checked for activity.
+        /// Static, so the static members below can read it; each new instance's Awake empties it
+        /// before making its own. Index 0 is the fallback controller and is never checked for
+        /// activity.
         /// </summary>
         static readonly List<InputBase> instantiatedControllers = new List<InputBase>();
 
@@ -158,18 +159,21 @@ namespace Solutions.InputManager.Scripts
             }
 
             _i = this;
+            // The controllers of an earlier instance, e.g. before a scene reload, are not this one's.
+            _currentController = null;
+            instantiatedControllers.Clear();
             InstantiateControllers();
         }
 
         /// <summary>
-        /// Prefabs are filtered by a flag test against the single current platform; null entries
-        /// are skipped.
+        /// Prefabs are filtered by a flag test against the forced platform when forcePlatform is
+        /// set, else the single current platform; null entries are skipped.
         /// </summary>
         void InstantiateControllers()
         {
             foreach (InputBase controller in controllerPrefabs)
             {
-                if (controller != null && InputManagerUtils.HasFlag(controller.supportedPlatform, currentPlatform))
+                if (controller != null && InputManagerUtils.HasFlag(controller.supportedPlatform, forcePlatform ? forcedPlatform : currentPlatform))
                 {
                     GameObject go = Instantiate(controller.gameObject);
                     instantiatedControllers.Add(go.GetComponent<InputBase>());

@@ -24,9 +24,9 @@ namespace Solutions.InputManager.Scripts
         void Update()
         {
             if (!rotateController) return;
-            // The factor is not clamped; at 25 with a 0.02 s fixed step it is 0.5, and values
-            // above 1 overshoot the target.
-            transform.rotation = smoothRotation ? Quaternion.LerpUnclamped(transform.rotation, InputManager.Orientation, rotationSmoothness * Time.fixedUnscaledDeltaTime) : InputManager.Orientation;
+            // Each second the rotation closes all but e^-rotationSmoothness of the gap, at any frame
+            // rate; the factor stays below 1, so it never overshoots the target.
+            transform.rotation = smoothRotation ? Quaternion.LerpUnclamped(transform.rotation, InputManager.Orientation, 1f - Mathf.Exp(-rotationSmoothness * Time.unscaledDeltaTime)) : InputManager.Orientation;
         }
     }
 }
