@@ -37,7 +37,8 @@ namespace Solutions.CustomAnimator
                 // This null recheck repeats the guard above and changes nothing inside the loop.
                 if (_animatorController == null ||
                 _animatorController.Animations[i] == null ||
-                _animatorController.Animations[i].Trigger == null)
+                _animatorController.Animations[i].Trigger == null ||
+                _animatorController.Animations[i].Animation == null)
                     continue;
                 
                 // Every entry with a matching trigger plays, one after another, so each stops the

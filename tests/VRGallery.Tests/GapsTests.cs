@@ -252,6 +252,25 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void CustomAnimatorPlaysATriggersAnimationPastAnEntryWithoutOne()
+        {
+            var animator = new GameObject("Button").AddComponent<CustomAnimator>();
+            var text = new GameObject("Text").AddComponent<Text>();
+            var highlighted = ScriptableObject.CreateInstance<HomeHighlightedAnimation>();
+            Set(highlighted, "_textName", "Text");
+            Set(highlighted, "_color", Color.red);
+            var controller = ScriptableObject.CreateInstance<CustomAnimatorController>();
+            controller.Animations = new[] { new TriggeredAnimation { Trigger = "Highlighted" }, new TriggeredAnimation { Trigger = "Highlighted", Animation = highlighted } };
+            Set(animator, "_animatorController", controller);
+            Set(animator, "_renderers", new SpriteRenderer[0]);
+            Set(animator, "_graphics", new Graphic[] { text });
+
+            animator.SetTrigger("Highlighted");
+
+            Assert.Equal(Color.red, text.color);
+        }
+
+        [Fact]
         public void BackControllerTellsAClickADoubleClickAndALongPressApart()
         {
             World((PlatformType.Oculus, ControllerType.GearVR));
