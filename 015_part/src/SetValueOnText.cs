@@ -10,9 +10,8 @@ public class SetValueOnText : MonoBehaviour
     {
         var slider = GetComponent<Slider>();
         slider.onValueChanged.AddListener(ValueChanged);
-        // Setting the value here only fires ValueChanged if the slider held a different value,
-        // e.g. 0.5 shows "0.5000".
-        slider.value = 0;
+        // Shows the slider's starting value without changing it, e.g. 0.5 shows "0.5000".
+        ValueChanged(slider.value);
     }
 
     private void ValueChanged(float value)

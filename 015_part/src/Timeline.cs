@@ -59,6 +59,8 @@ public class Timeline : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 
     private Axis axis => slider.direction == Slider.Direction.LeftToRight || slider.direction == Slider.Direction.RightToLeft ? Axis.Horizontal : Axis.Vertical;
 
+    private bool reversed => slider.direction == Slider.Direction.RightToLeft || slider.direction == Slider.Direction.TopToBottom;
+
     private string SecondsToTime(float secs)
     {
         var timeSpan = TimeSpan.FromSeconds(secs);
@@ -80,8 +82,10 @@ public class Timeline : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
                 {
                     localPos = localPos - rect.rect.position;
                     // Axis 0 reads x and axis 1 reads y; e.g. 150 of 300 units gives 0.5, which is
-                    // 00:30:00 for one hour. Reversed directions are not flipped.
+                    // 00:30:00 for one hour. Reversed directions count from the other end, as the
+                    // slider does.
                     var value = Mathf.Clamp01(localPos[(int)axis] / rect.rect.size[(int)axis]);
+                    if (reversed) value = 1f - value;
                     hoverPosition.text = SecondsToTime(value * duration);
                     lastPos = pos;
                 }

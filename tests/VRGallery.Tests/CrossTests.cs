@@ -261,6 +261,7 @@ namespace GalleryTests
                 var log = app.Run("show");
 
                 Assert.Contains("UITweaks/SearchabilityTab/AmountText \"100\"", first);
+                Assert.Contains("UITweaks/ValueSlider/Text \"0.0000\"", first);
                 Assert.Equal(Enumerable.Range(1, 100).Select(n => n.ToString()), Grid(first, "TweakedArea").OrderBy(int.Parse));
                 Assert.Equal(Grid(first, "TweakedArea"), Grid(first, "NonTweakedArea"));
                 Assert.Contains("UITweaks/SearchabilityTab/AmountText \"200\"", more);
@@ -273,6 +274,27 @@ namespace GalleryTests
                 Assert.Contains("UITweaks/Timeline/ActualPosition \"00:45:00\"", sliders);
                 Assert.Contains("UITweaks/ValueSlider/Text \"0.5925\"", sliders);
                 Assert.Contains("UITweaks/VLog \"first / second\"", log);
+            }
+            finally
+            {
+                Host.Program.FirstScene = "LoadingScene";
+            }
+        }
+
+        [Fact]
+        public void TheTweakTimelineRunningRightToLeftShowsTheHoveredTimeFromItsRightEnd()
+        {
+            Host.Program.FirstScene = "UITweaks";
+            try
+            {
+                using var app = new App();
+                var timeline = Host.Program.Find("UITweaks/Timeline");
+                timeline.GetComponent<UnityEngine.UI.Slider>().direction = UnityEngine.UI.Slider.Direction.RightToLeft;
+                // The pointer, at the screen's centre, falls a quarter of the way in from its left end.
+                timeline.transform.position += new Vector3(150f, 0f, 0f);
+                var hovered = app.Run("hover UITweaks/Timeline", "show");
+
+                Assert.Contains("UITweaks/Timeline/HoverPosition \"00:45:00\"", hovered);
             }
             finally
             {
