@@ -146,6 +146,34 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void TakingTheHeadsetOffPausesAsOftenAfterAnEarlierRunAsInIt()
+        {
+            var dir = TempDir();
+            var previous = GSIMUtils.LogPath;
+            GSIMUtils.LogPath = Path.Combine(dir, "gsim.log");
+            int Paused()
+            {
+                using var app = new App();
+                app.Run("wait 1", "headset off", "headset on");
+                var log = File.ReadAllLines(GSIMUtils.LogPath);
+                File.Delete(GSIMUtils.LogPath);
+                return log.Count(l => l.Contains("\"code\":\"SGRT\""));
+            }
+            int first, second;
+            try
+            {
+                (first, second) = (Paused(), Paused());
+            }
+            finally
+            {
+                GSIMUtils.LogPath = previous;
+                Directory.Delete(dir, true);
+            }
+
+            Assert.Equal(first, second);
+        }
+
+        [Fact]
         public void PointingAndClickingGiveCursorStatesSoundsAndGridWarnings()
         {
             var (catalogue, previous) = (TempDir(), RecommendedSideListProvider.CatalogRoot);
@@ -265,6 +293,7 @@ namespace GalleryTests
                 var log = app.Run("show");
 
                 Assert.Contains("UITweaks/SearchabilityTab/AmountText \"100\"", first);
+                Assert.Contains("UITweaks/ValueSlider/Text \"0.0000\"", first);
                 Assert.Equal(Enumerable.Range(1, 100).Select(n => n.ToString()), Grid(first, "TweakedArea").OrderBy(int.Parse));
                 Assert.Equal(Grid(first, "TweakedArea"), Grid(first, "NonTweakedArea"));
                 Assert.Contains("UITweaks/SearchabilityTab/AmountText \"200\"", more);
@@ -277,6 +306,27 @@ namespace GalleryTests
                 Assert.Contains("UITweaks/Timeline/ActualPosition \"00:45:00\"", sliders);
                 Assert.Contains("UITweaks/ValueSlider/Text \"0.5925\"", sliders);
                 Assert.Contains("UITweaks/VLog \"first / second\"", log);
+            }
+            finally
+            {
+                Host.Program.FirstScene = "LoadingScene";
+            }
+        }
+
+        [Fact]
+        public void TheTweakTimelineRunningRightToLeftShowsTheHoveredTimeFromItsRightEnd()
+        {
+            Host.Program.FirstScene = "UITweaks";
+            try
+            {
+                using var app = new App();
+                var timeline = Host.Program.Find("UITweaks/Timeline");
+                timeline.GetComponent<UnityEngine.UI.Slider>().direction = UnityEngine.UI.Slider.Direction.RightToLeft;
+                // The pointer, at the screen's centre, falls a quarter of the way in from its left end.
+                timeline.transform.position += new Vector3(150f, 0f, 0f);
+                var hovered = app.Run("hover UITweaks/Timeline", "show");
+
+                Assert.Contains("UITweaks/Timeline/HoverPosition \"00:45:00\"", hovered);
             }
             finally
             {
