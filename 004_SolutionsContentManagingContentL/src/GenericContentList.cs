@@ -22,9 +22,9 @@ namespace Solutions.ContentManaging.ContentList
         }
         public void Unload(int index)
         {
-            // Setting the slot to null rather than removing it keeps every other item's position
-            // unchanged.
-            _contentList[index] = null;
+            // The list holds the only copy of each item, so the item stays in its slot (every other
+            // item keeps its position and a later Load finds it again); only its native object goes.
+            _contentList[index].Destroy();
         }
         public Content Get(int index)
         {
@@ -67,7 +67,7 @@ namespace Solutions.ContentManaging.ContentList
         }
         public int GetIndexById(string CloudId)
         {
-            Content content = _contentList.Find(c => ((File)c).CloudId.Equals(CloudId));
+            Content content = _contentList.Find(c => c is File file && file.CloudId.Equals(CloudId));
             if (content == null)
             {
                 return -1;

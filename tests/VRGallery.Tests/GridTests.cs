@@ -262,6 +262,24 @@ namespace GalleryTests
             Assert.False(GridList.ShowLoading);
         }
 
+        [Fact]
+        public void AGenericListLoadsAndFindsItsItemsAgainAfterOneIsUnloaded()
+        {
+            var list = new GenericContentList(new List<Content> { new VRGallery.Folder { DisplayName = "a" }, new VRGallery.Folder { DisplayName = "b" } });
+            list.Unload(0);
+
+            Assert.Equal("a", list.Load(0).DisplayName);
+            Assert.Equal(1, list.GetIndexByDisplayName("b"));
+        }
+
+        [Fact]
+        public void AGenericListFindsACloudIdPastItemsThatAreNotFiles()
+        {
+            var list = new GenericContentList(new List<Content> { new VRGallery.ScrollInfo(), new TexturedFile { CloudId = "photo-2" } });
+
+            Assert.Equal(1, list.GetIndexById("photo-2"));
+        }
+
         // ---- helpers ----
 
         /// <summary>A source that gives thirty folders a page, as a cloud album does.</summary>
