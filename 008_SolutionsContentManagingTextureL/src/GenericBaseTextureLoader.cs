@@ -79,6 +79,8 @@ namespace Solutions.ContentManaging.TextureLoader
         public void Destroy()
         {
             UseAtlas = false;
+            RenderTexture.ReleaseTemporary(_tempTexture);
+            RenderTexture.ReleaseTemporary(_bigThumbTexture);
         }
         
         public void UpdateTextureSize(int index, int width, int height)
@@ -87,14 +89,14 @@ namespace Solutions.ContentManaging.TextureLoader
         }
 
         /// <summary>
-        /// Slashes, spaces and the drive prefix are stripped so the whole source path becomes one
+        /// Slashes, spaces and the drive's colon are stripped so the whole source path becomes one
         /// file name in the cache folder.
         /// </summary>
         protected string GetCachePath(string path)
         {
             return Path.Combine(_thumbnailsFolder,
                        path.Replace("/", string.Empty).Replace("\\", string.Empty).Replace(" ", "-")
-                           .Replace("C:", string.Empty)) +
+                           .Replace(":", string.Empty)) +
                    "_gallery_cache.jpg";
         }
 
@@ -102,13 +104,23 @@ namespace Solutions.ContentManaging.TextureLoader
         {
             var request = new WWW("file:///" + path);
             yield return request;
-            var texTmp = request.texture;
+            // WWW.texture would give a placeholder for a missing or unreadable file, so the bytes
+            // are decoded here and no thumbnail is cached for such a file.
+            var texTmp = new Texture2D(2, 2);
+            var isImage = texTmp.LoadImage(request.bytes);
+            request.Dispose();
+            if (!isImage)
+            {
+                UnityEngine.Object.Destroy(texTmp);
+                yield break;
+            }
             var minorSize = Mathf.Min(texTmp.width, texTmp.height);
             // Scales so the shorter side becomes 320 pixels; a 1600x1200 image becomes 427x320.
             var factor = 320f / minorSize;
             TextureScale.Point(texTmp, Mathf.RoundToInt(texTmp.width * factor),
                 Mathf.RoundToInt(texTmp.height * factor));
             var finalBytes = texTmp.EncodeToJPG(100);
+            UnityEngine.Object.Destroy(texTmp);
             // The JPG is encoded on the main thread because texture calls need it; only the disk
             // write moves to a pool thread, so the coroutine can finish before the file exists.
             ThreadPool.QueueUserWorkItem(args =>

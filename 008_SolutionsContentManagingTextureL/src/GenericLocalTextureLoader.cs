@@ -22,7 +22,15 @@ namespace Solutions.ContentManaging.TextureLoader
 
             WWW request = new WWW("file:///" + path);
             yield return request;
-            var texture = request.texture;
+            // WWW.texture would give a placeholder for a file that is not an image, so the bytes are
+            // decoded here and such a file fails to load as a missing one does.
+            var texture = new Texture2D(2, 2);
+            if (!texture.LoadImage(request.bytes))
+            {
+                UnityEngine.Object.Destroy(texture);
+                texture = null;
+            }
+            request.Dispose();
             if (UseAtlas && texture != null)
             {
                 // Scaling only happens while the atlas is in use; otherwise the full-size texture

@@ -14,6 +14,7 @@ using Solutions.ContentManaging;
 using Solutions.ContentManaging.ContentList;
 using Solutions.ContentManaging.Interfaces;
 using Solutions.ContentManaging.Models;
+using Solutions.ContentManaging.TextureLoader;
 using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
@@ -280,6 +281,42 @@ namespace GalleryTests
             Assert.Equal(1, list.GetIndexById("photo-2"));
         }
 
+        [Fact]
+        public void TheDesktopLoaderCachesAThumbnailOfAPictureAndMarksAFileThatIsNoImage()
+        {
+            var dir = Folder("thumbs");
+            Png(Path.Combine(dir, "good.png"), 60, 40, 2001);
+            File.WriteAllBytes(Path.Combine(dir, "bad.png"), Encoding.ASCII.GetBytes("not a picture"));
+            var cache = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "VRGallery");
+            try
+            {
+                var files = Thumbnails(new GenericLocalTextureLoader(false), Path.Combine(dir, "good.png"), Path.Combine(dir, "bad.png"));
+                Until(() => Directory.GetFiles(cache, "*" + _id + "good.png*").Length == 1);
+                System.Threading.Thread.Sleep(200);
+
+                Assert.Equal((false, true), (files[0].IsCorrupted, files[1].IsCorrupted));
+                Assert.Empty(Directory.GetFiles(cache, "*" + _id + "bad.png*"));
+            }
+            finally
+            {
+                if (Directory.Exists(cache)) foreach (var made in Directory.GetFiles(cache, "*" + _id + "*")) File.Delete(made);
+            }
+        }
+
+        [Fact]
+        public void TheCloudLoaderMarksAPhotoTheServerNoLongerHas()
+        {
+            var dir = Folder("cloud");
+            Png(Path.Combine(dir, "Trip", "one.png"), 8, 8, 2001);
+            File.WriteAllText(Path.Combine(dir, "account.txt"), "me@example.com\nMe");
+            using var server = new GoogleStandIn.GoogleServer(dir);
+            var one = server.Library.Albums().Single().Items.Single();
+
+            var files = Thumbnails(new GooglePhotosTextureLoader(), server.Url + "/media/" + one.Id, server.Url + "/media/gone");
+
+            Assert.Equal((false, true), (files[0].IsCorrupted, files[1].IsCorrupted));
+        }
+
         // ---- helpers ----
 
         /// <summary>A source that gives thirty folders a page, as a cloud album does.</summary>
@@ -310,6 +347,60 @@ namespace GalleryTests
             }
 
             public override ProviderType GetProviderType() => ProviderType.AlbumMainList;
+        }
+
+        /// <summary>A source of the given entries, all there at once.</summary>
+        private sealed class Fixed : BaseProvider
+        {
+            private readonly List<Content> _items;
+            public Fixed(List<Content> items) { _items = items; }
+
+            public override void RequestAllMetadata(IProviderService providerService)
+            {
+                mProviderService = providerService;
+                mContentList = new GenericContentList(_items);
+                providerService.OnMetadataLoaded();
+            }
+
+            public override ProviderType GetProviderType() => ProviderType.AlbumMainList;
+        }
+
+        /// <summary>Counts what a list shows.</summary>
+        private sealed class Shown : IListService
+        {
+            public int Count;
+            public void OnContentLoaded(Content content, Texture texture) { Count++; }
+            public void OnContentUnloaded(int index) { }
+            public void OnSizeChanged() { }
+            public void OnListInit() { }
+            public void OnScrollInfoLoaded() { }
+        }
+
+        /// <summary>Files at these paths shown in the app's list with the atlas, their thumbnails through the loader.</summary>
+        private static List<TexturedFile> Thumbnails(ITextureLoader loader, params string[] paths)
+        {
+            var files = paths.Select(p => new TexturedFile { Data = p, DisplayName = Path.GetFileName(p) }).ToList();
+            var shown = new Shown();
+            var list = new GameObject("Thumbnails-" + Guid.NewGuid().ToString("N")).AddComponent<ScrollableContentList>();
+            list.InitCache(new Vector2Int(64, 64), files.Count, files.Count);
+            list.Init(shown, new Fixed(files.Cast<Content>().ToList()), loader);
+            list.CreateAtlas(new Vector2Int(files.Count, 1));
+            list.Scroll(0);
+            Until(() => shown.Count == files.Count);
+            Object.Destroy(list.gameObject);
+            return files;
+        }
+
+        /// <summary>Steps frames until done (loads read files and answers in real time).</summary>
+        private static void Until(Func<bool> done)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.Elapsed < TimeSpan.FromSeconds(15), "timed out waiting");
+                EngineLoop.Step(1f / 60f);
+                System.Threading.Thread.Sleep(2);
+            }
         }
 
         /// <summary>The path of the grid or side list tile on whose line text is shown.</summary>
