@@ -16,10 +16,11 @@ namespace Solutions.GooglePhotosAPI {
         /// padding is removed.
         /// </summary>
         public static string RandomDataBase64Url(uint length) {
-            RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider();
-            byte[] bytes = new byte[length]; 
-            rng.GetBytes(bytes);
-            return Base64UrlencodeNoPadding(bytes);
+            using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider()) {
+                byte[] bytes = new byte[length]; 
+                rng.GetBytes(bytes);
+                return Base64UrlencodeNoPadding(bytes);
+            }
         }
 
         /// <summary>
@@ -28,8 +29,9 @@ namespace Solutions.GooglePhotosAPI {
         public static byte[] Sha256(string inputStirng) {
             // ASCII turns non-ASCII characters into '?', so only ASCII input hashes as expected.
             var bytes = Encoding.ASCII.GetBytes(inputStirng);
-            var sha256 = new SHA256Managed();
-            return sha256.ComputeHash(bytes);
+            using (var sha256 = new SHA256Managed()) {
+                return sha256.ComputeHash(bytes);
+            }
         }
 
         public static string Base64UrlencodeNoPadding(byte[] buffer) {
