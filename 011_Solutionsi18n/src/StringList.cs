@@ -24,8 +24,13 @@ namespace Solutions.i18n
 
         public int Size
         {
-            get { return strings.Capacity; }
-            set { strings.Capacity = value; }
+            get { return strings.Count; }
+            set
+            {
+                // A smaller size drops the last strings; a larger one adds empty (null) entries.
+                if (value < strings.Count) strings.RemoveRange(value, strings.Count - value);
+                else strings.AddRange(new string[value - strings.Count]);
+            }
         }
 
         /// <summary>

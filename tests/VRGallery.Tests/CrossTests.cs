@@ -262,6 +262,19 @@ namespace GalleryTests
         }
 
         [Fact]
+        public void ATextListsSizeIsItsNumberOfStringsAndASmallerSizeDropsTheLast()
+        {
+            var keys = ScriptableObject.CreateInstance<Solutions.i18n.KeyList>();
+            keys.AddString("Start");
+            keys.AddString("Stop");
+            var size = keys.Size;
+            keys.Size = 1;
+
+            Assert.Equal(2, size);
+            Assert.Equal(new[] { "Start" }, keys.Strings);
+        }
+
+        [Fact]
         public void DoubleBackReorientsOnlyOutsideThe360Modes()
         {
             var decision = ScriptableObject.CreateInstance<ReorientByDoubleBackDecision>();
