@@ -104,8 +104,8 @@ namespace Solutions.ContentManaging.TextureLoader
         {
             var request = new WWW("file:///" + path);
             yield return request;
-            // WWW.texture would give a placeholder for a missing or unreadable file, so the bytes
-            // are decoded here and no thumbnail is cached for such a file.
+            // A missing or unreadable file has no image to scale (WWW.texture would be null or a
+            // placeholder), so the bytes are decoded here and nothing is cached for such a file.
             var texTmp = new Texture2D(2, 2);
             var isImage = texTmp.LoadImage(request.bytes);
             request.Dispose();
