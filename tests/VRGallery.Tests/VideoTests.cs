@@ -361,37 +361,22 @@ namespace GalleryTests
         }
 
         [Fact]
-        public void TheEditorPlayerDestroysTheTextureItReplacesAndTheOneItReleases()
+        public void TheEditorPlayerAndPreviewDestroyTheTextureTheyReplaceAndTheOneTheyRelease()
         {
-            var player = new UnityVideoPlayer(new GameObject("EditorVideo"));
-            var textures = new System.Collections.Generic.List<Texture>();
-            player.OnTargetTextureChanged = (texture, orientation) => textures.Add(texture);
-            player.Prepare(EditorVideo("one.mp4", 4, 30), 0, 0, null, null, 0, 0);
-            Frames(3);
-            player.Prepare(EditorVideo("two.mp4", 4, 30), 0, 0, null, null, 0, 0);
-            Frames(3);
-            Assert.True(textures[0] == null && textures[1] != null);
-            player.Release();
-            Frames(1);
+            foreach (MediaPlayerBehaviour player in new MediaPlayerBehaviour[] { new UnityVideoPlayer(new GameObject("EditorVideo")), new UnityReticlePlayer(new GameObject("EditorReticle")) })
+            {
+                var textures = new System.Collections.Generic.List<Texture>();
+                player.OnTargetTextureChanged = (texture, orientation) => textures.Add(texture);
+                player.Prepare(EditorVideo("one.mp4", 4, 30), 0, 0, null, null, 0, 0);
+                Frames(3);
+                player.Prepare(EditorVideo("two.mp4", 4, 30), 0, 0, null, null, 0, 0);
+                Frames(3);
+                Assert.True(textures[0] == null && textures[1] != null);
+                player.Release();
+                Frames(1);
 
-            Assert.True(textures[1] == null);
-        }
-
-        [Fact]
-        public void TheEditorPreviewDestroysTheTextureOfThePreviousVideo()
-        {
-            var player = new UnityReticlePlayer(new GameObject("EditorReticle"));
-            var textures = new System.Collections.Generic.List<Texture>();
-            player.OnTargetTextureChanged = (texture, orientation) => textures.Add(texture);
-            player.Prepare(EditorVideo("one.mp4", 4, 30), 0, 0, null, null, 0, 0);
-            Frames(3);
-            player.Prepare(EditorVideo("two.mp4", 4, 30), 0, 0, null, null, 0, 0);
-            Frames(3);
-
-            Assert.True(textures[0] == null && textures[1] != null);
-            player.Release();
-            Frames(1);
-            Assert.True(textures[1] == null);
+                Assert.True(textures[1] == null);
+            }
         }
 
         /// <summary>The album opened, the named video's tile, the viewer's Play, then a tap that shows the player's menu.</summary>
