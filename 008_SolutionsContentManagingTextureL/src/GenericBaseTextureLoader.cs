@@ -100,18 +100,30 @@ namespace Solutions.ContentManaging.TextureLoader
                    "_gallery_cache.jpg";
         }
 
+        /// <summary>
+        /// The request's bytes decoded, or null when they are no image: WWW.texture would give a
+        /// placeholder for a missing file or an error page. The request is disposed.
+        /// </summary>
+        protected static Texture2D LoadedImage(WWW request)
+        {
+            var texture = new Texture2D(2, 2);
+            if (!texture.LoadImage(request.bytes))
+            {
+                UnityEngine.Object.Destroy(texture);
+                texture = null;
+            }
+            request.Dispose();
+            return texture;
+        }
+
         private static IEnumerator CreateThumbnailOnFolder(string path, string thumbnailPath)
         {
             var request = new WWW("file:///" + path);
             yield return request;
-            // A missing or unreadable file has no image to scale (WWW.texture would be null or a
-            // placeholder), so the bytes are decoded here and nothing is cached for such a file.
-            var texTmp = new Texture2D(2, 2);
-            var isImage = texTmp.LoadImage(request.bytes);
-            request.Dispose();
-            if (!isImage)
+            // A missing or unreadable file has no image to scale, so nothing is cached for it.
+            var texTmp = LoadedImage(request);
+            if (texTmp == null)
             {
-                UnityEngine.Object.Destroy(texTmp);
                 yield break;
             }
             var minorSize = Mathf.Min(texTmp.width, texTmp.height);

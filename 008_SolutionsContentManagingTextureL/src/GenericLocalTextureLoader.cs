@@ -22,15 +22,8 @@ namespace Solutions.ContentManaging.TextureLoader
 
             WWW request = new WWW("file:///" + path);
             yield return request;
-            // WWW.texture would give a placeholder for a file that is not an image, so the bytes are
-            // decoded here and such a file fails to load as a missing one does.
-            var texture = new Texture2D(2, 2);
-            if (!texture.LoadImage(request.bytes))
-            {
-                UnityEngine.Object.Destroy(texture);
-                texture = null;
-            }
-            request.Dispose();
+            // A file or answer that is no image fails to load, as a missing one does.
+            var texture = LoadedImage(request);
             if (UseAtlas && texture != null)
             {
                 // Scaling only happens while the atlas is in use; otherwise the full-size texture

@@ -32,15 +32,8 @@ namespace Solutions.ContentManaging.TextureLoader
 
             var request = new WWW(path);
             yield return request;
-            // WWW.texture would give a placeholder for an answer that is not an image (an error
-            // page), so the bytes are decoded here and such an answer fails to load.
-            var texture = new Texture2D(2, 2);
-            if (!texture.LoadImage(request.bytes))
-            {
-                UnityEngine.Object.Destroy(texture);
-                texture = null;
-            }
-            request.Dispose();
+            // A file or answer that is no image fails to load, as a missing one does.
+            var texture = LoadedImage(request);
             TexturePool[index] = texture;
             TextureService.OnTextureLoaded(requesterId, index, texture != null);
         }
