@@ -12,7 +12,7 @@ namespace Host
 {
     /// <summary>
     /// The start: runs the app as on its headset (Application.platform is Android), loads
-    /// LoadingScene (or, with --scene UITweaks, 015_part's pointer-tweak scene), steps frames of
+    /// LoadingScene (or, with --scene UITweaks, the developers' pointer-tweak scene), steps frames of
     /// 1/60 s and reads commands from standard input or a file:
     ///   click PATH     pointer enter, down, up, click and exit on the object at that path
     ///   back           the headset's Back button (pressed and released)
