@@ -10,19 +10,19 @@ namespace Solutions.ContentManaging.Models
     public class Content
     {
         private AndroidJavaObject _androidJavaObject;
-        private readonly Dictionary<string, object> myDic;
+        private readonly Dictionary<string, object> _cachedValues;
 
 
         public Content()
         {
             _androidJavaObject = null;
-            myDic = new Dictionary<string, object>();
+            _cachedValues = new Dictionary<string, object>();
         }
 
         public Content(AndroidJavaObject androidJavaObject)
         {
             _androidJavaObject = androidJavaObject;
-            myDic = new Dictionary<string, object>();
+            _cachedValues = new Dictionary<string, object>();
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace Solutions.ContentManaging.Models
         /// </summary>
         protected void SetAndroidMethod<T>(string methodName, ref T value)
         {
-            myDic[methodName] = value;
+            _cachedValues[methodName] = value;
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace Solutions.ContentManaging.Models
             }
 
             object value;
-            if (myDic.TryGetValue(newChosenName, out value))
+            if (_cachedValues.TryGetValue(newChosenName, out value))
             {
                 // The cast throws if the stored value has another type than T, for example when
                 // the same key is read once as int and once as long.
@@ -66,7 +66,7 @@ namespace Solutions.ContentManaging.Models
             var newValue = ajo.Call<T>(methodName);
             // Add cannot collide here because the key was just missed; a null string result is
             // cached too and never re-read.
-            myDic.Add(newChosenName, newValue);
+            _cachedValues.Add(newChosenName, newValue);
             return newValue;
         }
 
@@ -105,8 +105,8 @@ namespace Solutions.ContentManaging.Models
         {
             var output = string.Empty;
             output += "###===================\n";
-            foreach (var val in myDic)
-                output += "### File " + val.Key + ": " + myDic[val.Key] + "\n";
+            foreach (var val in _cachedValues)
+                output += "### File " + val.Key + ": " + _cachedValues[val.Key] + "\n";
             output += "###===================\n";
             return output;
         }
