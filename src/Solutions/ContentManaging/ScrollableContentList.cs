@@ -440,9 +440,7 @@ namespace Solutions.ContentManaging
 
         public override Content GetItemAtPosition(int position)
         {
-            var content = _contentProvider.GetContentList().Get(position);
-
-            return content;
+            return _contentProvider.GetContentList().Get(position);
         }
 
         public override Content[] GetScrollInfoList()
