@@ -37,7 +37,7 @@ namespace Solutions.GooglePhotosAPI.Model {
 
         public string Iss => iss;
         public string AtHash => at_hash;
-        public string EmailVerifier => email_verified;
+        public string EmailVerified => email_verified;
         public string Sub => sub;
         public string Azp => azp;
         public string Email => email;
