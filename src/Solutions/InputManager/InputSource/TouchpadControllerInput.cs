@@ -52,7 +52,7 @@ namespace Solutions.InputManager.InputSource
                 int halfWidth = Screen.currentResolution.width / 2;
                 int halfHeight = Screen.currentResolution.height / 2;
                 // Scales by width so the box keeps its size across resolutions; on a 2960 wide
-                // screen, radius is 250 and verticalRadius is 513.
+                // screen, radius is 250 and verticalRadius is 719.
                 int radius = 250 * Screen.currentResolution.width / 2960;
                 int verticalRadius = 350 * Screen.currentResolution.width / 1440;
                 // Swapped lerp bounds invert x: the right edge of the box gives -1 and the left
