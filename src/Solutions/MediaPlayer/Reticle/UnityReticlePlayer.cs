@@ -51,7 +51,7 @@ namespace Solutions.MediaPlayer.Reticle
             // The render target matches the decoded size, so it is known only after preparation. It
             // replaces the previous one, which is destroyed.
             if (videoPlayer.targetTexture != null) Object.Destroy(videoPlayer.targetTexture);
-            videoPlayer.targetTexture = CreateRenderTexture((int)vPlayer.texture.width, (int)vPlayer.texture.height);
+            videoPlayer.targetTexture = CreateRenderTexture(vPlayer.texture.width, vPlayer.texture.height);
             if (OnTargetTextureChanged != null) OnTargetTextureChanged(videoPlayer.targetTexture, 0);
             if (OnPrepared != null) OnPrepared();
             // Play then Pause leaves the player stopped on its first frame instead of blank.
