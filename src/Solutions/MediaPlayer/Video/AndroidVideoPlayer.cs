@@ -127,29 +127,29 @@ namespace Solutions.MediaPlayer.Video
             surfaceManager.SetNativeTexturePtr(nativeTextureId);
             // The arguments follow the startMovie JNI signature: url, Surface, mime type,
             // subtitle.
-            var temp = new jvalue[4];
-            temp[0] = new jvalue
+            var parameters = new jvalue[4];
+            parameters[0] = new jvalue
             {
                 l = AndroidJNI.NewStringUTF(url)
             };
-            temp[1] = new jvalue
+            parameters[1] = new jvalue
             {
                 l = surfaceManager.GetSurface()
             };
-            temp[2] = new jvalue
+            parameters[2] = new jvalue
             {
                 l = AndroidJNI.NewStringUTF(mimeType)
             };
-            temp[3] = new jvalue
+            parameters[3] = new jvalue
             {
                 l = AndroidJNI.NewStringUTF(this.subtitle)
             };
-            IntPtr Method = AndroidJNI.GetMethodID(videoController.GetRawClass(), "startMovie",
+            IntPtr method = AndroidJNI.GetMethodID(videoController.GetRawClass(), "startMovie",
                 "(Ljava/lang/String;Landroid/view/Surface;Ljava/lang/String;Ljava/lang/String;)V");
             // The orientation is read before the movie starts and is applied later, when the first
             // frames are visible.
             orientation = GetVideoOrientation();
-            AndroidJNI.CallVoidMethod(videoController.GetRawObject(), Method, temp);
+            AndroidJNI.CallVoidMethod(videoController.GetRawObject(), method, parameters);
         }
 
         /// <summary>
