@@ -58,7 +58,7 @@ namespace Solutions.MediaPlayer.Video
         /// </summary>
         public override double GetCurrentTime()
         {
-            float time = (float) videoController.Call<int>("getPosition") / 1000f;
+            float time = videoController.Call<int>("getPosition") / 1000f;
             if (_seekSpeed > 0)
             {
                 if (lastPosition > time)
@@ -84,12 +84,12 @@ namespace Solutions.MediaPlayer.Video
 
         public override double GetBufferTime()
         {
-            return (float) videoController.Call<int>("getBufferedPosition") / 1000f;
+            return videoController.Call<int>("getBufferedPosition") / 1000f;
         }
 
         public override double GetTotalTime()
         {
-            return (float) videoController.Call<int>("getDuration") / 1000f;
+            return videoController.Call<int>("getDuration") / 1000f;
         }
 
         public override bool IsSeek()
