@@ -85,10 +85,9 @@ namespace Solutions.MediaPlayer.Gif
             _width = gifController.Call<int>("getWidth");
             _height = gifController.Call<int>("getHeight");
 
-            var graphicsFormat = TextureFormat.RGBA32;
             // The texture is external: Unity samples the Java-owned texture directly and never
             // uploads pixels.
-            curTexture = Texture2D.CreateExternalTexture(_width, _height, graphicsFormat, true, false, textureId);
+            curTexture = Texture2D.CreateExternalTexture(_width, _height, TextureFormat.RGBA32, true, false, textureId);
             OnTargetTextureChanged?.Invoke(curTexture, 0);
             // Animation starts only after listeners have the new texture, so the first frames go
             // to the current target.
