@@ -15,8 +15,8 @@ namespace Solutions.Platforms
 
         public AndroidAudioController()
         {
-            var unityPlayer = new AndroidJavaClass("com.quavilor.androidvrframework.audio.AudioController");
-            _audioControllerInstance = unityPlayer.CallStatic<AndroidJavaObject>("getInstance");
+            var audioControllerClass = new AndroidJavaClass("com.quavilor.androidvrframework.audio.AudioController");
+            _audioControllerInstance = audioControllerClass.CallStatic<AndroidJavaObject>("getInstance");
             maxVolume = _audioControllerInstance.Call<int>("getMaxVolume");
             currentVolume = Volume;
         }
