@@ -24,8 +24,8 @@ namespace Solutions.Platforms
             var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             _activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
-            var unityPlayer1 = new AndroidJavaClass("com.quavilor.vrgallery.mediaprovider.MediaController");
-            _instance = unityPlayer1.CallStatic<AndroidJavaObject>("getInstance");
+            var mediaControllerClass = new AndroidJavaClass("com.quavilor.vrgallery.mediaprovider.MediaController");
+            _instance = mediaControllerClass.CallStatic<AndroidJavaObject>("getInstance");
 
             // Runs before sign-in setup and before the headset query; all three rely on the
             // activity and media controller fetched just above.
