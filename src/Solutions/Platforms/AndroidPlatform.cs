@@ -107,13 +107,13 @@ namespace Solutions.Platforms
                 var j = s.IndexOf("$s", i, System.StringComparison.Ordinal);
                 if (j == -1)
                     break;
-                var tmp = s.Substring(i, j + 2 - i);
-                var tmp1 = s.Substring(i + 1, j - i-1);
+                var specifier = s.Substring(i, j + 2 - i);
+                var position = s.Substring(i + 1, j - i-1);
                 // Throws if the text between '%' and "$s" is not a number; the whole specifier is
                 // replaced everywhere it occurs.
-                short val = System.Convert.ToInt16(tmp1);
+                short val = System.Convert.ToInt16(position);
                 val--;
-                s = s.Replace(tmp, "{"+val+"}");
+                s = s.Replace(specifier, "{"+val+"}");
                 offset = j;
             }
 
