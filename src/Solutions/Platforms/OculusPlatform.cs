@@ -9,10 +9,10 @@ namespace Solutions.Platforms
         public const string vrSdk = "Oculus";
         public override string VrSdk { get { return vrSdk; } }
 
-        private bool platformUiActive = true;
         /// <summary>
         /// Tracks whether the system UI is allowed, so repeated calls do not hit the plugin again.
         /// </summary>
+        private bool platformUiActive = true;
         private Thread _reenableDelayedThread;
 
         [DllImport("OVRPlugin", EntryPoint = "ovrp_SetInhibitSystemUX")]
