@@ -21,7 +21,7 @@ public class SearchabilityTab : MonoBehaviour
     [SerializeField]
     private GameObject imagePrefab;
 
-    private List<int> sortedList = new List<int>();
+    private List<int> usedNumbers = new List<int>();
 
     private void Awake()
     {
@@ -78,7 +78,7 @@ public class SearchabilityTab : MonoBehaviour
             Destroy(nonTweakedArea.GetChild(i).gameObject);
         }
 
-        sortedList.Clear();
+        usedNumbers.Clear();
 
         for (int i = 0; i < Amount; i++)
         {
@@ -92,9 +92,9 @@ public class SearchabilityTab : MonoBehaviour
             do
             {
                 number = Random.Range(1, Amount + 1);
-            } while (sortedList.Contains(number));
+            } while (usedNumbers.Contains(number));
 
-            sortedList.Add(number);
+            usedNumbers.Add(number);
 
             // Both grids get the same number in the same position.
             tweakedText.text = nonTweakedText.text = number.ToString();
