@@ -58,7 +58,7 @@ public class SearchabilityTab : MonoBehaviour
         }
     }
 
-    private void ChangeAmount(float arg0)
+    private void ChangeAmount(float value)
     {
         amountText.text = Amount.ToString();
     }
