@@ -4,16 +4,16 @@ using UnityEngine.UI;
 [RequireComponent(typeof(Text))]
 public class VLog : MonoBehaviour {
 
-    private static VLog _i;
-    private static Text t;
+    private static VLog _instance;
+    private static Text text;
 
     private static bool delayOverride;
     private static float overrideTime;
 
     void Awake(){
-        if (_i == null){
-            _i = this;
-            t = GetComponent<Text>();
+        if (_instance == null){
+            _instance = this;
+            text = GetComponent<Text>();
         } else {
             Debug.LogError ("A VLog already exists on scene. " + name + " game object is being destroyed.");
             Destroy(gameObject);
@@ -26,7 +26,7 @@ public class VLog : MonoBehaviour {
 
     public static void Log(string msg, bool concat = false){
         // Calls before any VLog has run Awake are silently ignored.
-        if (_i == null){
+        if (_instance == null){
             return;
         }
         
@@ -41,9 +41,9 @@ public class VLog : MonoBehaviour {
         }
 
         if (concat){
-            t.text += "\n" + msg;
+            text.text += "\n" + msg;
         } else {
-            t.text = msg;
+            text.text = msg;
         }
     }
 
