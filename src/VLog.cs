@@ -47,10 +47,10 @@ public class VLog : MonoBehaviour {
         }
     }
 
-    public static void DelayOverride(float f){
+    public static void DelayOverride(float seconds){
         delayOverride = true;
         // Unscaled time, so a hold of 2 set at 10.0 ignores messages until 12.0 even when
         // timeScale is zero.
-        overrideTime = Time.realtimeSinceStartup + f;
+        overrideTime = Time.realtimeSinceStartup + seconds;
     }
 }
