@@ -4,16 +4,16 @@ using UnityEngine.UI;
 [RequireComponent(typeof(Text))]
 public class VLog : MonoBehaviour {
 
-    private static VLog _i;
-    private static Text t;
+    private static VLog _instance;
+    private static Text text;
 
     private static bool delayOverride;
     private static float overrideTime;
 
     void Awake(){
-        if (_i == null){
-            _i = this;
-            t = GetComponent<Text>();
+        if (_instance == null){
+            _instance = this;
+            text = GetComponent<Text>();
         } else {
             Debug.LogError ("A VLog already exists on scene. " + name + " game object is being destroyed.");
             Destroy(gameObject);
@@ -26,7 +26,7 @@ public class VLog : MonoBehaviour {
 
     public static void Log(string msg, bool concat = false){
         // Calls before any VLog has run Awake are silently ignored.
-        if (_i == null){
+        if (_instance == null){
             return;
         }
         
@@ -41,16 +41,16 @@ public class VLog : MonoBehaviour {
         }
 
         if (concat){
-            t.text += "\n" + msg;
+            text.text += "\n" + msg;
         } else {
-            t.text = msg;
+            text.text = msg;
         }
     }
 
-    public static void DelayOverride(float f){
+    public static void DelayOverride(float seconds){
         delayOverride = true;
         // Unscaled time, so a hold of 2 set at 10.0 ignores messages until 12.0 even when
         // timeScale is zero.
-        overrideTime = Time.realtimeSinceStartup + f;
+        overrideTime = Time.realtimeSinceStartup + seconds;
     }
 }
