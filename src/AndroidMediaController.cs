@@ -17,13 +17,11 @@ public class AndroidMediaController : IMediaController {
     }
 
     public int GetDeepLinkFileType() {
-        int fileType = _javaObject.Call<int>("getDeepLinkMode");
-        return fileType;
+        return _javaObject.Call<int>("getDeepLinkMode");
     }
 
     public int getSetupMode() {
-        int fileType = _javaObject.Call<int>("getSetupMode");
-        return fileType;
+        return _javaObject.Call<int>("getSetupMode");
     }
 
     public File RequestAlbumFromPath() {
@@ -68,12 +66,10 @@ public class AndroidMediaController : IMediaController {
     }
 
     public int GetDeepLinkSeek() {
-        int seek = _javaObject.Call<int>("getDeepLinkSeek");
-        return seek;
+        return _javaObject.Call<int>("getDeepLinkSeek");
     }
 
     public bool GetDeepLinkNeedPlay() {
-        bool needPlay = _javaObject.Call<bool>("getDeepLinkNeedPlay");
-        return needPlay;
+        return _javaObject.Call<bool>("getDeepLinkNeedPlay");
     }
 }
