@@ -37,8 +37,8 @@ public class AndroidMediaController : IMediaController {
         var applicationServices = new GameObject("ApplicationServices");
         applicationServices.AddComponent<OTGService>(); //OTG
         using (var playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
-            using (var otgMountReceiver = playerClass.GetStatic<AndroidJavaObject>("currentActivity")) {
-                using (var applicationContext = otgMountReceiver.Call<AndroidJavaObject>("getApplicationContext")) {
+            using (var currentActivity = playerClass.GetStatic<AndroidJavaObject>("currentActivity")) {
+                using (var applicationContext = currentActivity.Call<AndroidJavaObject>("getApplicationContext")) {
                     using (var otgMountClass =
                            new AndroidJavaClass("com.quavilor.androidvrframework.utils.OtgMountReceiver")) {
                         using (var otgMountInstance = otgMountClass.CallStatic<AndroidJavaObject>("getInstance")) {
@@ -48,7 +48,7 @@ public class AndroidMediaController : IMediaController {
                                 applicationServices.AddComponent<AndroidVolumeKeyListener>();
                             // The activity reference is handed over before its using block
                             // disposes the local proxy.
-                            androidVolumeKeyListener.SetActivity(otgMountReceiver);
+                            androidVolumeKeyListener.SetActivity(currentActivity);
                         }
                     }
                 }
