@@ -118,8 +118,7 @@ public static class Cfg
     {
         get
         {
-            var path = "/storage/emulated/0/";
-            return path;
+            return "/storage/emulated/0/";
         }
     }
 
