@@ -11,7 +11,7 @@ public class CheckPanStartDecision : Decision
     /// </summary>
     public override bool Decide(StateController controller)
     {
-        if (Zoom.ZoomAmount <= 1)
+        if (Zoom.ZoomAmount <= Zoom.MinZoom)
         {
             return false;
         }
