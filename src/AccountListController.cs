@@ -72,10 +72,9 @@ public class AccountListController : ListViewController
     public override void OnContentLoaded(Content loaded, Texture texture)
     {
         base.OnContentLoaded(loaded, texture);
-        var content = loaded;
-        var index = content.Index;
+        var index = loaded.Index;
         var galleryButton = ScrollController.GetGalleryButton(index);
-        galleryButton.Setup(content);
+        galleryButton.Setup(loaded);
         // AddListener is called on every load; if a button reloads, it may collect repeated
         // handlers.
         galleryButton.AddListener(OnItemClick);
