@@ -53,14 +53,14 @@ public class BackUIController : ViewController, IInspectorPopulable
     {
         // If the view is active, it is hidden and auto-hide is disabled; otherwise it is shown and
         // auto-hide is enabled.
-        bool hidden = _view.isActiveAndEnabled;
+        bool visible = _view.isActiveAndEnabled;
 
-        if(hidden)
+        if(visible)
             Hide();
         else
             Show();
 
-        SetAutoHideActive(!hidden);
+        SetAutoHideActive(!visible);
     }
 
     public void SetAlpha(float value)
