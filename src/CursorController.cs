@@ -24,7 +24,7 @@ public class CursorController : MonoBehaviour, IInspectorPopulable
         DragZoom = 4
     }
 
-    private static CursorController _i;
+    private static CursorController _instance;
 
     [SerializeField]
     [InspectorPopulated()]
@@ -46,9 +46,9 @@ public class CursorController : MonoBehaviour, IInspectorPopulable
     //
     private void Awake()
     {
-        // Later instances still call SetState but leave _i pointing at the first one.
-        if (_i == null)
-            _i = this;
+        // Later instances still call SetState but leave _instance pointing at the first one.
+        if (_instance == null)
+            _instance = this;
         // _currentState starts at Idle, its default of 0, so setting Hidden always passes the
         // same-state check and fires.
         SetState(State.Hidden);
@@ -71,8 +71,8 @@ public class CursorController : MonoBehaviour, IInspectorPopulable
         if (_currentState == State.Hovering)
             SoundController.instance.PlayHoverSound();
 
-        // Throws if no CursorController has woken, because _i is still null.
-        _i.m_animator.SetTrigger(state.ToString());
+        // Throws if no CursorController has woken, because _instance is still null.
+        _instance.m_animator.SetTrigger(state.ToString());
     }
 
     public static bool Hovering()
