@@ -13,14 +13,13 @@ public class AddNewAccountClickAction : Action
 	{
 		GalleryStateController galleryStateController = (GalleryStateController)controller;
 
-		ShowMessage(galleryStateController);
+		StartGooglePhotosAuth(galleryStateController);
 	}
 
 	/// <summary>
-	/// Despite its name, this method shows no message; it only starts the cloud photo sign-in flow
-	/// on the platform.
+	/// Shows no message; it only starts the cloud photo sign-in flow on the platform.
 	/// </summary>
-	private static void ShowMessage(GalleryStateController controller)
+	private static void StartGooglePhotosAuth(GalleryStateController controller)
 	{
 		Solutions.Platforms.PlatformService.GooglePhotosAuth();
 	}
