@@ -133,8 +133,8 @@ public class AngleViewerController : MonoBehaviour, IInspectorPopulable
         ButtonSelected(_view.frontButton);
     }
 
-    public void SetupPosition(VRGallery.AngleViewerType file){
-        switch (file)
+    public void SetupPosition(VRGallery.AngleViewerType type){
+        switch (type)
         {
             case VRGallery.AngleViewerType.Outside:
                 // Outside (the video layout) gets a background, a fixed 164x24 size and 2 px left
