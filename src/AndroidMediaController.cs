@@ -17,13 +17,11 @@ public class AndroidMediaController : IMediaController {
     }
 
     public int GetDeepLinkFileType() {
-        int fileType = _javaObject.Call<int>("getDeepLinkMode");
-        return fileType;
+        return _javaObject.Call<int>("getDeepLinkMode");
     }
 
     public int getSetupMode() {
-        int fileType = _javaObject.Call<int>("getSetupMode");
-        return fileType;
+        return _javaObject.Call<int>("getSetupMode");
     }
 
     public File RequestAlbumFromPath() {
@@ -39,8 +37,8 @@ public class AndroidMediaController : IMediaController {
         var applicationServices = new GameObject("ApplicationServices");
         applicationServices.AddComponent<OTGService>(); //OTG
         using (var playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
-            using (var otgMountReceiver = playerClass.GetStatic<AndroidJavaObject>("currentActivity")) {
-                using (var applicationContext = otgMountReceiver.Call<AndroidJavaObject>("getApplicationContext")) {
+            using (var currentActivity = playerClass.GetStatic<AndroidJavaObject>("currentActivity")) {
+                using (var applicationContext = currentActivity.Call<AndroidJavaObject>("getApplicationContext")) {
                     using (var otgMountClass =
                            new AndroidJavaClass("com.quavilor.androidvrframework.utils.OtgMountReceiver")) {
                         using (var otgMountInstance = otgMountClass.CallStatic<AndroidJavaObject>("getInstance")) {
@@ -50,7 +48,7 @@ public class AndroidMediaController : IMediaController {
                                 applicationServices.AddComponent<AndroidVolumeKeyListener>();
                             // The activity reference is handed over before its using block
                             // disposes the local proxy.
-                            androidVolumeKeyListener.SetActivity(otgMountReceiver);
+                            androidVolumeKeyListener.SetActivity(currentActivity);
                         }
                     }
                 }
@@ -68,12 +66,10 @@ public class AndroidMediaController : IMediaController {
     }
 
     public int GetDeepLinkSeek() {
-        int seek = _javaObject.Call<int>("getDeepLinkSeek");
-        return seek;
+        return _javaObject.Call<int>("getDeepLinkSeek");
     }
 
     public bool GetDeepLinkNeedPlay() {
-        bool needPlay = _javaObject.Call<bool>("getDeepLinkNeedPlay");
-        return needPlay;
+        return _javaObject.Call<bool>("getDeepLinkNeedPlay");
     }
 }
