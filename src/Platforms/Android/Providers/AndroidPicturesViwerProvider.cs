@@ -16,8 +16,7 @@ namespace Platforms.Android.Providers
 
         public AndroidPicturesViwerProvider(Content content)
         {
-            var theContent = content;
-            _listId = (int) theContent.Id;
+            _listId = (int) content.Id;
         }
 
         public override void Init()

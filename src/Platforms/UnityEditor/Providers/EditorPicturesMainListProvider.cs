@@ -18,11 +18,9 @@ namespace Platforms.UnityEditor.Providers
 
         protected override string GetDataPath(Content content)
         {
-            Content mainContent = content;
-
             // A direct cast: a context that is not a File throws InvalidCastException here, and a
             // null context throws on the Data read.
-            var file = (Solutions.ContentManaging.Models.File)mainContent;
+            var file = (Solutions.ContentManaging.Models.File)content;
 
             return file.Data;
         }

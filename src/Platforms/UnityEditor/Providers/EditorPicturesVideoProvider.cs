@@ -18,10 +18,8 @@ namespace Platforms.UnityEditor.Providers
 
         protected override string GetDataPath(Content content)
         {
-            Content mainContent = content;
-
             // Throws InvalidCastException if the context is not a File.
-            var file = (Solutions.ContentManaging.Models.File)mainContent;
+            var file = (Solutions.ContentManaging.Models.File)content;
 
             return file.Data;
         }

@@ -20,10 +20,8 @@ namespace Platforms.UnityEditor.Providers
 
         protected override string GetDataPath(Content content)
         {
-            Content mainContent = content;
-
             // A context that is not a File throws InvalidCastException.
-            var file = (Solutions.ContentManaging.Models.File)mainContent;
+            var file = (Solutions.ContentManaging.Models.File)content;
 
             return file.Data;
         }

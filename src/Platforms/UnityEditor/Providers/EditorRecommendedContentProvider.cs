@@ -19,9 +19,7 @@ namespace Platforms.UnityEditor.Providers
 
         protected override string GetDataPath(Content content)
         {
-            Content mainContent = content;
-
-            var file = (Solutions.ContentManaging.Models.File)mainContent;
+            var file = (Solutions.ContentManaging.Models.File)content;
 
             // Data is a file path here, so its parent directory is what gets listed.
             return Path.GetDirectoryName(file.Data);

@@ -20,9 +20,7 @@ namespace Platforms.UnityEditor.Providers
 
         protected override string GetDataPath(Content content)
         {
-            Content mainContent = content;
-
-            var file = (Solutions.ContentManaging.Models.File)mainContent;
+            var file = (Solutions.ContentManaging.Models.File)content;
 
             return file.Data;
         }
