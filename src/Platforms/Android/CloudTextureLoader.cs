@@ -28,9 +28,8 @@ namespace Platforms.Android
 
         private readonly StringBuilder _stringBuilder = new StringBuilder();
 
-        public override void Load(string providerId, TexturedFile content, Vector2Int textureSize)
+        public override void Load(string providerId, TexturedFile file, Vector2Int textureSize)
         {
-            var file = content;
             if (!_useAtlas)
             {
                 // Without an atlas the requested size is replaced by the file's own dimensions.
@@ -64,12 +63,12 @@ namespace Platforms.Android
                     mediaCloudId = media.CloudId;
                 }
 
-                _javaObject.Call("load", providerId, file.Index, mediaCloudId, size, fileData, content.FilterId);
+                _javaObject.Call("load", providerId, file.Index, mediaCloudId, size, fileData, file.FilterId);
             }
             else
             {
                 _javaObject.Call("load", providerId, file.Index, fileData, textureSize.x, textureSize.y,
-                    content.FilterId);
+                    file.FilterId);
             }
         }
 
