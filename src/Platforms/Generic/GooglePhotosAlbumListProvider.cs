@@ -71,8 +71,7 @@ namespace Platforms.Generic
             {
                 for (int i = 0; i < albums.Length; i++)
                 {
-                    Solutions.ContentManaging.Models.File file = null;
-                    file = new Solutions.ContentManaging.Models.File
+                    Solutions.ContentManaging.Models.File file = new Solutions.ContentManaging.Models.File
                     {
                         Index = i,
                         CloudId = albums[i].id,

@@ -49,8 +49,7 @@ namespace Platforms.Generic
                 {
                     if (mediaItems[i].mimeType.Contains("video"))
                     {
-                        Video file = null;
-                        file = new Video
+                        Video file = new Video
                         {
                             Index = i,
                             Data = mediaItems[i].baseUrl,

@@ -72,9 +72,7 @@ namespace Platforms.Generic
             {
                 for (int i = 0; i < mediaItems.Length; i++)
                 {
-                    Solutions.ContentManaging.Models.TexturedFile file = null;
-
-                    file = new Video
+                    Solutions.ContentManaging.Models.TexturedFile file = new Video
                     {
                         Index = i,
                         Data = mediaItems[i].baseUrl,
