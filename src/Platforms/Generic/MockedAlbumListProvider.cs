@@ -36,7 +36,7 @@ namespace Platforms.Generic
                     string previewLocation = media.IsLocal ? 
                       media.Data : media.Data.Substring (0, media.Data.LastIndexOf (".", System.StringComparison.Ordinal)) + ".jpg";
 
-                    var v = new Video
+                    content = new Video
                     {
                         Index = i,
                         Data = previewLocation,
@@ -45,11 +45,10 @@ namespace Platforms.Generic
                         Width = media.Width,
                         Height = media.Height
                     };
-                    content = v;
                 }
                 else if (media.MimeType.ToLower().Contains("image"))
                 {
-                    var img = new Image
+                    content = new Image
                     {
                         Index = i,
                         Data = media.Data,
@@ -58,7 +57,6 @@ namespace Platforms.Generic
                         Width = media.Width,
                         Height = media.Height
                     };
-                    content = img;
                 }
                 else
                 {
