@@ -259,9 +259,9 @@ namespace Platforms.Generic
             return new AndroidStoryVideoProvider(content);
         }
 
-        private static IContentProvider CreateLanguageProvider(Content content, Content content2)
+        private static IContentProvider CreateLanguageProvider(Content videoContent, Content subtitleContent)
         {
-            return new AndroidLanguageProvider(content, content2);
+            return new AndroidLanguageProvider(videoContent, subtitleContent);
         }
 
         private static IContentProvider CreateSubtitleProvider(Content content)
