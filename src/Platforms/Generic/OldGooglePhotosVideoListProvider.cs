@@ -17,7 +17,7 @@ namespace Platforms.Generic
 	/// </summary>
 	public class OldGooglePhotosVideoListProvider : BaseProvider, IDynamicContentProvider
     {
-        private int _cloudId;
+        private int _foundIndex;
         private Solutions.ContentManaging.Models.File _content;
 
         public OldGooglePhotosVideoListProvider ()
@@ -116,15 +116,15 @@ namespace Platforms.Generic
             _content = content;
             // GetIndexById returns -1 when the item is not in the loaded pages yet. The next page
             // is then requested, and its id is passed as the target.
-            _cloudId = genericContentList.GetIndexById(_content.CloudId);
+            _foundIndex = genericContentList.GetIndexById(_content.CloudId);
 
-            if (_cloudId == -1)
+            if (_foundIndex == -1)
             {
                 GooglePhotos.RequestNextVideoPage((RequestUntilItem), content.CloudId);
             }
             else
             {
-                mProviderService.OnIndexFound(_cloudId);
+                mProviderService.OnIndexFound(_foundIndex);
             }
         }
         
@@ -146,8 +146,8 @@ namespace Platforms.Generic
         private void OnIndexFound()
         {
             GenericContentList genericContentList = (GenericContentList)mContentList;
-            _cloudId = genericContentList.GetIndexById(_content.CloudId);
-            mProviderService.OnIndexFound(_cloudId);
+            _foundIndex = genericContentList.GetIndexById(_content.CloudId);
+            mProviderService.OnIndexFound(_foundIndex);
         }
 
         #endregion
