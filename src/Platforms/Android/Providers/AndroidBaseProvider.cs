@@ -14,7 +14,7 @@ namespace Platforms.Android.Providers
         private string _gameObjectName;
         private string _metadataLoadedCallback;
         private string _sizeChangedCallback;
-        private string _additionalMetadata;
+        private string _additionalMetadataCallback;
         private string _indexFound;
         protected string _id;
 
@@ -54,13 +54,13 @@ namespace Platforms.Android.Providers
         {
             _gameObjectName = gameObject;
             _metadataLoadedCallback = metadataLoaded;
-            _additionalMetadata = additionalMetadata;
+            _additionalMetadataCallback = additionalMetadata;
             _sizeChangedCallback = sizeChanged;
         }
 
         public void RequestAllMetadata(IProviderService providerService)
         {
-            JavaObject.Call("requestAllMetadata", _gameObjectName, _metadataLoadedCallback, _additionalMetadata,
+            JavaObject.Call("requestAllMetadata", _gameObjectName, _metadataLoadedCallback, _additionalMetadataCallback,
                 _sizeChangedCallback);
         }
 
