@@ -17,7 +17,7 @@ public class AddNewAccountClickAction : Action
 	}
 
 	/// <summary>
-	/// Shows no message; it only starts the cloud photo sign-in flow on the platform.
+	/// Starts the cloud photo sign-in flow on the platform.
 	/// </summary>
 	private static void StartGooglePhotosAuth(GalleryStateController controller)
 	{
