@@ -16,7 +16,7 @@ public class AndroidStoryPlayer : SlideshowPlayer
 
 	private int width = 1920;
 	private int height = 1080;
-	private int currentVideoFX;
+	private int currentSound;
 
 	private string[] videoTag;
 	/// <summary>
@@ -66,8 +66,8 @@ public class AndroidStoryPlayer : SlideshowPlayer
 
 		// Random.Range with ints excludes the upper bound, so the sound index is 0 to 4; it is
 		// kept so Resume restarts the same track.
-		currentVideoFX = Random.Range(0, 5);
-		StartSound(currentVideoFX);
+		currentSound = Random.Range(0, 5);
+		StartSound(currentSound);
 
 		// Base Prepare runs first so isPlaying is already true when "normal_render_start" arrives
 		// and turns on texture updates.
@@ -169,7 +169,7 @@ public class AndroidStoryPlayer : SlideshowPlayer
 	{
 		base.Resume();
 		// Music was stopped, not paused, in Pause, so it is started again from the stored index.
-		StartSound(currentVideoFX);
+		StartSound(currentSound);
 		storyController.Call("resumeMovie");
 		StartTextureUpdate();
 	}
