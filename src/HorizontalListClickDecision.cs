@@ -5,8 +5,8 @@ using UnityEngine;
 public class HorizontalListClickDecision : Decision {
     public override bool Decide(StateController controller)
     {
-        bool playSecondSampleClick = HorizontalList.HorinzontalButtonClicked;
+        bool buttonClicked = HorizontalList.HorinzontalButtonClicked;
         HorizontalList.HorinzontalButtonClicked = false;
-        return playSecondSampleClick;
+        return buttonClicked;
     }
 }
