@@ -90,11 +90,10 @@ public class HorizontalListController : ListViewController
         button.Reset();
     }
 
-    public override void OnContentLoaded(Content loaded, Texture texture)
+    public override void OnContentLoaded(Content content, Texture texture)
     {
-        base.OnContentLoaded(loaded, texture);
+        base.OnContentLoaded(content, texture);
 
-        Content content = loaded;
         int itemIndex = content.Index;
 
         var button = ScrollController.GetGalleryButton(itemIndex);

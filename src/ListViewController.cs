@@ -281,10 +281,8 @@ public abstract class ListViewController : ViewController, IListService, IInspec
 
     #region IListService
 
-    public virtual void OnContentLoaded(Content loaded, Texture texture)
+    public virtual void OnContentLoaded(Content content, Texture texture)
     {
-        Content content = loaded;
-
         if (_notifyCurrentFileLoad && _currentFileLoadCallback != null)
         {
             _currentFileLoadCallback(content);

@@ -196,8 +196,7 @@ public class MainListController : ListViewController
 
     public void SetupBreadcrumb(Content file, BreadcrumbType type)
     {
-        File file1 = file as File;
-        _breadcrumbSubController.Setup(file1, type);
+        _breadcrumbSubController.Setup(file as File, type);
     }
 
     public void SetupBreadcrumb(BreadcrumbType type)
@@ -251,16 +250,14 @@ public class MainListController : ListViewController
 
         base.OnContentLoaded(content, texture);
 
-        Content loaded = content;
-
         SetGridWarningActive(false);
 
-        int itemIndex = loaded.Index;
+        int itemIndex = content.Index;
 
         GalleryButton button = ScrollController.GetGalleryButton(itemIndex);
         var grid = ScrollController.PooledGridLayoutGroup;
 
-        button.Setup(loaded, texture, grid.cellSize, grid.spacing, GridViewChosen);
+        button.Setup(content, texture, grid.cellSize, grid.spacing, GridViewChosen);
         button.AddListener(OnItemClick);
     }
 
