@@ -293,8 +293,7 @@ public class LoadVideoFileAction : Quabevia.Action
             return null;
         }
 
-        var viewMode = (ViewMode) bundleViewMode;
-        return viewMode;
+        return (ViewMode) bundleViewMode;
     }
 
     private static ViewMode GetVideoModeByFileName(Content content)
