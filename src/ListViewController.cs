@@ -177,14 +177,14 @@ public abstract class ListViewController : ViewController, IListService, IInspec
         if(ScrollableList == null) { return null; }
 
         string[] scrollInfoTexts = new string[2];
-        int scrollInfoSize = 0;
+        int scrollInfoIndex = 0;
 
         bool sucess = false;
         // Picks the first section whose normalized end reaches the value; past the last one, the
         // last section is used. With ends 0.3 and 1.0, a value of 0.5 gives section 1.
-        for (scrollInfoSize = 0; scrollInfoSize < scrollInfoList.Length; scrollInfoSize++)
+        for (scrollInfoIndex = 0; scrollInfoIndex < scrollInfoList.Length; scrollInfoIndex++)
         {
-            if(value <= scrollInfoList[scrollInfoSize].NormalizedSize)
+            if(value <= scrollInfoList[scrollInfoIndex].NormalizedSize)
             {
                 sucess = true;
                 break;
@@ -193,11 +193,11 @@ public abstract class ListViewController : ViewController, IListService, IInspec
 
         if (!sucess)
         {
-            scrollInfoSize = scrollInfoList.Length - 1;
+            scrollInfoIndex = scrollInfoList.Length - 1;
         }
 
-        scrollInfoTexts[0] = scrollInfoList[scrollInfoSize].ScrollAreaTitle;
-        scrollInfoTexts[1] = scrollInfoList[scrollInfoSize].StartDate;
+        scrollInfoTexts[0] = scrollInfoList[scrollInfoIndex].ScrollAreaTitle;
+        scrollInfoTexts[1] = scrollInfoList[scrollInfoIndex].StartDate;
         return scrollInfoTexts;
     }
 
