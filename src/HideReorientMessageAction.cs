@@ -8,9 +8,9 @@ public class HideReorientMessageAction : Quabevia.Action
     /// </summary>
     public override void Act(StateController controller)
     {
-        ReorientStateController reorientController = (ReorientStateController) controller;
+        ReorientStateController reorientStateController = (ReorientStateController) controller;
 
-        HideReorientMessage(reorientController);
+        HideReorientMessage(reorientStateController);
     }
 
     private static void HideReorientMessage(ReorientStateController stateController)
