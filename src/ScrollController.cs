@@ -281,13 +281,13 @@ public class ScrollController : MonoBehaviour, IInspectorPopulable
         float aspectRatio = size.x / size.y;
         if (aspectRatio > 1)
         {
-            var height = Mathf.CeilToInt(size.x * textureMultiplier);
-            return new Vector2Int(height, Mathf.RoundToInt(height * (1 / aspectRatio)));
+            var width = Mathf.CeilToInt(size.x * textureMultiplier);
+            return new Vector2Int(width, Mathf.RoundToInt(width * (1 / aspectRatio)));
         }
         else
         {
-            var width = Mathf.CeilToInt(size.y * textureMultiplier);
-            return new Vector2Int(Mathf.RoundToInt(width * aspectRatio), width);
+            var height = Mathf.CeilToInt(size.y * textureMultiplier);
+            return new Vector2Int(Mathf.RoundToInt(height * aspectRatio), height);
         }
     }
 }
