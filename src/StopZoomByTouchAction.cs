@@ -7,13 +7,13 @@ public class StopZoomByTouchAction : Action {
 
   public override void Act(StateController controller) {
     GalleryStateController gallerycontroller = (GalleryStateController)controller;
-    StopZoomByDoubleTouch(gallerycontroller);
+    StopZoomByTouch(gallerycontroller);
   }
 
   /// <summary>
   /// Clears the touch flag so a new touch-down is needed before zooming again.
   /// </summary>
-  private static void StopZoomByDoubleTouch(GalleryStateController controller) {
+  private static void StopZoomByTouch(GalleryStateController controller) {
     controller.MinimapController.Hide();
     Zoom.HasTouchedDown = false;
   }
