@@ -7,13 +7,13 @@ public class PlayPauseAction : Quabevia.Action
     public override void Act(StateController controller)
     {
         GalleryStateController galleryStateController = (GalleryStateController) controller;
-        Playclick(galleryStateController);
+        PlayPauseClick(galleryStateController);
     }
 
     /// <summary>
     /// Toggles the slideshow player. The video player is not touched.
     /// </summary>
-    private static void Playclick(GalleryStateController controller)
+    private static void PlayPauseClick(GalleryStateController controller)
     {
         if (controller.SlideshowMediaPlayer.IsPlaying)
         {
