@@ -18,7 +18,7 @@ public class StartZoomByDoubleTapAction : Action
     /// </summary>
     private static void StartZoomByDoubleTap(GalleryStateController controller)
     {
-        Zoom.IsZoomingIn = Zoom.ZoomAmount < 2.5f;
+        Zoom.IsZoomingIn = Zoom.ZoomAmount < Zoom.MaxZoom;
         InputManager.OnSwipe = null;
     }
 }
