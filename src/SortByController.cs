@@ -111,10 +111,10 @@ public class SortByController : ViewController
 
     public void GetStoredValues()
     {
-        // Defaults when nothing is saved are the enum values 2 and 1, not the field initializers
+        // Defaults when nothing is saved are given here, not taken from the field initializers
         // above.
-        _currentSortBy = (VRGallery.SortBy)PlayerPrefs.GetInt("SortByKey", 2);
-        _currentOrder = (VRGallery.Order)PlayerPrefs.GetInt("OrderKey", 1);
+        _currentSortBy = (VRGallery.SortBy)PlayerPrefs.GetInt("SortByKey", (int)VRGallery.SortBy.Time);
+        _currentOrder = (VRGallery.Order)PlayerPrefs.GetInt("OrderKey", (int)VRGallery.Order.Descending);
     }
 
     private void ResetVisual()
