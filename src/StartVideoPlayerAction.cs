@@ -133,9 +133,9 @@ public class StartVideoPlayerAction : Action
 
         // When the viewer list rebuilds, the player is told its current file has changed.
         controller.ViewerListController.OnRecreate = UpdateVideoFile;
-        // The subtitle style and alignment come from saved preferences; style defaults to 0, and
+        // The subtitle style and alignment come from saved preferences; style defaults to Style1, and
         // alignment to -25 cast to Alignment.
-        controller.SubtitleController.SetSubtitleStyle(PlayerPrefs.GetInt("StyleKey", 0));
+        controller.SubtitleController.SetSubtitleStyle(PlayerPrefs.GetInt("StyleKey", (int)StyleController.Style.Style1));
         controller.SubtitleController.SetSubtitleShowDelegate(controller.ViewerController.SetSubtitleImageActive);
 
         Alignment alignment = (Alignment) PlayerPrefs.GetInt("AlignmentKey", -25);
