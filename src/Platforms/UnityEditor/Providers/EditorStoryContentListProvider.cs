@@ -24,11 +24,9 @@ namespace Platforms.UnityEditor.Providers
 
         protected override string GetDataPath(Content content)
         {
-            Content mainContent = content;
-
             // Copies the fields so the header entry is a separate Story object; GetDataPath must
             // run before RequestAllMetadata or _story is still null.
-            var story = (Story) mainContent;
+            var story = (Story) content;
 
             _story = new Story
             {

@@ -18,9 +18,7 @@ namespace Platforms.UnityEditor.Providers
         
         protected override string GetDataPath(Content content)
         {
-            Content mainContent = content;
-
-            var file = (Solutions.ContentManaging.Models.File)mainContent;
+            var file = (Solutions.ContentManaging.Models.File)content;
 
             // Parent directory of the File's path; a non-File context throws InvalidCastException.
             return Path.GetDirectoryName(file.Data);
