@@ -7,8 +7,6 @@ public class SeekingDecision : Decision
     {
         // Unlike the button decisions, this flag is not cleared here. SeekDetector clears it on
         // pointer up.
-        bool isSeeking = Seek.IsSeeking;
-
-        return isSeeking;
+        return Seek.IsSeeking;
     }
 }
