@@ -68,11 +68,10 @@ public class SideListController : ListViewController
     {
         base.OnContentLoaded(loaded, texture);
 
-        Content file = loaded;
-        var currentFileIndex = file.Index;
+        var currentFileIndex = loaded.Index;
 
         var button = ScrollController.GetGalleryButton(currentFileIndex);
-        button.Setup(file);
+        button.Setup(loaded);
 
         button.AddListener(OnItemClick);
     }
