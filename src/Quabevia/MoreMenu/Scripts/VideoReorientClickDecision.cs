@@ -12,10 +12,10 @@ namespace Quabevia.MoreMenu.Scripts
 	{
 	    public override bool Decide(StateController controller)
 	    {
-	        var active = global::MoreMenu.ReorientButtonClicked;
+	        var clicked = global::MoreMenu.ReorientButtonClicked;
 	        global::MoreMenu.ReorientButtonClicked = false;
 
-	        return active;
+	        return clicked;
 	    }
 	}
 }
