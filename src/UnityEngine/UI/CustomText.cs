@@ -53,7 +53,7 @@ namespace UnityEngine.UI
         {
             // Graphic reads this to build the mesh, so it shows the formatted, cropped string;
             // before the first rebuild, or when that is empty, the raw text shows.
-            get { return !string.IsNullOrEmpty(tmp) ? tmp : base.text; }
+            get { return !string.IsNullOrEmpty(formattedText) ? formattedText : base.text; }
             set
             {
                 // New text drops any suffix, so AddSuffix must be called after assigning text.
@@ -91,7 +91,7 @@ namespace UnityEngine.UI
         /// <summary>
         /// Formatted and cropped text produced by the last rebuild
         /// </summary>
-        string tmp;
+        string formattedText;
         #endregion
 
         #region Updating
@@ -103,19 +103,19 @@ namespace UnityEngine.UI
         {
             // Starts from base.text rather than text, otherwise each rebuild would crop the
             // already cropped string again.
-            tmp = base.text;
+            formattedText = base.text;
             if (m_TextModifier == ModifierType.UpperCase)
             {
-                tmp = tmp.ToUpper();
+                formattedText = formattedText.ToUpper();
             }
             else if (m_TextModifier == ModifierType.LowerCase)
             {
-                tmp = tmp.ToLower();
+                formattedText = formattedText.ToLower();
             }
 
             // Case is applied before cropping so widths are measured on the characters actually
             // shown.
-            tmp = CropText(tmp);
+            formattedText = CropText(formattedText);
 
             base.Rebuild(update);
         }
