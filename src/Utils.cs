@@ -10,11 +10,11 @@ public class Utils : MonoBehaviour {
             return "--:--";
         }
 
-        double fraction = Math.Floor(seconds);
+        double wholeSeconds = Math.Floor(seconds);
         double minutes = Math.Floor(seconds/60);
         double hours = Math.Floor(minutes/60);
 
         // 3725 seconds formats as "01:02:05".
-        return string.Format("{0:00}:{1:00}:{2:00}", hours%60, minutes%60, fraction%60);
+        return string.Format("{0:00}:{1:00}:{2:00}", hours%60, minutes%60, wholeSeconds%60);
     }
 }
