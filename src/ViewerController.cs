@@ -132,7 +132,7 @@ public class ViewerController : ViewController, IInspectorPopulable
         }
         else
         {
-            SetupViewer2D((TexturedFile)file, texture);
+            SetupViewer2D(file, texture);
         }
     }
 
@@ -281,8 +281,7 @@ public class ViewerController : ViewController, IInspectorPopulable
     {
         var max = Mathf.Max(width, height);
         var factor = 1f * limit / max;
-        var sizeDelta = new Vector2(width * factor, height * factor);
-        return sizeDelta;
+        return new Vector2(width * factor, height * factor);
     }
 
     /// <summary>
