@@ -632,9 +632,8 @@ public class ViewerController : ViewController, IInspectorPopulable
         this.surroundImage.material.SetFloat("_CropedTop", surroundImage.CroppedAreaTopPixels);
         this.surroundImage.material.SetFloat("_CropedLeft", surroundImage.CroppedAreaLeftPixels);
         
-        // The colour is opaque black even though the variable is named transparent.
-        var transparent = new Color(0.00f, 0.00f, 0.00f, 1f);
-        this.surroundImage.material.SetColor("_Color", transparent);
+        var opaqueBlack = new Color(0.00f, 0.00f, 0.00f, 1f);
+        this.surroundImage.material.SetColor("_Color", opaqueBlack);
     }
 
     /// <summary>
