@@ -167,22 +167,22 @@ namespace UnityEngine.UI {
             Vector2 values = m_ConstraintCount;
             RectTransform.Axis mainAxis;
 
-            float valuePower;
-            float valueResult;
+            float groupCount;
+            float contentSize;
 
             if (scrollRect.horizontal) {
                 mainAxis = RectTransform.Axis.Horizontal;
 
-                valuePower = Mathf.Ceil(totalElements / values.y);
-                valueResult = valuePower * cellSize.x + (valuePower - 1) * spacing.x;
+                groupCount = Mathf.Ceil(totalElements / values.y);
+                contentSize = groupCount * cellSize.x + (groupCount - 1) * spacing.x;
             } else {
                 mainAxis = RectTransform.Axis.Vertical;
 
-                valuePower = Mathf.Ceil(totalElements / values.x);
-                valueResult = valuePower * cellSize.y + (valuePower - 1) * spacing.y;
+                groupCount = Mathf.Ceil(totalElements / values.x);
+                contentSize = groupCount * cellSize.y + (groupCount - 1) * spacing.y;
             }
 
-            rectTransform.SetSizeWithCurrentAnchors(mainAxis, valueResult);
+            rectTransform.SetSizeWithCurrentAnchors(mainAxis, contentSize);
         }
 
         public int totalElements {
@@ -488,8 +488,8 @@ namespace UnityEngine.UI {
             int minRows = 0;
             minRows = Mathf.CeilToInt(rectChildren.Count / m_ConstraintCount.x - 0.001f);
 
-            float value1 = padding.vertical + (cellSize.y + spacing.y) * minRows - spacing.y;
-            SetLayoutInputForAxis(value1, value1, -1, 1);
+            float minSpace = padding.vertical + (cellSize.y + spacing.y) * minRows - spacing.y;
+            SetLayoutInputForAxis(minSpace, minSpace, -1, 1);
         }
 
         /// <summary>
