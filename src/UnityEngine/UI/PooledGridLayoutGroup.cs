@@ -323,9 +323,7 @@ namespace UnityEngine.UI {
             // Element 9 with 4 cells per group is in group 2.
             division /= groupSize;
 
-            int group = Mathf.FloorToInt(division);
-
-            return group;
+            return Mathf.FloorToInt(division);
         }
 
         public Vector2 GetScrollValuesByElement(int elementIndex) {
