@@ -56,17 +56,15 @@ public class ViewerListController : ListViewController {
 
     public override void OnContentUnloaded(int index)
     {
-        int x = index % 3;
-        if (PoolFile[x] != null && PoolFile[x].Index == index)
+        int poolId = index % 3;
+        if (PoolFile[poolId] != null && PoolFile[poolId].Index == index)
         {
-            PoolFile[x] = null;
+            PoolFile[poolId] = null;
         }
     }
 
-    public override void OnContentLoaded(Content loaded, Texture texture)
+    public override void OnContentLoaded(Content content, Texture texture)
     {
-        Content content = loaded;
-
         // Slot is Index mod 3, so a slot is shared by items three apart; e.g. items 1, 4 and 7 all
         // use slot 1.
         int poolPosition = content.Index % 3;
@@ -83,7 +81,7 @@ public class ViewerListController : ListViewController {
         // Only the item on screen is passed on to the base; neighbour loads just fill the pool.
         if (content.Index == ScrollIndex)
         {
-            base.OnContentLoaded(loaded, texture);
+            base.OnContentLoaded(content, texture);
         }
 
 
