@@ -307,11 +307,10 @@ public class SubtitleListController : ListViewController
 	/// <summary>
 	/// Triggered when content is loaded
 	/// </summary>
-	public override void OnContentLoaded (Content loaded, Texture texture)
+	public override void OnContentLoaded (Content file, Texture texture)
 	{
-		base.OnContentLoaded(loaded, texture);
+		base.OnContentLoaded(file, texture);
 
-		var file = loaded;
 		var fileIndex = file.Index;
 		
 		var button = ScrollController.GetGalleryButton(fileIndex);
