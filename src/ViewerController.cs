@@ -132,7 +132,7 @@ public class ViewerController : ViewController, IInspectorPopulable
         }
         else
         {
-            SetupViewer2D((TexturedFile)file, texture);
+            SetupViewer2D(file, texture);
         }
     }
 
@@ -281,8 +281,7 @@ public class ViewerController : ViewController, IInspectorPopulable
     {
         var max = Mathf.Max(width, height);
         var factor = 1f * limit / max;
-        var sizeDelta = new Vector2(width * factor, height * factor);
-        return sizeDelta;
+        return new Vector2(width * factor, height * factor);
     }
 
     /// <summary>
@@ -633,9 +632,8 @@ public class ViewerController : ViewController, IInspectorPopulable
         this.surroundImage.material.SetFloat("_CropedTop", surroundImage.CroppedAreaTopPixels);
         this.surroundImage.material.SetFloat("_CropedLeft", surroundImage.CroppedAreaLeftPixels);
         
-        // The colour is opaque black even though the variable is named transparent.
-        var transparent = new Color(0.00f, 0.00f, 0.00f, 1f);
-        this.surroundImage.material.SetColor("_Color", transparent);
+        var opaqueBlack = new Color(0.00f, 0.00f, 0.00f, 1f);
+        this.surroundImage.material.SetColor("_Color", opaqueBlack);
     }
 
     /// <summary>
