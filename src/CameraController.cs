@@ -6,7 +6,7 @@ public class CameraController : MonoBehaviour, IInspectorPopulable
 {
 	[SerializeField]
     [InspectorPopulated]
-	private XRCameraRig cameraRig;
+	private OVRCameraRig cameraRig;
 
 	/// <summary>
 	/// The requested per-eye state, kept apart from the rig so 3D can be switched off and later
@@ -25,7 +25,7 @@ public class CameraController : MonoBehaviour, IInspectorPopulable
 
     public void PopulateOnInspector()
     {
-        cameraRig = InspectorUtils.GetFirstComponentInHierarchy<XRCameraRig>(gameObject);
+        cameraRig = InspectorUtils.GetFirstComponentInHierarchy<OVRCameraRig>(gameObject);
     }
 
     public void Reset ()

@@ -98,7 +98,7 @@ namespace GalleryTests
             Assert.Contains("ViewModeController/View/SideBySide3D (button, disabled)", modes);
             Assert.DoesNotContain("Thumbs360", menu);
             Assert.Equal((int)VRGallery.ViewMode.SideBySide3D, PlayerPrefs.GetInt(room + "_viewmode"));
-            Assert.True(Object.FindObjectOfType<XRCameraRig>().usePerEyeCameras);
+            Assert.True(Object.FindObjectOfType<OVRCameraRig>().usePerEyeCameras);
         }
 
         [Fact]

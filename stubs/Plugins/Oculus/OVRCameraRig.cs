@@ -1,10 +1,12 @@
+// Stand-in for the Oculus SDK's OVRCameraRig (Oculus Integration, global namespace): the head
+// camera rig, with only the per-eye switch that the app sets.
 using UnityEngine;
 
 /// <summary>
 /// Head camera rig. It renders through the center-eye camera, or, with per-eye cameras on, through
 /// a left and a right camera so each eye can see its own half of a stereo image.
 /// </summary>
-public class XRCameraRig : MonoBehaviour
+public class OVRCameraRig : MonoBehaviour
 {
     [SerializeField] private Camera centerEyeCamera;
     [SerializeField] private Camera leftEyeCamera;
