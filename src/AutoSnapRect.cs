@@ -91,8 +91,8 @@ public class AutoSnapRect : MonoBehaviour
 			Canvas.ForceUpdateCanvases();
 
 			var firstChildPos = ((RectTransform) m_Scroll.content.GetChild (0)).anchoredPosition3D.y; //only sees the y value
-			var cols_rows_posB = ((RectTransform)m_Scroll.content.GetChild (cols)).anchoredPosition3D.y;
-			m_elementSizeY = Mathf.Abs (cols_rows_posB - firstChildPos);
+			var secondRowPos = ((RectTransform)m_Scroll.content.GetChild (cols)).anchoredPosition3D.y;
+			m_elementSizeY = Mathf.Abs (secondRowPos - firstChildPos);
 		}
     }
     float lastPredictionTime;
