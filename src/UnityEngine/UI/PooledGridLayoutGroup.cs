@@ -98,7 +98,7 @@ namespace UnityEngine.UI {
             set { SetProperty(ref m_Spacing, value); }
         }
 
-        public bool MUseParentAsViewport {
+        public bool useParentAsViewport {
             get { return m_useParentAsViewport; }
             set { SetProperty(ref m_useParentAsViewport, value); }
         }
